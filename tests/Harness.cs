@@ -38,6 +38,32 @@ public class Game
         return this;
     }
 
+    /// <summary>Guild entry: name, sex and one of the offered jobs (button_jobNN, job NN+1).</summary>
+    public Game Recruit(string name, int jobButton = 0, bool female = false)
+    {
+        Tap("MenuGuild(Clone)/buttonEntry", 30).Type(name);
+        Tap(female ? "button_female" : "button_male", 30);
+        Tap("button_job" + jobButton.ToString("00"), 10).Tap("button_check", 30);
+        return this;
+    }
+
+    /// <summary>A new game with four recruits (jobs from the buttons given) put in the team's
+    /// slots 0..3 (front row for the first two), standing in the guild.</summary>
+    public Game Party(params int[] jobButtons)
+    {
+        if (jobButtons.Length == 0) jobButtons = new[] { 0, 1, 6, 7 };
+        ToTown().Tap("buttonGuild", 30);
+        for (int i = 0; i < 4; i++) Recruit("Hero" + i, jobButtons[i]);
+        for (int i = 0; i < 4; i++)
+        {
+            Tap("MenuGuild(Clone)/buttonTeam", 30).Tap("MenuTeam(Clone)/list" + i, 30);
+            Tap("MenuList(Clone)/list0", 30).Tap(i < 2 ? "button_front" : "button_back", 30);
+            Tap("MenuTeam(Clone)/button_cancel", 30);
+        }
+        Assert.True(Has("MenuGuild(Clone)"), Show());
+        return this;
+    }
+
     public void NoErrors()
     {
         Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));

@@ -39,7 +39,6 @@ namespace UnityEngine
         public int layer;
         internal bool active = true;
         internal bool asset;
-        internal bool awoken;
         /// <summary>Set by the host on its placeholder objects (and kept by their copies): missing
         /// children and engine components are supplied blank when a script looks them up.</summary>
         public bool placeholder;
