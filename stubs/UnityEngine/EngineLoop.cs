@@ -253,7 +253,7 @@ namespace UnityEngine
         /// type it can store.</summary>
         public static bool Serialized(FieldInfo f)
         {
-            if (f.IsStatic || f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0) return false;
+            if (f.IsStatic || f.IsInitOnly) return false;
             if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) return false;
             return Storable(f.FieldType);
         }
