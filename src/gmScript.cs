@@ -903,8 +903,16 @@ public class gmScript : MonoBehaviour {
         playerData.ijigenautomap_mark = new MapData[400];
 
 
-        // This check and the one at line 868 read ijigenlevel before it is set to lv below. The
-        // later checks at lines 888 and 914 read it after.
+        //異次元レベルアップ
+
+        playerData.ijigenlevel = lv;
+
+        if (lv > playerData.ijigenmaxlevel)
+        {
+            playerData.ijigenmaxlevel = lv;
+        }
+       
+       
         if (lv % 5 == 0 && playerData.ijigenlevel >= playerData.ijigenmaxlevel)
         {
             Debug.Log("ボスフロア");
@@ -930,16 +938,6 @@ public class gmScript : MonoBehaviour {
         playerData.ijigenmap = tempdata[0].floorData[floorpos].mapData;
         Debug.Log("異次元マップ: " + floorpos);
 
-        //異次元レベルアップ
-
-        playerData.ijigenlevel = lv;
-
-        if (lv > playerData.ijigenmaxlevel)
-        {
-            playerData.ijigenmaxlevel = lv;
-        }
-       
-       
         //始まりの地点
         int wepos = UnityEngine.Random.Range(5, 15);
         int wnpos = UnityEngine.Random.Range(5, 15);
