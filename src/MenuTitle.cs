@@ -39,6 +39,7 @@ public class MenuTitle : MonoBehaviour {
 		if(GameObject.Find("loading(Clone)") != null){
 			Destroy(GameObject.Find("loading(Clone)"));	// ローディング画面を削除
 		}
+		while(GameObject.Find("MenuLanguage(Clone)") != null) yield return null;	// 言語選択を待つ
 
 		gmscript.windowMode = "Wtc";
 		gmscript.playBGM("title",true);

@@ -168,6 +168,7 @@ public class gmScript : MonoBehaviour {
         counttitle = 0;
         windowMode = "Ttl";
         GameObject tilte = (GameObject) (Instantiate(titlePrefab));
+        if (isnewgame) Instantiate(menuLanguage);   // 初回起動は言語選択
         GameObject asdasd = (GameObject) (Instantiate(loading));
 
         usescript = this.gameObject.GetComponent<useScript>();

@@ -33,6 +33,7 @@ public class Game
     public Game ToTown()
     {
         Wait(200);
+        if (Has("Button_en")) Tap("Button_en", 1);  // the first start's language choice
         Tap("Title(Clone)", 80);
         Assert.True(Has("MenuTown(Clone)"), Show());
         return this;
