@@ -41,6 +41,7 @@ public class GameHost
     {
         GameObject g = Find(name);
         if (g == null) throw new ArgumentException("nothing to tap: " + name);
+        lastTapped = g;
         Vector3 p;
         var gt = g.GetComponent<GUITexture>();
         var box = g.GetComponent<BoxCollider2D>();
@@ -60,10 +61,16 @@ public class GameHost
         EngineLoop.Step();
     }
 
-    /// <summary>The keyboard text that the next text field receives.</summary>
+    GameObject lastTapped;
+
+    /// <summary>The keyboard text that the next text field receives, or the input field last
+    /// tapped (uGUI: its child "Text").</summary>
     public void Type(string text)
     {
-        GUI.typed = text;
+        Text field = null;
+        if (lastTapped != null) foreach (Transform c in lastTapped.transform) if (c.name == "Text" && c.GetComponents<Text>().Length > 0) field = c.GetComponents<Text>()[0];
+        if (field != null) field.text = text;
+        else GUI.typed = text;
         EngineLoop.Step();
     }
 

@@ -170,7 +170,12 @@ public static class Scene
         gm.menuCoad = P("MenuCode").Add<MenuCode>().Buttons(Names("button", 10)).Buttons("cancel").go;
         gm.menuDebug = P("MenuCheat").Add<MenuDebug>().Buttons("debugmode", "checkflag", "changeflag", "movedungeon", "movedimention",
             "setfreeshop", "setencount", "setshowchest", "setdropup", "setraredropup", "uppetlv", "getmoney", "getexp", "getpro",
-            "getuse", "getskill", "getmap", "createchar", "deletechar", "changesex", "cancel").go;
+            "getuse", "getskill", "getmap", "createchar", "deletechar", "changesex", "cancel")
+            .Child("Canvas", c => c.Child("background", b => {   // input fields (tap, then type) and the flag display
+                foreach (var f in new[] { "InputFlagNo", "ChangeFlagNo", "ChangeStatus", "DungeonNo", "DungeonFloar", "DungeonX", "DungeonY", "DimentionLevel", "Getnumber" })
+                    b.Child(f, i => i.Tap().Child("Text", t => t.Add<UnityEngine.UI.Text>()));
+                b.Child("FlagStatus", t => t.Add<UnityEngine.UI.Text>());
+            })).go;
         var debug = P("Debug");
         foreach (var n in new[] { "debugtext1", "debugtext2", "debuglog0", "debuglog1", "debuglog2", "debuglog3", "debuglog4",
             "debuglog5", "debuglog6", "debuglog7", "debuglog8", "debuglog9", "debugreset" })

@@ -483,6 +483,7 @@ public class MenuDebug : MonoBehaviour
     private void cancel()
     {
         gmscript.playSe("cancel");
+        gmscript.backWinstr();
 
         // Returns to the battle menu when a battle is running, otherwise to the settings menu.
         if (GameObject.Find("Battle(Clone)"))

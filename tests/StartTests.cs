@@ -29,6 +29,8 @@ public class StartTests
     {
         var g = new Game().Wait(200);
         Assert.True(g.gm.isnewgame);
+        Assert.Equal(Application.systemLanguage == SystemLanguage.Japanese ? 0 : 1, g.gm.systemData.language);
+        Assert.Contains("Title(Clone)/version: " + Scene.Version, g.Show());
         g.Tap("Title(Clone)", 5);   // the title does not start while the choice is open
         Assert.False(g.Has("MenuTown(Clone)"));
         g.Tap("Button_ja", 2);
