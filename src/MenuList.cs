@@ -514,10 +514,8 @@ public class MenuList : MonoBehaviour {
 
 								gmscript.playerData.changeMoney(-1 * extract_cost);
 								
-								// Every modify entry of the source is copied onto the chosen item
-								// before the source is deleted.
 								for(int i=0;i<item1.modify.Length;i++){
-									if(item1.modify != null){
+									if(item1.modify[i] != null){
 										item2.modify[i] = item1.modify[i];
 									}
 								}
