@@ -1369,9 +1369,9 @@ public class gmScript : MonoBehaviour {
                 {
                     if (charData[j] == null)
                     {
-                        CharData templast = charData[j + 1].getClone();
+                        CharData templast = charData[j + 1];
                         charData[j + 1] = null;
-                        charData[j] = templast.getClone();
+                        charData[j] = templast;
                     }
                     else
                     {
@@ -1379,9 +1379,9 @@ public class gmScript : MonoBehaviour {
                         int num2 = int.Parse(charData[j + 1].id);
                         if (num1 > num2)
                         {
-                            CharData tempchar = charData[j + 1].getClone();
-                            charData[j + 1] = charData[j].getClone();
-                            charData[j] = tempchar.getClone();
+                            CharData tempchar = charData[j + 1];
+                            charData[j + 1] = charData[j];
+                            charData[j] = tempchar;
                         }
                     }
                 }

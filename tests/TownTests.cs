@@ -123,6 +123,23 @@ public class TownTests
         g.NoErrors();
     }
 
+    [Fact]
+    public void InnLevelUpsAfterADismissalSurviveTheNextLoad()
+    {
+        var g = new Game().Party();
+        g.Tap("MenuGuild(Clone)/buttonTeam", 30).Tap("MenuTeam(Clone)/list0", 30).Tap("MenuChar(Clone)/button_teamout", 30);
+        g.Tap("MenuTeam(Clone)/button_cancel", 30).Tap("MenuGuild(Clone)/buttonChar", 30).Tap("MenuList(Clone)/list0", 30);
+        g.Tap("MenuChar(Clone)/button_chardelete", 30);
+        Assert.Equal(new[] { "1", "2", "3", null }, Array.ConvertAll(g.player.charData[..4], c => c?.id));
+        Assert.Same(g.player.getCharDataId("1"), g.player.teamData[1]);
+        g.Tap("MenuList(Clone)/button_cancel", 30).Tap("MenuGuild(Clone)/buttonExit", 30).Tap("MenuTown(Clone)/buttonInn", 30);
+        g.player.teamData[1].charexp = 500;
+        g.Tap("MenuInn(Clone)/buttonStay", 400);
+        var again = new Game(g.prefs).ToTown();
+        Assert.True(again.player.getCharDataId("1").lv > 1);
+        again.NoErrors();
+    }
+
     // ---------------------------------------------------------------- clinic
 
     [Fact]
@@ -328,6 +345,34 @@ public class TownTests
         Assert.True(Says(g, "kaizouakinashi"));
         Assert.Equal("TwnShpSmiIic", g.gm.windowMode);
         Assert.Equal(10000, g.player.money);
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void ShopChangingRoomOpensASheetToChangeEquipmentOnly()
+    {
+        var g = Open("buttonShop");
+        Add(g, "1301");
+        var hero = g.player.teamData[0];
+        g.Tap("MenuShop(Clone)/changingroom", 30);
+        Assert.Equal("TwnShpSei", g.gm.windowMode);
+        Assert.Equal(Array.ConvertAll(g.player.teamData, c => c.name[0]), Rows(g));
+        g.Tap("MenuList(Clone)/list0", 30);
+        Assert.True(g.Has("MenuChar(Clone)/stateinfo"));
+        g.Tap("MenuChar(Clone)/button_teamout", 10);
+        Assert.Same(hero, g.player.teamData[0]);
+        Assert.Equal(0, hero.pos);
+        g.Tap("MenuChar(Clone)/button_changeskill", 10).Tap("MenuChar(Clone)/skillinfo1", 10);
+        Assert.Equal("TwnShpSeiIch", g.gm.windowMode);
+        Assert.False(g.Has("MenuList(Clone)"));
+        g.Tap("MenuChar(Clone)/button_changeequip", 10).Tap("MenuChar(Clone)/eqinfo0", 30);
+        Assert.Equal("TwnShpSeiIchEim", g.gm.windowMode);
+        g.Tap("MenuList(Clone)/list1", 30).Tap("MenuItem(Clone)/button_equip", 10);
+        Assert.Equal(hero.id, Item(g, "1301").chara);
+        Assert.Equal(Item(g, "1301").bag, hero.eq[0]);
+        g.Tap("MenuItem(Clone)/button_cancel", 30).Tap("MenuList(Clone)/button_cancel", 30).Tap("MenuChar(Clone)/button_cancel", 30);
+        g.Tap("MenuList(Clone)/button_cancel", 30);
+        Assert.True(g.Has("MenuShop(Clone)"));
         g.NoErrors();
     }
 }
