@@ -19,6 +19,7 @@ public class TownTests
         g.player.addItemData(DataBase.getItemDataId(id));
         return g.player.itemData[Array.FindLastIndex(g.player.itemData, x => x != null)];
     }
+    static string[] Names(Game g, params string[] ids) { return Array.ConvertAll(ids, id => DataBase.getItemDataId(id).name[g.gm.systemData.language]); }
     static string Name(Game g, string row) { return GameHost.Find("MenuList(Clone)/" + row + "/name").GetComponent<GUIText>().text; }
     static string Price(Game g, string row) { return GameHost.Find("MenuList(Clone)/" + row + "/price").GetComponent<GUIText>().text; }
 
@@ -98,7 +99,7 @@ public class TownTests
         g.player.teamData[0].setArm(staff);
         g.Tap("MenuInn(Clone)/buttonStock", 30);
         Assert.Equal("TwnInnKii", g.gm.windowMode);
-        Assert.Equal(staff.getName(1), Name(g, "list0"));
+        Assert.Equal(staff.getName(g.gm.systemData.language), Name(g, "list0"));
         g.Tap("MenuList(Clone)/list0", 10);
         Assert.True(Says(g, "soubiirenai"));
         g.Tap("MenuList(Clone)/list1", 10);
@@ -106,7 +107,7 @@ public class TownTests
         Assert.Equal("5001", g.player.kinkoData[0].id);
         Assert.False(g.Has("MenuList(Clone)/list1"));
         g.Tap("MenuList(Clone)/button_cancel", 30).Tap("MenuInn(Clone)/buttonTake", 30);
-        Assert.Equal(herb.getName(1), Name(g, "list0"));
+        Assert.Equal(herb.getName(g.gm.systemData.language), Name(g, "list0"));
         for (int i = 0; i < g.player.itemData.Length; i++) if (g.player.itemData[i] == null) g.player.itemData[i] = DataBase.getItemDataId("5002").getClone();
         g.Tap("MenuList(Clone)/list0", 10);
         Assert.True(Says(g, "bagover"));
@@ -191,7 +192,7 @@ public class TownTests
             var sold = Array.FindAll(DataBase.itemData, x => x.sell != 0 && x.item == cat && x.eve == -1);
             g.Tap("MenuShop(Clone)/" + buttons[cat], 30);
             Assert.Equal("TwnShpBim", g.gm.windowMode);
-            Assert.Equal(Array.ConvertAll(sold[..Math.Min(5, sold.Length)], x => x.name[1]), Rows(g));
+            Assert.Equal(Array.ConvertAll(sold[..Math.Min(5, sold.Length)], x => x.name[g.gm.systemData.language]), Rows(g));
             Assert.Equal("" + sold[0].price, Price(g, "list0"));
             int money = g.player.money;
             g.Tap("MenuList(Clone)/list0", 30).Tap("MenuItem(Clone)/button_buy", 30);
@@ -236,7 +237,7 @@ public class TownTests
         g.Tap("MenuItem(Clone)/button_cancel", 30).Tap("MenuList(Clone)/list1", 30).Tap("MenuItem(Clone)/button_sell", 30);
         Assert.Equal(40, g.player.money);
         Assert.DoesNotContain(g.player.itemData, x => x != null && x.id == "5002");
-        Assert.Equal(new[] { DataBase.getItemDataId("1002").name[1] }, Rows(g));
+        Assert.Equal(Names(g, "1002"), Rows(g));
         g.NoErrors();
     }
 
@@ -247,7 +248,7 @@ public class TownTests
         Add(g, "1302").jg = 0;
         g.Tap("MenuShop(Clone)/judg", 30);
         Assert.Equal("TwnShpJim", g.gm.windowMode);
-        Assert.Equal(DataBase.getItemDataId("1302").unknown[1], Name(g, "list0"));
+        Assert.Equal(DataBase.getItemDataId("1302").unknown[g.gm.systemData.language], Name(g, "list0"));
         Assert.Equal("80", Price(g, "list0"));
         g.Tap("MenuList(Clone)/list0", 10);
         Assert.True(Says(g, "okanegatarinai"));
@@ -255,7 +256,7 @@ public class TownTests
         g.Tap("MenuList(Clone)/list0", 10);
         Assert.Equal(20, g.player.money);
         Assert.Equal(1, g.player.itemData[4].jg);
-        Assert.Equal(DataBaseText.getText("kanteichokugo", 1), Price(g, "list0"));
+        Assert.Equal(DataBaseText.getText("kanteichokugo", g.gm.systemData.language), Price(g, "list0"));
         g.Tap("MenuList(Clone)/list0", 10);
         Assert.True(Says(g, "kanteizumi"));
         Assert.Equal(20, g.player.money);
@@ -270,10 +271,10 @@ public class TownTests
         var g = Open("buttonShop", p => p.money = 1000);
         Add(g, "1302"); Add(g, "5104"); Add(g, "5102");
         g.Tap("MenuShop(Clone)/modify", 30);
-        Assert.Equal(new[] { DataBase.getItemDataId("1302").name[1] }, Rows(g));
+        Assert.Equal(Names(g, "1302"), Rows(g));
         g.Tap("MenuList(Clone)/list0", 30).Tap("MenuItem(Clone)/button_modify", 30);
         Assert.Equal("TwnShpSmiIicSmo", g.gm.windowMode);
-        Assert.Equal(new[] { DataBase.getItemDataId("5104").name[1] }, Rows(g));
+        Assert.Equal(Names(g, "5104"), Rows(g));
         Assert.Equal("1800", Price(g, "list0"));
         g.Tap("MenuList(Clone)/list0", 10);
         Assert.True(Says(g, "okanegatarinai"));
@@ -313,14 +314,14 @@ public class TownTests
         Add(g, "1301").modify[0] = "5101";
         Add(g, "1302").modify[1] = "5103";
         g.Tap("MenuShop(Clone)/modify", 30).Tap("MenuList(Clone)/list0", 30).Tap("MenuItem(Clone)/button_extract", 30);
-        Assert.Equal(new[] { DataBase.getItemDataId("1302").name[1] }, Rows(g));
+        Assert.Equal(Names(g, "1302"), Rows(g));
         Assert.Equal("1000", Price(g, "list0"));
         g.Tap("MenuList(Clone)/list0", 30);
         Assert.Equal(0, g.player.money);
         Assert.Null(Item(g, "1301"));
         Assert.Equal(new[] { "5101", "5103", null }, Item(g, "1302").modify[..3]);
         Assert.Equal("TwnShpSmi", g.gm.windowMode);
-        Assert.Equal(new[] { DataBase.getItemDataId("1302").name[1] }, Rows(g));
+        Assert.Equal(Names(g, "1302"), Rows(g));
         g.NoErrors();
     }
 
