@@ -765,10 +765,9 @@ public class MenuList : MonoBehaviour {
 							return;
 
 						}else{
-							// The pet index is the single digit at character 8 of the user's obj
-							// string. A type 10 skill needs a pet in that slot.
-							int petNo = int.Parse(user.obj.Substring(8,1));
-							if(skill.target == 10 && gmscript.playerData.petData[petNo] == null){
+							// A type 10 skill needs a pet in the slot given by the single digit at
+							// character 8 of the user's obj string, read only for such a skill.
+							if(skill.target == 10 && gmscript.playerData.petData[int.Parse(user.obj.Substring(8,1))] == null){
 								gmscript.playSe("ng");
 								return;
 							}
