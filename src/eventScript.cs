@@ -10,5 +10,10 @@ public class eventScript : MonoBehaviour {
 	}
 
 	public void useEventItem(ItemData item){
+		gmScript gmscript = GameObject.Find("GameManager").GetComponent<gmScript>();
+		//ダンジョンの外では使えない
+		if(gmscript.getWintop() != "Dgn"){
+			gmscript.playSe("ng");
+		}
 	}
 }
