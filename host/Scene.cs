@@ -54,6 +54,7 @@ public static class Scene
     public static void Build()
     {
         prefabs.Clear();
+        Node.slot = 0;   // the same tap strip for every build
         EngineLoop.Reset();
 
         // --- roots
