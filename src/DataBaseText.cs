@@ -225,6 +225,20 @@ public static class DataBaseText
         row("trap16", "落とし穴だ！下の階に落ちた！", "A pit! You fell to the floor below!"),
         row("gold", "ゴールド", " gold"),
 
+        //マップのイベント (eventScript: 看板はid+"_0"、id+"_1")
+        row("eventitemget", "を手に入れた！", " obtained!"),
+        row("eventitemtsukaenai", "ここでは使えないようだ。", "It can't be used here."),
+        row("board_gendum_0", "ここは始まりの洞窟。", "This is the Cave of Beginnings."),
+        row("board_gendum_1", "下へ進めば街に戻れる。", "Go down to return to town."),
+        row("board_forestalert1_0", "この先、森。", "The forest lies ahead."),
+        row("board_forestalert1_1", "森で異変が起きている。注意せよ。", "Something is wrong in the forest. Take care."),
+        row("board_forestalert2_0", "森の奥ほど魔物が強い。", "The deeper the forest, the stronger the monsters."),
+        row("board_forestalert2_1", "引き返す勇気も必要だ。", "Turning back takes courage too."),
+        row("board_lakealert_0", "湖の周りで異変が起きている。", "Something is wrong around the lake."),
+        row("board_lakealert_1", "立ち入りは自己責任で。", "Enter at your own risk."),
+        row("cut_tree_0", "呪われた大樹の切り株だ。", "The stump of the cursed great tree."),
+        row("cut_tree_1", "もう動く気配はない。", "It will never move again."),
+
         //戦闘
         row("attack", "攻撃", "Attack"),
     };

@@ -1699,9 +1699,7 @@ public class MenuList : MonoBehaviour {
 						// the item's database id instead.
 						list[i].GetComponent<MenuList>().id = itemdata[i+gmscript.page*maxlist].bag;						
 					}
-					// eleno is the row position within the visible page (0 to 4), not the index
-					// into the whole list.
-					list[i].GetComponent<MenuList>().eleno = i;					
+					list[i].GetComponent<MenuList>().eleno = i+gmscript.page*maxlist;					
 				}
 				
 				if(gmscript.getWinstr() == "Usk" || gmscript.getWinstr() == "Csk"){
