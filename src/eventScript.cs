@@ -37,7 +37,7 @@ public class eventScript : MonoBehaviour {
 			return;
 		}
 
-		//異次元のBOSS(倒せばそこに階段が出る)
+		//異次元のBOSS(戦えば消えて、そのマスに階段が出る)
 		if(id == "enemy_ijigenboss"){
 			gmscript.playerData.ijigenboss = false;
 			startBattle(gmscript.playerData.ijigenbosschar, -1);
