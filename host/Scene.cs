@@ -54,6 +54,7 @@ public static class Scene
     public static void Build()
     {
         prefabs.Clear();
+        Node.slot = 0;
         EngineLoop.Reset();
 
         // --- roots
@@ -262,7 +263,8 @@ public static class Scene
     static GameObject MenuBattle(GameObject yubi, GameObject baloon)
     {
         return P("MenuBattle").Add<MenuBattle>().Set("iconyubi", yubi).Set("markchar", P("MarkInfo").Add<GUITexture>().go).Set("baloon", baloon)
-            .Own<MenuBattle>("button_damage", "button_defense", "button_useskill", "button_pos", "button_escape").go;
+            .Own<MenuBattle>("button_damage", "button_defense", "button_useskill", "button_pos", "button_escape")
+            .Child("button", c => c.Add<MenuCommand>().Set("buttonid", "Uim").Tap()).go;
     }
 
     static readonly Type[] art = { typeof(Sprite), typeof(Texture), typeof(Texture2D), typeof(AudioClip) };

@@ -1,0 +1,161 @@
+// Battle (issue 9): from a dungeon encounter through the battle menu's taps, enemy and pet turns,
+// resolution, the research card, the status popup, victory and defeat.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests
+{
+    // A new party walks into the first dungeon; setup runs before the step that meets the enemies.
+    static Game Fight(int seed = 1, Action<Game> setup = null, int[] jobs = null)
+    {
+        var g = new Game(seed: seed).Party(jobs ?? new int[0]);
+        g.Tap("MenuGuild(Clone)/buttonExit").Tap("MenuTown(Clone)/buttonGate").Tap("MenuEntrance(Clone)/buttonSougen", 120);
+        foreach (var c in g.player.teamData) c.lv = 10;
+        setup?.Invoke(g);
+        g.player.encountcount = 0; g.player.encountmargin = -1;
+        g.Tap("MenuDungeon(Clone)/buttonUp");
+        Assert.True(g.Has("Battle(Clone)"), g.Show());
+        return g;
+    }
+    static btlScript Btl { get { return GameObject.Find("Battle(Clone)").GetComponent<btlScript>(); } }
+    static CharData[] Enemies(Game g) { return g.player.enemyData.Where(e => e != null).ToArray(); }
+    static void Until(Game g, Func<bool> done, int max = 3000)
+    {
+        for (int i = 0; i < max && !done(); i++) g.Wait(1);
+        Assert.True(done(), g.Show());
+    }
+    // Waits for a member's command menu and returns the member.
+    static CharData Turn(Game g)
+    {
+        Until(g, () => g.Has("MenuBattle(Clone)"));
+        return Btl.actionchar;
+    }
+    static string Text(string key, Game g) { return DataBaseText.getText(key, g.gm.systemData.language); }
+
+    [Fact]
+    public void EncounterSpawnsEnemiesInBudgetWithRobotAndPet()
+    {
+        var g = Fight(setup: x => { x.player.teamData[0].job = 9; x.player.teamData[0].joblv[9] = 2; x.player.teamData[1].pet = 1; x.player.teamData[1].petlv = 3; });
+        Assert.StartsWith("Btl", g.gm.windowMode);
+        var e = g.player.enemyData;
+        int n = Enemies(g).Length;
+        for (int i = 0; i < 5; i++) Assert.Equal(i < n, g.Has("Battle(Clone)/Enemy" + i));
+        Assert.True(Enemies(g).Sum(x => x.size) <= 20);
+        Assert.All(Enemies(g), x => Assert.Contains(1, x.group));
+        var p = g.player.petData;
+        Assert.True(g.Has("karakuri0") && g.Has("pet1"));
+        Assert.Equal("8000", p[0].id); Assert.Equal(2, p[0].lv);
+        Assert.Equal("9001", p[1].id); Assert.Equal(3, p[1].lv);
+        Assert.Same(p[1], g.player.teamData[1].petmaster);
+        // members defend until the pet takes its turn: its name in the caption window
+        Until(g, () => { if (g.Has("MenuBattle(Clone)")) g.Tap("MenuBattle(Clone)/button_defense", 1); return Btl.actionchar == p[1]; });
+        g.Wait(82);
+        Assert.Contains("EnemyWindow(Clone)/name: " + p[1].name[g.gm.systemData.language], g.Show());
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void FastestActsFirst()
+    {
+        var g = Fight(setup: x => { foreach (var c in DataBase.enemyData) c.capa[4] = 100000; });
+        Assert.Equal(1, Btl.actionchar.cate);
+        Assert.Equal(0, Btl.actionchar.ap);
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void AttackHitsThePickedEnemy()
+    {
+        var g = Fight();
+        Turn(g);
+        int hp0 = g.player.enemyData[0].hp, hp1 = g.player.enemyData[1].hp;
+        g.Tap("MenuBattle(Clone)/button_damage", 5);
+        Assert.True(g.Has("MenuEnemy(Clone)"));
+        Assert.Equal("BtlSde", g.gm.windowMode);
+        g.Tap("Enemy1", 60);
+        Assert.Equal("Btl", g.gm.windowMode);
+        Assert.Equal(hp0, g.player.enemyData[0].hp);
+        Assert.True(g.player.enemyData[1] == null || g.player.enemyData[1].hp < hp1);
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void DefendGuardsTheMember()
+    {
+        var g = Fight();
+        var a = Turn(g);
+        g.Tap("MenuBattle(Clone)/button_defense", 60);
+        Assert.False(g.Has("MenuBattle(Clone)") && Btl.actionchar == a);
+        Assert.Equal(1, a.getStatus(52));
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void SkillNeedsSpThenHitsThePickedEnemyOrHealsThePickedAlly()
+    {
+        var g = Fight();
+        var a = Turn(g);
+        a.setskill = new[] { "1000", "1700", "0000", "0000", "0000", "0000" };
+        a.sp = 2;
+        g.Tap("MenuBattle(Clone)/button_useskill", 5);
+        Assert.Equal("BtlUsk", g.gm.windowMode);
+        g.Tap("MenuList(Clone)/list0", 5);
+        Assert.Contains(Text("sptarinai", g), g.Show());
+        a.sp = a.getMaxSp();
+        g.Tap("MenuList(Clone)/list0", 5);
+        Assert.Equal("BtlUskSse", g.gm.windowMode);
+        int hp = g.player.enemyData[0].hp;
+        g.Tap("Enemy0", 60);
+        Assert.Equal(a.getMaxSp() - 3, a.sp);
+        Assert.True(g.player.enemyData[0] == null || g.player.enemyData[0].hp < hp);
+        a = Turn(g);
+        a.setskill = new[] { "1700", "0000", "0000", "0000", "0000", "0000" };
+        var hurt = g.player.teamData[3];
+        hurt.hp = 1;
+        g.Tap("MenuBattle(Clone)/button_useskill", 5).Tap("MenuList(Clone)/list0", 5);
+        Assert.Equal("BtlUskSuc", g.gm.windowMode);
+        g.Tap("MenuList(Clone)/list3", 60);
+        Assert.True(hurt.hp > 1);
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void ItemFromTheBattleListHealsThePickedAlly()
+    {
+        var g = Fight();
+        var herb = DataBase.getItemDataId("5001");
+        g.player.addItemData(herb);
+        g.player.addItemData(DataBase.getItemDataId("1101"));
+        Turn(g);
+        var hurt = g.player.teamData[2];
+        hurt.hp = 1;
+        g.Tap("MenuBattle(Clone)/button", 5);
+        Assert.Equal("BtlUim", g.gm.windowMode);
+        Assert.Contains("list0/name: " + herb.name[g.gm.systemData.language], g.Show());
+        Assert.False(g.Has("MenuList(Clone)/list1"));
+        g.Tap("MenuList(Clone)/list0", 5);
+        Assert.Equal("BtlUimSuc", g.gm.windowMode);
+        g.Tap("MenuList(Clone)/list2", 60);
+        Assert.Equal("Btl", g.gm.windowMode);
+        Assert.True(hurt.hp > 1);
+        Assert.DoesNotContain(g.player.itemData, i => i != null && i.id == "5001");
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void RowSwitchMovesTheMemberAndEndsTheTurn()
+    {
+        var g = Fight();
+        var a = Turn(g);
+        var walker = GameObject.Find(a.obj).transform;
+        float y = walker.position.y;
+        int pos = a.pos;
+        g.Tap("MenuBattle(Clone)/button_pos", 2);
+        Assert.Equal(1 - pos, a.pos);
+        Assert.Equal(y + (pos == 0 ? -1 : 1), walker.position.y, 3);
+        Assert.NotSame(a, Btl.actionchar);
+        g.NoErrors();
+    }
+}
