@@ -12,7 +12,7 @@ public class BattleTests
     {
         var g = new Game(seed: seed).Party(jobs ?? new int[0]);
         g.Tap("MenuGuild(Clone)/buttonExit").Tap("MenuTown(Clone)/buttonGate").Tap("MenuEntrance(Clone)/buttonSougen", 120);
-        foreach (var c in g.player.teamData) c.lv = 10;
+        foreach (var c in g.player.teamData) { c.lv = 10; c.hp = c.getMaxHp(); c.sp = c.getMaxSp(); }
         setup?.Invoke(g);
         g.player.encountcount = 0; g.player.encountmargin = -1;
         g.Tap("MenuDungeon(Clone)/buttonUp");
@@ -30,6 +30,7 @@ public class BattleTests
     static CharData Turn(Game g)
     {
         Until(g, () => g.Has("MenuBattle(Clone)"));
+        g.Wait(1);
         return Btl.actionchar;
     }
     static string Text(string key, Game g) { return DataBaseText.getText(key, g.gm.systemData.language); }
@@ -155,6 +156,141 @@ public class BattleTests
         g.Tap("MenuBattle(Clone)/button_pos", 2);
         Assert.Equal(1 - pos, a.pos);
         Assert.Equal(y + (pos == 0 ? -1 : 1), walker.position.y, 3);
+        Assert.NotSame(a, Btl.actionchar);
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void EscapeLeavesForTheDungeon()
+    {
+        var g = Fight(3);
+        Turn(g);
+        g.Tap("MenuBattle(Clone)/button_escape", 1);
+        Until(g, () => g.Has("MenuDungeon(Clone)"), 300);
+        Assert.False(g.Has("Battle(Clone)"));
+        Assert.Equal("Dgn", g.gm.windowMode);
+        Assert.Equal(1, g.player.escapenum);
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void EscapeChanceFallsWithEachEscapeAndBossesHold()
+    {
+        var g = Fight(setup: x => x.player.escapenum = 4);
+        Turn(g);
+        g.Tap("MenuBattle(Clone)/button_escape", 110);
+        Assert.True(g.Has("Battle(Clone)"));
+        g.player.escapenum = 0;
+        foreach (var e in Enemies(g)) e.escape = 0;
+        Turn(g);
+        g.Tap("MenuBattle(Clone)/button_escape", 110);
+        Assert.True(g.Has("Battle(Clone)"));
+        Turn(g);
+        Assert.Equal(0, g.player.escapenum);
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void AutoAttacksUntilSwitchedOff()
+    {
+        var g = Fight();
+        Turn(g);
+        int sum = Enemies(g).Sum(e => e.hp);
+        g.Tap("button_auto", 1);
+        Assert.True(g.gm.isauto);
+        var acted = new System.Collections.Generic.HashSet<CharData>();
+        Until(g, () => { Assert.False(g.Has("MenuBattle(Clone)")); if (Btl.actionchar.cate == 0) acted.Add(Btl.actionchar); return acted.Count > 2; });
+        Assert.True(Enemies(g).Sum(e => e.hp) < sum);
+        g.Tap("button_auto", 1);
+        Assert.False(g.gm.isauto);
+        Turn(g);
+        g.NoErrors();
+    }
+
+    // Members defend until an enemy's turn comes; its caption shows when its wait is over.
+    static CharData EnemyTurn(Game g)
+    {
+        Until(g, () => { if (g.Has("MenuBattle(Clone)")) g.Tap("MenuBattle(Clone)/button_defense", 1); return Btl.actionchar.cate == 1; });
+        var e = Btl.actionchar;
+        g.Wait(82);
+        return e;
+    }
+
+    [Fact]
+    public void EnemyUsesItsLowHpSkillOnTheTaunter()
+    {
+        var g = Fight();
+        var team = g.player.teamData;
+        team[2].pos = 0;
+        team[2].status[51] = -1;
+        foreach (var e in Enemies(g)) { e.setskill[0] = "1003"; e.rateskill3 = new[] { 100, 0, 0, 0, 0, 0 }; e.hp = 1; }
+        int[] hp = team.Select(c => c.hp).ToArray();
+        var who = EnemyTurn(g);
+        Assert.Equal("1003", who.preskill);
+        Assert.Contains("EnemyWindow(Clone)/action: " + DataBase.getSkillDataId("1003").name[g.gm.systemData.language], g.Show());
+        g.Wait(60);
+        Assert.True(team[2].hp < hp[2]);
+        for (int i = 0; i < 4; i++) if (i != 2) Assert.Equal(hp[i], team[i].hp);
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void FullResistanceMissesAndACounterHitsBack()
+    {
+        var g = Fight();
+        var e = g.player.enemyData;
+        e[0].resist1[0] = 100;
+        e[1].status[60] = -1;
+        e[1].capa[0] = 60;
+        var a = Turn(g);
+        int hp = e[0].hp;
+        g.Tap("MenuBattle(Clone)/button_damage", 2).Tap("Enemy0", 45);
+        Assert.Contains("damage0: miss", g.Show());
+        Assert.Equal(hp, e[0].hp);
+        a = Turn(g);
+        int ahp = a.hp;
+        g.Tap("MenuBattle(Clone)/button_damage", 2).Tap("Enemy1", 120);
+        Assert.True(a.hp < ahp);
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void PoisonTicksOnItsHoldersTurnAndItsBalloonOpensTheStatusPopup()
+    {
+        var g = Fight(setup: x => { foreach (var c in x.player.teamData) c.status[3] = 3; });
+        var a = Turn(g);
+        int i = Array.IndexOf(g.player.teamData, a);
+        Assert.True(a.hp < a.getMaxHp());
+        Assert.Equal(2, a.getStatus(3));
+        Assert.All(g.player.teamData, c => Assert.Equal(c == a ? 2 : 3, c.getStatus(3)));
+        var info = GameObject.Find("TeamInfo").transform;
+        Assert.Equal(a.hp + "/" + a.getMaxHp(), info.FindChild("CharHp" + i).GetComponent<GUIText>().text);
+        Assert.Equal(Color.magenta, info.FindChild("CharName" + i).GetComponent<GUIText>().color);
+        g.Tap("baloonteam" + i, 2);
+        Assert.False(g.gm.isCommand);
+        Assert.Contains("MenuIjou(Clone)/text0: " + DataBase.getJoutaiData(3).text[g.gm.systemData.language], g.Show());
+        g.Tap("MenuIjou(Clone)/close", 2);
+        Assert.False(g.Has("MenuIjou(Clone)"));
+        Assert.True(g.gm.isCommand && g.Has("MenuBattle(Clone)"));
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void ResearchShowsTheEnemysCardUntilItsCancel()
+    {
+        var g = Fight(jobs: new[] { 3, 1, 6, 7 });
+        var a = Turn(g);
+        a.setskill[0] = "1303";
+        g.Tap("MenuBattle(Clone)/button_useskill", 2).Tap("MenuList(Clone)/list0", 2).Tap("Enemy0", 60);
+        var e = g.player.enemyData[0];
+        string card = g.Show();
+        Assert.Contains("MenuResearch(Clone)/name: " + e.name[g.gm.systemData.language], card);
+        Assert.Contains("MenuResearch(Clone)/hp: " + e.hp + "/" + e.getMaxHp(), card);
+        g.Wait(300);
+        Assert.True(g.Has("MenuResearch(Clone)"));
+        Assert.Same(a, Btl.actionchar);
+        g.Tap("MenuResearch(Clone)/button_cancel", 2);
+        Assert.False(g.Has("MenuResearch(Clone)"));
         Assert.NotSame(a, Btl.actionchar);
         g.NoErrors();
     }
