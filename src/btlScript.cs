@@ -576,10 +576,10 @@ public class btlScript : MonoBehaviour {
 						for(int i = 0;i < DataBase.dungeonData.Length;i++){
 							for(int j = 0;j < DataBase.dungeonData[i].floorData.Length;j++){
 								
-								// floornum_count records how many floors came before the current
-								// dungeon, and the trap range is that number plus 3, up to 16.
-								// Trap 5 is swapped for 6, so it never appears.
-								if(i == gmscript.playerData.placeData[0] && i == gmscript.playerData.placeData[1]){
+								// floornum_count records how many floors of all dungeons came before
+								// the current floor, and the trap range is that number plus 3, up to
+								// 16. Trap 5 is swapped for 6, so it never appears.
+								if(i == gmscript.playerData.placeData[0] && j == gmscript.playerData.placeData[1]){
 									floornum_count = floornum;
 								}
 								
@@ -736,10 +736,11 @@ public class btlScript : MonoBehaviour {
 
 					for (int i = 0; i < gmscript.playerData.itemData.Length; i++) {
 						// On defeat, every item with jg 0 is removed and the bag is sorted again
-						// after each removal.
+						// after each removal, so the same slot is checked again.
 						if(gmscript.playerData.itemData[i] != null && gmscript.playerData.itemData[i].jg == 0){
 							gmscript.playerData.delItemData(gmscript.playerData.itemData[i].bag);
 							gmscript.sortItemData(gmscript.playerData.itemData);
+							i--;
 						}
 					}
 

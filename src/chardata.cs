@@ -388,8 +388,8 @@ public class CharData  {
 		if(this.status[23]!=0||this.status[25]!=0){rate-=1f;}
 		
 		//歌での強化調整
-		if(this.status[33]!=0||this.status[36]!=0){rate+=0.5f;}
-		if(this.status[34]!=0||this.status[37]!=0){rate+=1f;}
+		if(this.status[34]!=0||this.status[36]!=0){rate+=0.5f;}
+		if(this.status[35]!=0||this.status[37]!=0){rate+=1f;}
 		if(this.getSinging(5)){rate+=1f;}
 		if(rate<0){rate=0;}
 		num=(int)(num*rate);

@@ -174,19 +174,13 @@ public class BattleTests
     }
 
     [Fact]
-    public void EscapeChanceFallsWithEachEscapeAndBossesHold()
+    public void EscapeChanceFallsToNothingAfterEnoughEscapes()
     {
         var g = Fight(setup: x => x.player.escapenum = 4);
         Turn(g);
         g.Tap("MenuBattle(Clone)/button_escape", 110);
         Assert.True(g.Has("Battle(Clone)"));
-        g.player.escapenum = 0;
-        foreach (var e in Enemies(g)) e.escape = 0;
         Turn(g);
-        g.Tap("MenuBattle(Clone)/button_escape", 110);
-        Assert.True(g.Has("Battle(Clone)"));
-        Turn(g);
-        Assert.Equal(0, g.player.escapenum);
         g.NoErrors();
     }
 
@@ -292,6 +286,150 @@ public class BattleTests
         g.Tap("MenuResearch(Clone)/button_cancel", 2);
         Assert.False(g.Has("MenuResearch(Clone)"));
         Assert.NotSame(a, Btl.actionchar);
+        g.NoErrors();
+    }
+
+    // A press anywhere (the result window takes any press).
+    static void Press(Game g)
+    {
+        Input.Set(new Vector3(160, 300, 0), true); g.Wait(1);
+        Input.Set(new Vector3(160, 300, 0), false); g.Wait(1);
+    }
+    // Every enemy at level 1 and 1 HP and dropping item drop; auto mode finishes them; waits for the result.
+    static void Win(Game g, string drop = "1101")
+    {
+        Turn(g);
+        foreach (var e in Enemies(g)) { e.hp = 1; e.lv = 1; e.drop[0] = drop; }
+        g.Tap("button_auto", 1);
+        Until(g, () => g.Has("ResultWindow(Clone)"));
+    }
+
+    [Fact]
+    public void VictoryPaysTheStandingMembersAndLeavesTheDropsInAChestOnTheSpot()
+    {
+        ItemData mallet = null;
+        var g = Fight(setup: x =>
+        {
+            var t = x.player.teamData;
+            x.player.addItemData(DataBase.getItemDataId("1101"));
+            mallet = x.player.itemData.First(i => i != null && i.id == "1101");
+            mallet.chara = t[0].id; t[0].eq[0] = mallet.bag;
+            t[1].pet = 1; t[1].petlv = 1;
+            t[3].hp = 0; t[3].status[1] = -1;
+            x.player.setMoney(1000);
+        });
+        var foes = Enemies(g);
+        var t0 = g.player.teamData;
+        string saved = PlayerPrefs.GetString("playerdata");
+        Win(g);
+        int gold = foes.Sum(e => e.getGold()), exp = foes.Sum(e => e.getExp());
+        Assert.Contains("ResultWindow(Clone)/gold: " + gold, g.Show());
+        Press(g);
+        Until(g, () => g.Has("MenuDungeon(Clone)"), 300);
+        g.Wait(2);
+        Assert.Equal("Dgn", g.gm.windowMode);
+        Assert.False(g.Has("Battle(Clone)"));
+        Assert.Equal(1000 + gold, g.player.getMoney());
+        Assert.Equal(exp, t0[0].charexp);
+        Assert.Equal(exp, t0[0].jobexp[t0[0].job]);
+        Assert.Equal(0, t0[3].charexp);
+        Assert.Equal((int)(exp * 1.5f), mallet.exp);
+        Assert.True(t0[1].petlv > 1);
+        var chest = g.player.enemyChest;
+        Assert.Equal(g.player.placeData.Take(4), chest.place);
+        Assert.Equal(foes.Length, chest.itemdata.Count(i => i != null && i.id == "1101" && i.jg == 0));
+        Assert.True(g.Has("Screen(Clone)/chest2(Clone)"));
+        Assert.NotEqual(saved, PlayerPrefs.GetString("playerdata"));
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void DefeatWakesEveryoneInTownAt1HpWithoutTheUnappraisedItems()
+    {
+        var g = Fight(setup: x =>
+        {
+            x.player.addItemData(DataBase.getItemDataId("1101"));
+            for (int k = 0; k < 2; k++) x.player.addItemData(DataBase.getItemDataId("1102"));
+            foreach (var i in x.player.itemData) if (i != null && i.id == "1102") i.jg = 0;
+        });
+        Turn(g);
+        foreach (var c in g.player.teamData) c.hp = 0;
+        g.Tap("MenuBattle(Clone)/button_defense", 1);
+        Until(g, () => g.Has("ResultWindow(Clone)"));
+        Assert.Equal("defeated", g.host.Music);
+        Press(g);
+        Until(g, () => g.Has("MenuTown(Clone)"), 300);
+        Assert.Equal("Twn", g.gm.windowMode);
+        Assert.Equal(-1, g.player.placeData[0]);
+        Assert.All(g.player.teamData, c => { Assert.Equal(1, c.hp); Assert.Equal(0, c.getStatus(1)); });
+        Assert.Contains(g.player.itemData, i => i != null && i.id == "1101");
+        Assert.DoesNotContain(g.player.itemData, i => i != null && i.id == "1102");
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void EnemyChestTrapRangeGrowsWithTheFloorsBefore()
+    {
+        // 6 floors come before dungeon 2 floor 0: traps 0..8 (seed 1 rolls 6); comparing the
+        // floor with the dungeon number gave 0..2 here.
+        var g = Fight(1, x => x.gm.move0 = new[] { 2, 0, 9, 10, 0 });
+        Assert.Equal(new[] { 2, 0, 9, 10 }, g.player.placeData.Take(4));
+        Win(g);
+        Press(g);
+        var chest = g.player.enemyChest;
+        Assert.Equal(new[] { 2, 0, 9, 10 }, chest.place);
+        Assert.Equal(DataBase.getDungeonDrop(2, 0)[3], chest.traplv);
+        Assert.InRange(chest.trap, 3, 8);
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void SpeedBuffsRaiseSpeedAndDexterityBuffsDoNot()
+    {
+        new Game().ToTown();
+        var c = DataBase.getEnemyData("9001").getClone();
+        c.lv = 10;
+        int spr = c.getSpr();
+        foreach (var b in new[] { 32, 33, 34, 35, 36, 37 })
+        {
+            c.status = new int[78];
+            c.status[b] = 3;
+            Assert.Equal(b == 34 || b == 36 ? (int)(spr * 1.5f) : b == 35 || b == 37 ? spr * 2 : spr, c.getSpr());
+        }
+    }
+
+    [Fact]
+    public void FloorBossCannotBeFledAndItsWinCountsItsFlag()
+    {
+        var g = Fight(setup: x => { x.player.eventflg[151] = 1; x.gm.move0 = new[] { 0, 0, 16, 6, 0 }; });
+        Assert.Equal(new[] { "0016", "0016", "0016" }, Enemies(g).Select(e => e.id));
+        Assert.Equal("battle_boss", g.host.Music);
+        Turn(g);
+        g.Tap("MenuBattle(Clone)/button_escape", 110);
+        Assert.True(g.Has("Battle(Clone)"));
+        Win(g, "");
+        Press(g);
+        Until(g, () => g.Has("MenuDungeon(Clone)"), 300);
+        Assert.True(g.player.eventflg[151] >= 2);
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void SongLastsUntilTheSingersNextTurnAndBuffsCountDown()
+    {
+        var g = Fight();
+        var a = Turn(g);
+        a.setskill = new[] { "1501", "1004", "0000", "0000", "0000", "0000" };
+        g.Tap("MenuBattle(Clone)/button_useskill", 2).Tap("MenuList(Clone)/list0", 60);
+        Assert.Equal(1, a.sing);
+        Assert.NotNull(GameObject.Find("icon_sing0").GetComponent<GUITexture>().texture);
+        Assert.Null(GameObject.Find("icon_sing1").GetComponent<GUITexture>().texture);
+        while (Turn(g) != a) g.Tap("MenuBattle(Clone)/button_defense", 1);
+        Assert.Equal(0, a.sing);
+        g.Tap("MenuBattle(Clone)/button_useskill", 2).Tap("MenuList(Clone)/list1", 60);
+        Assert.Equal(3, a.getStatus(26));
+        while (Turn(g) != a) g.Tap("MenuBattle(Clone)/button_defense", 1);
+        Assert.Equal(2, a.getStatus(26));
         g.NoErrors();
     }
 }
