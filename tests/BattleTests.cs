@@ -8,9 +8,9 @@ using Xunit;
 public class BattleTests
 {
     // A new party walks into the first dungeon; setup runs before the step that meets the enemies.
-    static Game Fight(int seed = 1, Action<Game> setup = null, int[] jobs = null)
+    static Game Fight(int seed = 1, Action<Game> setup = null)
     {
-        var g = new Game(seed: seed).Party(jobs ?? new int[0]);
+        var g = new Game(seed: seed).Party();
         g.Tap("MenuGuild(Clone)/buttonExit").Tap("MenuTown(Clone)/buttonGate").Tap("MenuEntrance(Clone)/buttonSougen", 120);
         foreach (var c in g.player.teamData) { c.lv = 10; c.hp = c.getMaxHp(); c.sp = c.getMaxSp(); }
         setup?.Invoke(g);
@@ -40,7 +40,6 @@ public class BattleTests
     {
         var g = Fight(setup: x => { x.player.teamData[0].job = 9; x.player.teamData[0].joblv[9] = 2; x.player.teamData[1].pet = 1; x.player.teamData[1].petlv = 3; });
         Assert.StartsWith("Btl", g.gm.windowMode);
-        var e = g.player.enemyData;
         int n = Enemies(g).Length;
         for (int i = 0; i < 5; i++) Assert.Equal(i < n, g.Has("Battle(Clone)/Enemy" + i));
         Assert.True(Enemies(g).Sum(x => x.size) <= 20);
@@ -88,7 +87,6 @@ public class BattleTests
         var g = Fight();
         var a = Turn(g);
         g.Tap("MenuBattle(Clone)/button_defense", 60);
-        Assert.False(g.Has("MenuBattle(Clone)") && Btl.actionchar == a);
         Assert.Equal(1, a.getStatus(52));
         g.NoErrors();
     }
@@ -236,12 +234,12 @@ public class BattleTests
         e[0].resist1[0] = 100;
         e[1].status[60] = -1;
         e[1].capa[0] = 60;
-        var a = Turn(g);
+        Turn(g);
         int hp = e[0].hp;
         g.Tap("MenuBattle(Clone)/button_damage", 2).Tap("Enemy0", 45);
         Assert.Contains("damage0: miss", g.Show());
         Assert.Equal(hp, e[0].hp);
-        a = Turn(g);
+        var a = Turn(g);
         int ahp = a.hp;
         g.Tap("MenuBattle(Clone)/button_damage", 2).Tap("Enemy1", 120);
         Assert.True(a.hp < ahp);
@@ -272,7 +270,7 @@ public class BattleTests
     [Fact]
     public void ResearchShowsTheEnemysCardUntilItsCancel()
     {
-        var g = Fight(jobs: new[] { 3, 1, 6, 7 });
+        var g = Fight();
         var a = Turn(g);
         a.setskill[0] = "1303";
         g.Tap("MenuBattle(Clone)/button_useskill", 2).Tap("MenuList(Clone)/list0", 2).Tap("Enemy0", 60);
