@@ -654,6 +654,8 @@ public class btlScript : MonoBehaviour {
 						if(gmscript.playerData.ijigenmaxlevel == gmscript.playerData.ijigenlevel){
 							//ボスゲームクリア
 							gmscript.playerData.ijigenbosschar = null;
+							//BOSSの場所に階段を出す
+							gmscript.playerData.ijigenboss = false;
 						}
 					}
 					

@@ -39,7 +39,6 @@ public class eventScript : MonoBehaviour {
 
 		//異次元のBOSS(倒せばそこに階段が出る)
 		if(id == "enemy_ijigenboss"){
-			gmscript.playerData.ijigenboss = false;
 			startBattle(gmscript.playerData.ijigenbosschar, -1);
 			return;
 		}
