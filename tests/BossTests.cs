@@ -259,4 +259,123 @@ public class BossTests
         Assert.Null(g.player.enemyData[0]);
         g.NoErrors();
     }
+
+    static string Place(Game g) { return string.Join(",", g.player.placeData.Take(4)); }
+    static bool BossLayout(Game g) { return g.player.ijigenmap[10 * 20 + 10].map == 2; }   // the boss layout's inside
+    /// <summary>The stairs stand on a chip whose up side is a wall (goIjigen's re-roll rule).</summary>
+    static bool StairsUnderWall(Game g) { return new[] { 18, 22, 26, 30, 33, 35, 36, 39, 40, 43, 44, 45 }.Contains(DataBase.getDungeonMap(new[] { 50, 0, g.player.ijigenstep[0], g.player.ijigenstep[1] }) - 1); }
+    static string Floor(Game g) { return GameHost.Find("TextFloor").GetComponent<GUIText>().text; }
+    static Game Stairs(Game g)
+    {
+        Go(g, 50, 0, g.player.ijigenstep[0], g.player.ijigenstep[1]);
+        return TapObj(g, "ijigen_step", 120);
+    }
+
+    [Fact]
+    public void AnotherWorldOpensAtLevelOneWithItsLayoutStartAndStairsThatGoUpALevel()
+    {
+        var g = Enter(ijigen: true);
+        Assert.Equal(1, g.player.ijigenlevel);
+        Assert.Equal(50, g.player.placeData[0]);
+        Assert.All(g.player.placeData.Skip(2).Take(2), v => Assert.InRange(v, 5, 14));
+        Assert.False(g.player.ijigenboss || BossLayout(g));
+        Assert.Equal("dungeonijigen", g.host.Music);
+        Assert.True(StairsUnderWall(g));
+        g.Tap("MenuDungeon(Clone)/buttonMap", 10);
+        Assert.Equal("Another World", GameHost.Find("TextDungeon").GetComponent<GUIText>().text);
+        Assert.Equal("Level 1", Floor(g));
+        Stairs(g);
+        Assert.Equal(2, g.player.ijigenlevel);
+        Assert.Equal(2, g.player.ijigenmaxlevel);
+        Assert.True(g.Has("MenuDungeon(Clone)"));
+        Assert.Equal("Level 2", Floor(g));
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void AnotherWorldBossFloorKeepsItsBossUntilBeatenThenItsStairsTakeTheBossCell()
+    {
+        var g = Enter(ijigen: true);
+        g.player.ijigenlevel = g.player.ijigenmaxlevel = 4;
+        var party = g.player.ijigenbosschar;
+        Stairs(g);
+        Assert.Equal(5, g.player.ijigenlevel);
+        Assert.True(g.player.ijigenboss && BossLayout(g));
+        Assert.Equal("50,0,14,10", Place(g));
+        Assert.Equal(new[] { 5, 10 }, g.player.ijigenstep);
+        Assert.Same(party, g.player.ijigenbosschar);
+        Go(g, 50, 0, 5, 10);
+        Assert.False(g.Has("MenuDungeon(Clone)/buttonUp"));
+        Assert.Null(MapObj("ijigen_step"));
+        TapObj(g, "enemy_ijigenboss", 40);
+        Assert.Equal(party.Where(e => e != null).Select(e => e.id), Ids(g));
+        Assert.Equal("battle_boss", g.host.Music);
+        Assert.True(g.player.ijigenboss);   // not before it is beaten
+        Win(g);
+        Assert.False(g.player.ijigenboss);
+        Assert.Null(g.player.ijigenbosschar);
+        Assert.Null(MapObj("enemy_ijigenboss"));
+        var wand = g.player.enemyChest.itemdata.First(i => i != null && i.id == "5506");
+        Assert.Equal(6, wand.rare);
+        TapObj(g, "ijigen_step", 120);
+        Assert.Equal(6, g.player.ijigenlevel);
+        Assert.False(g.player.ijigenboss || BossLayout(g));
+        Assert.NotNull(g.player.ijigenbosschar);   // a new boss party for the next one
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void GoIjigenMakesABossFloorOnlyAtAFifthLevelThatIsTheHighest()
+    {
+        var g = Enter(ijigen: true);
+        var party = g.player.ijigenbosschar;
+        // back at the highest boss level; down to a fifth level with the item; a new highest but no fifth; up past the highest
+        foreach (var (max, lv, boss) in new[] { (5, 5, true), (10, 5, false), (5, 7, false), (10, 15, true) })
+        {
+            g.player.ijigenmaxlevel = max;
+            g.gm.goIjigen(lv, 2);
+            g.Wait(80);
+            Assert.Equal(Math.Max(max, lv), g.player.ijigenmaxlevel);
+            Assert.Equal(boss, g.player.ijigenboss);
+            Assert.Equal(boss, BossLayout(g));
+            if (boss) { Assert.Equal("50,0,14,10", Place(g)); Assert.Equal(new[] { 5, 10 }, g.player.ijigenstep); }
+            else { Assert.True(StairsUnderWall(g)); Assert.NotEqual("50,0,14,10/5,10", Place(g) + "/" + string.Join(",", g.player.ijigenstep)); }
+            Assert.Same(party, g.player.ijigenbosschar);
+        }
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void LevelItemMovesThePartyToItsLevel()
+    {
+        var g = Enter();
+        g.player.ijigenmaxlevel = 10;
+        var wand = DataBase.getItemDataId("5506").getClone();
+        wand.rare = 5;
+        Use(g, wand);
+        Assert.Equal(50, g.player.placeData[0]);
+        Assert.Equal(5, g.player.ijigenlevel);
+        Assert.False(g.player.ijigenboss);   // below the highest level
+        Assert.DoesNotContain(g.player.itemData, i => i != null && i.id == "5506");
+        Assert.True(g.Has("MenuDungeon(Clone)") && g.gm.windowMode == "Dgn");
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void CompletedFloorGivesTheNextFloorItsBonus()
+    {
+        var g = Enter(ijigen: true);
+        Go(g, 50, 0, 9, 9);
+        for (int x = 5; x < 15; x++) for (int y = 5; y < 15; y++) if (x != 10 || y != 9) g.player.ijigenautomap[x * 20 + y] = new MapData();
+        Assert.Equal(0, g.player.ijigencomplete);
+        g.Tap("MenuDungeon(Clone)/buttonDown", 60);
+        Assert.Equal(1, g.player.ijigencomplete);
+        Stairs(g);
+        Assert.Equal(2, g.player.upChestrate);
+        Assert.True(g.player.upDroprate > 90);
+        Assert.Equal(0, g.player.ijigencomplete);
+        Stairs(g);
+        Assert.Equal(1, g.player.upChestrate);
+        g.NoErrors();
+    }
 }

@@ -323,7 +323,7 @@ public class DungeonTests
         TapObj(g, "enemy_ijigenboss", 40);
         Assert.True(g.Has("Battle(Clone)"));
         Assert.Equal(g.player.ijigenbosschar[0].id, g.player.enemyData[0].id);
-        Assert.False(g.player.ijigenboss);   // beaten or not, the stairs come to its cell
+        Assert.True(g.player.ijigenboss);   // kept until it is beaten (BossTests)
         g.NoErrors();
     }
 
