@@ -8,9 +8,9 @@ using Xunit;
 public class BossTests
 {
     /// <summary>New game, a strong party of four, through the town gate into the plain; encounters off.</summary>
-    static Game Enter(int seed = 1, bool ijigen = false)
+    static Game Enter(bool ijigen = false)
     {
-        var g = new Game(seed: seed).Party();
+        var g = new Game().Party();
         if (ijigen) g.player.eventflg[11] = 1;
         g.Tap("MenuGuild(Clone)/buttonExit").Tap("buttonGate").Tap("MenuEntrance(Clone)/" + (ijigen ? "buttonIjigen" : "buttonSougen"), 120);
         g.gm.isencount = -1;
@@ -119,10 +119,13 @@ public class BossTests
         Go(g, 4, 8, 2, 10);
         Assert.Equal(new[] { "0101" }, Ids(g));
         Assert.Equal(173, BattleFlag());
-        Win(g);
+        Win(g, false);
+        g.Wait(10).Tap("ResultWindow(Clone)", 1);
+        Assert.Equal(2, g.player.eventflg[173]);
+        g.Wait(120);
         Assert.True(g.Has("MenuDungeon(Clone)") && !g.Has("Alert(Clone)"));
         Assert.Equal("dungeon4", g.host.Music);
-        Assert.Equal(3, g.player.eventflg[173]);   // counted to 2 by the win, 3 once the menu is back
+        Assert.Equal(3, g.player.eventflg[173]);   // once the menu is back
         Assert.Equal(0, Marks(g, 4, 8).maprecord[2 * 20 + 10].mapchip);
         g.Tap("MenuDungeon(Clone)/buttonDown", 60).Tap("MenuDungeon(Clone)/buttonUp", 60);
         Assert.False(g.Has("Battle(Clone)") || g.Has("Alert(Clone)"));
