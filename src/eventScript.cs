@@ -55,11 +55,7 @@ public class eventScript : MonoBehaviour {
 		if(id == "chest_red" || id == "chest_blue" || id == "chest_wood"){
 			gmscript.charangechest = getChest();
 			gmscript.playSe("touch");
-			gmscript.windowMode += "Rmc";
-			gmscript.pagemax = 0;
-			gmscript.page = 0;
-			Instantiate(gmscript.menuList);
-			Destroy(GameObject.Find("MenuDungeon(Clone)"));
+			openList("Rmc");
 			return;
 		}
 
@@ -89,7 +85,12 @@ public class eventScript : MonoBehaviour {
 		}else{
 			gmscript.playSe("touch");
 		}
-		gmscript.windowMode += "Uei";
+		openList("Uei");
+	}
+
+	//リストを開く(宝箱を開ける仲間、大事なもの)
+	void openList(string mode){
+		gmscript.windowMode += mode;
 		gmscript.pagemax = 0;
 		gmscript.page = 0;
 		Instantiate(gmscript.menuList);
