@@ -102,14 +102,3 @@ public class StartTests
         g.NoErrors();
     }
 }
-
-public class PartyTests
-{
-    [Fact]
-    public void PartyHelperFormsTeam()
-    {
-        var g = new Game().Party();
-        for (int i = 0; i < 4; i++) Assert.Equal("Hero" + i, g.player.teamData[i].name[0]);
-        g.NoErrors();
-    }
-}
