@@ -17,19 +17,6 @@ public class BossTests
         foreach (var c in g.player.teamData) { c.lv = 99; c.hp = c.getMaxHp(); c.sp = c.getMaxSp(); }
         return g;
     }
-    /// <summary>Walks into a cell through the game's own move: the first arrow shown is pointed at it.</summary>
-    static Game Go(Game g, int d, int f, int x, int y, int after = 60)
-    {
-        string[] b = { "buttonUp", "buttonRight", "buttonDown", "buttonLeft" };
-        for (int k = 0; k < 4; k++)
-        {
-            if (!g.Has("MenuDungeon(Clone)/" + b[k])) continue;
-            var m = new[] { d, f, x, y, k };
-            if (k == 0) g.gm.move0 = m; else if (k == 1) g.gm.move1 = m; else if (k == 2) g.gm.move2 = m; else g.gm.move3 = m;
-            return g.Tap("MenuDungeon(Clone)/" + b[k], after);
-        }
-        throw new Exception("no arrow shown\n" + g.Show());
-    }
     static void Until(Game g, Func<bool> done, int max = 3000)
     {
         for (int i = 0; i < max && !done(); i++) g.Wait(1);
@@ -108,7 +95,7 @@ public class BossTests
     public void FloorBossBeatenCountsItsFlagAndClearsItsMark()
     {
         var g = Enter();
-        Go(g, 4, 8, 3, 10);
+        g.Go(4, 8, 3, 10);
         var map = Array.Find(g.player.automap, m => m != null && m.dungeon == 4 && m.floor == 8);
         for (int i = 0; i < 400; i++) if (i != 4 * 20 + 10) map.maprecord[i] = new MapRecord();
         g.Tap("MenuDungeon(Clone)/buttonDown", 40);
@@ -116,7 +103,7 @@ public class BossTests
         Assert.Equal(1, g.player.eventflg[173]);
         Assert.Equal(8, Marks(g, 4, 8).maprecord[2 * 20 + 10].mapchip);
         g.Tap("Alert(Clone)", 10);
-        Go(g, 4, 8, 2, 10);
+        g.Go(4, 8, 2, 10);
         Assert.Equal(new[] { "0101" }, Ids(g));
         Assert.Equal(173, BattleFlag());
         Win(g, false);
@@ -144,7 +131,7 @@ public class BossTests
         foreach (var (id, cell, enemy, flag) in bosses)
         {
             var p = cell.Split(',').Select(int.Parse).ToArray();
-            Go(g, p[0], p[1], p[2], p[3]);
+            g.Go(p[0], p[1], p[2], p[3]);
             Assert.False(g.Has("MenuDungeon(Clone)/buttonUp"));   // the snake's cell by a wall
             TapObj(g, id, 40);
             Assert.Equal(new[] { enemy }, Ids(g));
@@ -163,7 +150,7 @@ public class BossTests
     public void KingItemsStartTheirFixedBattlesOnlyInTheirDungeon()
     {
         var g = Enter();
-        Go(g, 1, 0, 5, 5);
+        g.Go(1, 0, 5, 5);
         Use(g, DataBase.getItemDataId("5600"), 30);
         Assert.Equal("seNg", g.host.LastSound);
         Assert.False(g.Has("Battle(Clone)"), g.Show() + g.gm.windowMode);
@@ -175,7 +162,7 @@ public class BossTests
         Assert.Contains(Saved().itemData, i => i != null && i.id == "5600");   // saved before the fight, without the used one
         Assert.DoesNotContain(Saved().itemData, i => i != null && i.id == "5601");
         Win(g);
-        Go(g, 0, 0, 10, 10);
+        g.Go(0, 0, 10, 10);
         Use(g, Array.Find(g.player.itemData, i => i != null && i.id == "5600"), 60);
         Assert.Equal(new[] { "1000" }, Ids(g));
         g.NoErrors();
@@ -184,7 +171,7 @@ public class BossTests
     /// <summary>At the flag-11 tree (dungeon 4, floor 8) with its fight started.</summary>
     static Game Tree()
     {
-        var g = Go(Enter(), 4, 8, 8, 9);
+        var g = Enter().Go(4, 8, 8, 9);
         TapObj(g, "enemy_tree", 40);
         Assert.Equal(new[] { "0213" }, Ids(g));
         Assert.Equal(11, BattleFlag());
@@ -270,7 +257,7 @@ public class BossTests
     static string Floor(Game g) { return GameHost.Find("TextFloor").GetComponent<GUIText>().text; }
     static Game Stairs(Game g)
     {
-        Go(g, 50, 0, g.player.ijigenstep[0], g.player.ijigenstep[1]);
+        g.Go(50, 0, g.player.ijigenstep[0], g.player.ijigenstep[1]);
         return TapObj(g, "ijigen_step", 120);
     }
 
@@ -307,7 +294,7 @@ public class BossTests
         Assert.Equal("50,0,14,10", Place(g));
         Assert.Equal(new[] { 5, 10 }, g.player.ijigenstep);
         Assert.Same(party, g.player.ijigenbosschar);
-        Go(g, 50, 0, 5, 10);
+        g.Go(50, 0, 5, 10);
         Assert.False(g.Has("MenuDungeon(Clone)/buttonUp"));
         Assert.Null(MapObj("ijigen_step"));
         TapObj(g, "enemy_ijigenboss", 40);
@@ -368,7 +355,7 @@ public class BossTests
     public void CompletedFloorGivesTheNextFloorItsBonus()
     {
         var g = Enter(ijigen: true);
-        Go(g, 50, 0, 9, 9);
+        g.Go(50, 0, 9, 9);
         for (int x = 5; x < 15; x++) for (int y = 5; y < 15; y++) if (x != 10 || y != 9) g.player.ijigenautomap[x * 20 + y] = new MapData();
         Assert.Equal(0, g.player.ijigencomplete);
         g.Tap("MenuDungeon(Clone)/buttonDown", 60);

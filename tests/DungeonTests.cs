@@ -20,19 +20,6 @@ public class DungeonTests
         return g;
     }
 
-    /// <summary>Walks into a cell through the game's own move: the first arrow shown is pointed at it.</summary>
-    static Game Go(Game g, int d, int f, int x, int y, int after = 60)
-    {
-        string[] b = { "buttonUp", "buttonRight", "buttonDown", "buttonLeft" };
-        for (int k = 0; k < 4; k++)
-        {
-            if (!g.Has("MenuDungeon(Clone)/" + b[k])) continue;
-            var m = new[] { d, f, x, y, k };
-            if (k == 0) g.gm.move0 = m; else if (k == 1) g.gm.move1 = m; else if (k == 2) g.gm.move2 = m; else g.gm.move3 = m;
-            return g.Tap("MenuDungeon(Clone)/" + b[k], after);
-        }
-        throw new System.Exception("no arrow shown\n" + g.Show());
-    }
 
     static string Place(Game g) { return string.Join(",", g.player.placeData); }
 
@@ -104,14 +91,14 @@ public class DungeonTests
     [Fact]
     public void EdgeLinksLeadIntoOtherDungeons()
     {
-        var g = Go(Enter(), 0, 0, 10, 19);
+        var g = Enter().Go(0, 0, 10, 19);
         Assert.False(g.Has("MenuDungeon(Clone)/buttonRight"));   // right wall
         g.Tap("MenuDungeon(Clone)/buttonDown", 60).Tap("MenuDungeon(Clone)/buttonRight", 60);
         Assert.Equal("2,0,11,0,1", Place(g));
         Assert.Equal("dungeon2", g.host.Music);
         g.Tap("MenuDungeon(Clone)/buttonLeft", 60);
         Assert.Equal("0,0,11,19,3", Place(g));
-        Go(g, 3, 0, 19, 10).Tap("MenuDungeon(Clone)/buttonDown", 60);
+        g.Go(3, 0, 19, 10).Tap("MenuDungeon(Clone)/buttonDown", 60);
         Assert.Equal("3,1,0,10,2", Place(g));
         g.NoErrors();
     }
@@ -171,13 +158,13 @@ public class DungeonTests
     public void FloorTrapsFallTeleportAndPoisonGas()
     {
         var g = Enter();
-        Go(g, 4, 1, 13, 15, 20);
+        g.Go(4, 1, 13, 15, 20);
         Assert.Contains(T(g, "trap16"), g.Show());
         g.Wait(150);
         Assert.Equal("4,2,13,15", Place(g).Substring(0, 9));
         Assert.Equal(2, System.Array.Find(g.player.automap_mark, m => m != null && m.dungeon == 4 && m.floor == 1).maprecord[13 * 20 + 15].mapchip);
         Assert.True(g.Has("MenuDungeon(Clone)"));
-        Go(g, 4, 3, 11, 8, 20);
+        g.Go(4, 3, 11, 8, 20);
         Assert.Contains(T(g, "trap6"), g.Show());
         g.Wait(150);
         Assert.Equal(4, g.player.placeData[0]);
@@ -186,7 +173,7 @@ public class DungeonTests
         Assert.True(g.Has("MenuDungeon(Clone)"));
         var hero = g.player.teamData[0];
         int hp = hero.getHp();
-        Go(g, 1, 4, 9, 9, 80);
+        g.Go(1, 4, 9, 9, 80);
         Assert.Equal(3, g.player.zonestatus);
         Assert.True(hero.getHp() < hp);
         Assert.Equal(0, hero.status[3]);   // the gas poisons while the party is in it
@@ -205,7 +192,7 @@ public class DungeonTests
         Assert.Equal(8, System.Array.Find(g.player.automap_mark, m => m != null && m.dungeon == 0 && m.floor == 0).maprecord[16 * 20 + 6].mapchip);
         g.Tap("Alert(Clone)", 10);
         Assert.False(g.Has("Alert(Clone)"));
-        Go(g, 0, 0, 16, 6, 60);
+        g.Go(0, 0, 16, 6, 60);
         Assert.True(g.Has("Battle(Clone)"));
         Assert.Equal("battle_boss", g.host.Music);
         Assert.Equal("0016", g.player.enemyData[0].id);
@@ -229,7 +216,7 @@ public class DungeonTests
     public void ShortcutAsksForItsEventItemAndOpensOnlyWithTheRightOneThere()
     {
         var g = Enter();
-        Go(g, 1, 1, 3, 5);
+        g.Go(1, 1, 3, 5);
         TapObj(g, "hashigo1", 30);
         Assert.Equal("DgnUei", g.gm.windowMode);
         Assert.False(g.Has("MenuList(Clone)/list0"));   // nothing to use yet
@@ -269,12 +256,12 @@ public class DungeonTests
     {
         var g = Enter();
         g.player.eventflg[12] = 1;   // the snake is beaten: its gate is a stair
-        Go(g, 0, 0, 0, 11);
+        g.Go(0, 0, 0, 11);
         TapObj(g, "dungeon_step", 120);
         Assert.Equal("1,0,0,1", Place(g));
         Assert.Equal("dungeon1", g.host.Music);
         Assert.True(g.Has("MenuDungeon(Clone)"));
-        Go(g, 1, 2, 17, 3);
+        g.Go(1, 2, 17, 3);
         Assert.False(g.Has("MenuDungeon(Clone)/buttonUp"));
         TapObj(g, "enemy_slimeboss", 40);
         Assert.True(g.Has("Battle(Clone)"));
@@ -288,17 +275,17 @@ public class DungeonTests
     public void PickupsGoToTheEventItemsAndSignsAreRead()
     {
         var g = Enter();
-        Go(g, 1, 3, 0, 14);
+        g.Go(1, 3, 0, 14);
         TapObj(g, "item_pick", 10);
         Assert.Equal("5902", g.player.eventitemData[0].id);
         Assert.Equal(1, g.player.eventflg[50]);
         Assert.Contains(DataBase.getItemDataId("5902").name[1] + T(g, "eventitemget"), g.Show());
         Assert.Null(MapObj("item_pick"));
-        Go(g, 4, 4, 14, 2);
+        g.Go(4, 4, 14, 2);
         TapObj(g, "material_1", 10);
         Assert.Equal("5908", g.player.eventitemData[1].id);
         Assert.Equal(1, g.player.eventflg[60]);
-        Go(g, 0, 0, 11, 19);
+        g.Go(0, 0, 11, 19);
         TapObj(g, "board_forestalert1", 10);
         Assert.Contains(T(g, "board_forestalert1_1"), g.Show());
         g.NoErrors();
@@ -314,12 +301,12 @@ public class DungeonTests
         Assert.Equal(50, g.player.placeData[0]);
         Assert.Equal(1, g.player.ijigenlevel);
         g.player.ijigenlevel = g.player.ijigenmaxlevel = 4;
-        Go(g, 50, 0, g.player.ijigenstep[0], g.player.ijigenstep[1]);
+        g.Go(50, 0, g.player.ijigenstep[0], g.player.ijigenstep[1]);
         TapObj(g, "ijigen_step", 120);
         Assert.Equal(5, g.player.ijigenlevel);
         Assert.True(g.player.ijigenboss);
         Assert.Equal("50,0,14,10", Place(g));
-        Go(g, 50, 0, 5, 10);
+        g.Go(50, 0, 5, 10);
         TapObj(g, "enemy_ijigenboss", 40);
         Assert.True(g.Has("Battle(Clone)"));
         Assert.Equal(g.player.ijigenbosschar[0].id, g.player.enemyData[0].id);

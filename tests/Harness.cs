@@ -65,6 +65,21 @@ public class Game
         return this;
     }
 
+    /// <summary>Walks into a dungeon cell through the game's own move: the first arrow shown is
+    /// pointed at it.</summary>
+    public Game Go(int d, int f, int x, int y, int after = 60)
+    {
+        string[] b = { "buttonUp", "buttonRight", "buttonDown", "buttonLeft" };
+        for (int k = 0; k < 4; k++)
+        {
+            if (!Has("MenuDungeon(Clone)/" + b[k])) continue;
+            var m = new[] { d, f, x, y, k };
+            if (k == 0) gm.move0 = m; else if (k == 1) gm.move1 = m; else if (k == 2) gm.move2 = m; else gm.move3 = m;
+            return Tap("MenuDungeon(Clone)/" + b[k], after);
+        }
+        throw new Exception("no arrow shown\n" + Show());
+    }
+
     public void NoErrors()
     {
         Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
