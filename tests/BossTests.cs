@@ -33,18 +33,6 @@ public class BossTests
         });
         if (result) { g.Wait(10); g.Tap("ResultWindow(Clone)", 120); }
     }
-    static GameObject MapObj(string id)
-    {
-        foreach (var go in EngineLoop.ActiveObjects())
-            if (go.GetComponent<eventScript>() != null && go.GetComponent<eventScript>().id == id && go.transform.parent != null) return go;
-        return null;
-    }
-    static Game TapObj(Game g, string id, int after = 60)
-    {
-        var go = MapObj(id);
-        Assert.True(go != null, "no map object " + id + "\n" + g.Show());
-        return g.Tap(go.transform.parent.name + "/" + go.name, after);
-    }
     static int BattleFlag() { return (int)typeof(btlScript).GetField("eventflg", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GameObject.Find("Battle(Clone)").GetComponent<btlScript>()); }
     static string[] Ids(Game g) { return g.player.enemyData.Where(e => e != null).Select(e => e.id).ToArray(); }
     static PlayerData Saved() { return JsonMapper.ToObject<PlayerData>(PlayerPrefs.GetString("playerdata")); }
@@ -133,14 +121,14 @@ public class BossTests
             var p = cell.Split(',').Select(int.Parse).ToArray();
             g.Go(p[0], p[1], p[2], p[3]);
             Assert.False(g.Has("MenuDungeon(Clone)/buttonUp"));   // the snake's cell by a wall
-            TapObj(g, id, 40);
+            g.TapObj(id, 40);
             Assert.Equal(new[] { enemy }, Ids(g));
             Assert.Equal(flag, BattleFlag());
             Assert.Equal("battle_boss", g.host.Music);
             Win(g);
             Assert.Equal(1, g.player.eventflg[flag]);
-            Assert.Null(MapObj(id));
-            if (flag == 12) Assert.NotNull(MapObj("dungeon_step"));   // the gate opens
+            Assert.Null(Game.MapObj(id));
+            if (flag == 12) Assert.NotNull(Game.MapObj("dungeon_step"));   // the gate opens
             Assert.Equal(flag != 12, g.Has("MenuDungeon(Clone)/buttonUp"));
         }
         g.NoErrors();
@@ -172,7 +160,7 @@ public class BossTests
     static Game Tree()
     {
         var g = Enter().Go(4, 8, 8, 9);
-        TapObj(g, "enemy_tree", 40);
+        g.TapObj("enemy_tree", 40);
         Assert.Equal(new[] { "0213" }, Ids(g));
         Assert.Equal(11, BattleFlag());
         Assert.Equal("battle_boss", g.host.Music);
@@ -218,7 +206,7 @@ public class BossTests
         Assert.True(g.Has("Title(Clone)") && !g.Has("Ending(Clone)") && !g.Has("Team(Clone)"));
         Assert.Equal(1, Saved().eventflg[11]);
         g.Wait(200).Tap("Title(Clone)", 80);   // continues by the cut tree
-        Assert.NotNull(MapObj("cut_tree"));
+        Assert.NotNull(Game.MapObj("cut_tree"));
         g.NoErrors();
     }
 
@@ -258,7 +246,7 @@ public class BossTests
     static Game Stairs(Game g)
     {
         g.Go(50, 0, g.player.ijigenstep[0], g.player.ijigenstep[1]);
-        return TapObj(g, "ijigen_step", 120);
+        return g.TapObj("ijigen_step", 120);
     }
 
     [Fact]
@@ -296,18 +284,18 @@ public class BossTests
         Assert.Same(party, g.player.ijigenbosschar);
         g.Go(50, 0, 5, 10);
         Assert.False(g.Has("MenuDungeon(Clone)/buttonUp"));
-        Assert.Null(MapObj("ijigen_step"));
-        TapObj(g, "enemy_ijigenboss", 40);
+        Assert.Null(Game.MapObj("ijigen_step"));
+        g.TapObj("enemy_ijigenboss", 40);
         Assert.Equal(party.Where(e => e != null).Select(e => e.id), Ids(g));
         Assert.Equal("battle_boss", g.host.Music);
         Assert.True(g.player.ijigenboss);   // not before it is beaten
         Win(g);
         Assert.False(g.player.ijigenboss);
         Assert.Null(g.player.ijigenbosschar);
-        Assert.Null(MapObj("enemy_ijigenboss"));
+        Assert.Null(Game.MapObj("enemy_ijigenboss"));
         var wand = g.player.enemyChest.itemdata.First(i => i != null && i.id == "5506");
         Assert.Equal(6, wand.rare);
-        TapObj(g, "ijigen_step", 120);
+        g.TapObj("ijigen_step", 120);
         Assert.Equal(6, g.player.ijigenlevel);
         Assert.False(g.player.ijigenboss || BossLayout(g));
         Assert.NotNull(g.player.ijigenbosschar);   // a new boss party for the next one

@@ -199,38 +199,26 @@ public class DungeonTests
         g.NoErrors();
     }
 
-    static GameObject MapObj(string id)
-    {
-        foreach (var go in EngineLoop.ActiveObjects())
-            if (go.GetComponent<eventScript>() != null && go.GetComponent<eventScript>().id == id && go.transform.parent != null) return go;
-        return null;
-    }
-    static Game TapObj(Game g, string id, int after = 60)
-    {
-        var go = MapObj(id);
-        Assert.True(go != null, "no map object " + id + "\n" + g.Show());
-        return g.Tap(go.transform.parent.name + "/" + go.name, after);
-    }
 
     [Fact]
     public void ShortcutAsksForItsEventItemAndOpensOnlyWithTheRightOneThere()
     {
         var g = Enter();
         g.Go(1, 1, 3, 5);
-        TapObj(g, "hashigo1", 30);
+        g.TapObj("hashigo1", 30);
         Assert.Equal("DgnUei", g.gm.windowMode);
         Assert.False(g.Has("MenuList(Clone)/list0"));   // nothing to use yet
         g.Tap("MenuList(Clone)/button_cancel", 30);
         Assert.True(g.Has("MenuDungeon(Clone)"));
         g.player.addEventItem(DataBase.getItemDataId("5902"));   // pick
         g.player.addEventItem(DataBase.getItemDataId("5904"));   // wood
-        TapObj(g, "hashigo1", 30).Tap("MenuList(Clone)/list0", 10);
+        g.TapObj("hashigo1", 30).Tap("MenuList(Clone)/list0", 10);
         Assert.Contains(T(g, "eventitemtsukaenai"), g.Show());
         Assert.Equal(0, g.player.eventflg[101]);
         g.Tap("MenuList(Clone)/list1", 120);
         Assert.Equal(1, g.player.eventflg[101]);
         Assert.Equal("Dgn", g.gm.windowMode);
-        TapObj(g, "dungeon_step", 120);
+        g.TapObj("dungeon_step", 120);
         Assert.Equal("1,0,3,5", Place(g));
         g.Tap("MenuDungeon(Clone)/buttonCamp", 30).Tap("MenuCamp(Clone)/button#3", 30).Tap("MenuList(Clone)/list1", 10);
         Assert.Contains(T(g, "eventitemtsukaenai"), g.Show());   // the wood does nothing here
@@ -257,13 +245,13 @@ public class DungeonTests
         var g = Enter();
         g.player.eventflg[12] = 1;   // the snake is beaten: its gate is a stair
         g.Go(0, 0, 0, 11);
-        TapObj(g, "dungeon_step", 120);
+        g.TapObj("dungeon_step", 120);
         Assert.Equal("1,0,0,1", Place(g));
         Assert.Equal("dungeon1", g.host.Music);
         Assert.True(g.Has("MenuDungeon(Clone)"));
         g.Go(1, 2, 17, 3);
         Assert.False(g.Has("MenuDungeon(Clone)/buttonUp"));
-        TapObj(g, "enemy_slimeboss", 40);
+        g.TapObj("enemy_slimeboss", 40);
         Assert.True(g.Has("Battle(Clone)"));
         Assert.Equal("0402", g.player.enemyData[0].id);
         Assert.Equal(1, BattleFlag());
@@ -276,17 +264,17 @@ public class DungeonTests
     {
         var g = Enter();
         g.Go(1, 3, 0, 14);
-        TapObj(g, "item_pick", 10);
+        g.TapObj("item_pick", 10);
         Assert.Equal("5902", g.player.eventitemData[0].id);
         Assert.Equal(1, g.player.eventflg[50]);
         Assert.Contains(DataBase.getItemDataId("5902").name[1] + T(g, "eventitemget"), g.Show());
-        Assert.Null(MapObj("item_pick"));
+        Assert.Null(Game.MapObj("item_pick"));
         g.Go(4, 4, 14, 2);
-        TapObj(g, "material_1", 10);
+        g.TapObj("material_1", 10);
         Assert.Equal("5908", g.player.eventitemData[1].id);
         Assert.Equal(1, g.player.eventflg[60]);
         g.Go(0, 0, 11, 19);
-        TapObj(g, "board_forestalert1", 10);
+        g.TapObj("board_forestalert1", 10);
         Assert.Contains(T(g, "board_forestalert1_1"), g.Show());
         g.NoErrors();
     }
@@ -302,12 +290,12 @@ public class DungeonTests
         Assert.Equal(1, g.player.ijigenlevel);
         g.player.ijigenlevel = g.player.ijigenmaxlevel = 4;
         g.Go(50, 0, g.player.ijigenstep[0], g.player.ijigenstep[1]);
-        TapObj(g, "ijigen_step", 120);
+        g.TapObj("ijigen_step", 120);
         Assert.Equal(5, g.player.ijigenlevel);
         Assert.True(g.player.ijigenboss);
         Assert.Equal("50,0,14,10", Place(g));
         g.Go(50, 0, 5, 10);
-        TapObj(g, "enemy_ijigenboss", 40);
+        g.TapObj("enemy_ijigenboss", 40);
         Assert.True(g.Has("Battle(Clone)"));
         Assert.Equal(g.player.ijigenbosschar[0].id, g.player.enemyData[0].id);
         Assert.True(g.player.ijigenboss);   // kept until it is beaten (BossTests)
@@ -323,7 +311,7 @@ public class DungeonTests
         else if (kind == "blue") g.player.fixChest[g.player.fixChest.Length - 1] = c;
         else g.player.dungeonChest[System.Array.FindIndex(g.player.dungeonChest, x => x != null && x.place[0] == 0 && x.place[1] == 0)] = c;
         g.Tap("MenuDungeon(Clone)/buttonUp", 60);
-        TapObj(g, "chest_" + kind, 30);
+        g.TapObj("chest_" + kind, 30);
         Assert.Equal("DgnRmc", g.gm.windowMode);
         return c;
     }

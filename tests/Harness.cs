@@ -80,6 +80,20 @@ public class Game
         throw new Exception("no arrow shown\n" + Show());
     }
 
+    /// <summary>The dungeon's map object with that event id, or null.</summary>
+    public static GameObject MapObj(string id)
+    {
+        foreach (var go in EngineLoop.ActiveObjects())
+            if (go.GetComponent<eventScript>() != null && go.GetComponent<eventScript>().id == id && go.transform.parent != null) return go;
+        return null;
+    }
+    public Game TapObj(string id, int after = 60)
+    {
+        var go = MapObj(id);
+        Assert.True(go != null, "no map object " + id + "\n" + Show());
+        return Tap(go.transform.parent.name + "/" + go.name, after);
+    }
+
     public void NoErrors()
     {
         Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
