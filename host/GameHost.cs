@@ -101,9 +101,15 @@ public class GameHost
             if (string.IsNullOrEmpty(t)) t = g.GetComponent<Text>()?.text;
             if (!string.IsNullOrEmpty(t)) sb.Append(PathOf(g)).Append(": ").Append(t.Replace("\n", " / ")).Append('\n');
         }
-        sb.Append("music: ").Append(Music ?? "-").Append('\n');
-        sb.Append("sound: ").Append(LastSound ?? "-").Append('\n');
+        sb.Append("music: ").Append(Music ?? "-").Append(Muted("BGM(Clone)")).Append('\n');
+        sb.Append("sound: ").Append(LastSound ?? "-").Append(Muted("GameManager/SE")).Append('\n');
         return sb.ToString();
+    }
+
+    static string Muted(string name)
+    {
+        var s = GameObject.Find(name);
+        return s != null && s.GetComponent<AudioSource>().mute ? " (muted)" : "";
     }
 
     public string Music

@@ -40,6 +40,10 @@ public static class Scene
     {
         return n.Child(name, c => c.Add<MenuCommand>().Set("buttonid", id).Set("enabled", false).Box(x, y));
     }
+    // The purse: Money writes the player's money into its TextMesh every frame.
+    static Node Purse(this Node n) { return n.Child("Money", c => c.Add<TextMesh>().Add<Money>()); }
+    // The code pad's hidden trigger: ten taps on its collider.
+    static Node Cheat(this Node n) { return n.Child("Cheat", c => c.Add<MenuCommand>().Set("buttonid", "cheat").Box(9, 14)); }
     static Node Win() { return P("win_text").Child("text0", c => c.Add<TextMesh>()).Child("text1", c => c.Add<TextMesh>()).Child("text2", c => c.Add<TextMesh>()); }
     static Node Row<T>(string name, float y, float h) where T : Component { return P(name).Add<T>().Tap(new Rect(20, y, 280, h)); }
     static Node Timed(string name) { return P(name).Add<TimeDelete>().Set("time", 30); }
@@ -111,16 +115,16 @@ public static class Scene
 
         gm.reviewPrefab = P("MenuReview").Add<MenuReview>().Buttons("button_okreview", "button_noreview").go;
         gm.menuTown = P("MenuTown").Add<MenuTown>().Buttons("buttonGuild", "buttonInn", "buttonClinic", "buttonSetting", "buttonShop",
-            "buttonGate", "buttonHelp", "buttonDownload1", "buttonDownload2", "buttonDefenseBomb").go;
+            "buttonGate", "buttonHelp", "buttonDownload1", "buttonDownload2", "buttonDefenseBomb").Purse().go;
         gm.menuGuild = P("MenuGuild").Add<MenuGuild>().Buttons("buttonEntry", "buttonExit", "buttonSkill", "buttonTeam", "buttonChar",
             "buttonItem", "buttonEvent", "buttonJob", "buttonHelp").go;
-        gm.menuInn = P("MenuInn").Add<MenuInn>().Buttons("buttonExit", "buttonStay", "buttonStock", "buttonTake", "buttonHelp").go;
-        gm.menuClinic = P("MenuClinic").Add<MenuClinic>().Buttons("buttonExit", "buttonCure", "buttonHelp").go;
+        gm.menuInn = P("MenuInn").Add<MenuInn>().Buttons("buttonExit", "buttonStay", "buttonStock", "buttonTake", "buttonHelp").Purse().go;
+        gm.menuClinic = P("MenuClinic").Add<MenuClinic>().Buttons("buttonExit", "buttonCure", "buttonHelp").Purse().go;
         gm.menuShop = P("MenuShop").Add<MenuShop>().Cancel()
             .Command("buyweapon", "buyweapon", -8, 6).Command("buyarmor", "buyarmor", -4, 6).Command("buyshield", "buyshield", 0, 6)
             .Command("buyaccessory", "buyaccessory", 4, 6).Command("buyitem", "buyitem", 8, 6)
             .Command("sell", "sell", -8, 2).Command("judg", "judg", -4, 2).Command("modify", "modify", 0, 2)
-            .Command("changingroom", "changingroom", 4, 2).go;
+            .Command("changingroom", "changingroom", 4, 2).Purse().go;
         gm.menuItem = P("MenuItem").Add<MenuItems>().Own<MenuItems>("button_use", "button_buy", "button_sell", "button_equip",
             "button_modify", "button_remove", "button_extract", "button_dump").Cancel().go;
         gm.menuName = P("MenuName").Add<MenuName>().Add<textboxScript>().Own<MenuName>("button_male", "button_female").Cancel().go;
@@ -158,8 +162,7 @@ public static class Scene
         gm.menuMap = new[] { MenuMap(), MenuMap() };
         gm.menuChest = P("MenuChest").Add<MenuChest>().Set("baloon", P("Baloon_chest").Add<Animator>().go).go;
         gm.menuSetting = P("MenuSetting").Add<MenuSetting>().Own<MenuSetting>("button_backtitle", "button_sound", "button_language",
-            "button_type", "button_datasave", "button_datadelete", "button_helpsite").Cancel()
-            .Child("Cheat", c => c.Add<MenuCommand>().Set("buttonid", "cheat").Box(8, 12)).go;
+            "button_type", "button_datasave", "button_datadelete", "button_helpsite").Cancel().Cheat().go;
 
         var yubi = P("iconYubi").go;
         var ijou = P("MenuIjou").Add<MenuIjou>().Child("close", c => c.Add<MenuIjou>().Tap(new Rect(0, 0, 320, 480)));
@@ -269,7 +272,7 @@ public static class Scene
     {
         return P("MenuBattle").Add<MenuBattle>().Set("iconyubi", yubi).Set("markchar", P("MarkInfo").Add<GUITexture>().go).Set("baloon", baloon)
             .Own<MenuBattle>("button_damage", "button_defense", "button_useskill", "button_pos", "button_escape")
-            .Child("button", c => c.Add<MenuCommand>().Set("buttonid", "Uim").Tap()).go;
+            .Child("button", c => c.Add<MenuCommand>().Set("buttonid", "Uim").Tap()).Cheat().go;
     }
 
     static readonly Type[] art = { typeof(Sprite), typeof(Texture), typeof(Texture2D), typeof(AudioClip) };

@@ -28,6 +28,7 @@ public class MenuDebug : MonoBehaviour
     private void debugmode()
     {
         gmscript.playSe("touch");
+        gmscript.backWinstr();
 
         GameObject go = (GameObject)Instantiate(gmscript.debugPrefab);
         GameObject menu = (GameObject)Instantiate(gmscript.menuSetting);

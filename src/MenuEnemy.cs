@@ -63,6 +63,7 @@ public class MenuEnemy : MonoBehaviour
                 // "Enemy2" gives 2, so only indices 0 to 9 can be picked.
                 int i = int.Parse(x.Substring(x.Length - 1, 1));
                 CharData cd = gmscript.playerData.enemyData[i];
+                if (cd == null) return;
 
                 if (gmscript.getWinstr() == "Sde")//attack
                 {

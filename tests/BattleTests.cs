@@ -82,6 +82,39 @@ public class BattleTests
     }
 
     [Fact]
+    public void TapOnAJustFallenEnemyPicksNothing()
+    {
+        // a big first enemy: its box keeps a width while it shrinks until the next member's turn
+        var g = Fight(seed: 5, setup: x => { foreach (var e in DataBase.enemyData) if (e.group.Contains(1)) e.size = e.id == "0600" ? 16 : 4; });
+        Turn(g);
+        g.player.enemyData[0].hp = 1;
+        g.Tap("MenuBattle(Clone)/button_damage", 5).Tap("Enemy0", 1);
+        Turn(g);
+        Assert.Null(g.player.enemyData[0]);
+        g.Tap("MenuBattle(Clone)/button_damage", 5);
+        Assert.True(GameObject.Find("Enemy0").transform.localScale.x > 0);   // still shrinking away
+        g.Tap("Enemy0", 5);
+        Assert.Equal("BtlSde", g.gm.windowMode);
+        g.Tap("Enemy1", 60);
+        Assert.Equal("Btl", g.gm.windowMode);
+        g.NoErrors();
+    }
+
+    [Fact]
+    public void CodeEntryFromTheBattleMenuAndBack()
+    {
+        var g = Fight();
+        Turn(g);
+        for (int i = 0; i < 10; i++) g.Tap("MenuBattle(Clone)/Cheat", 2);
+        Assert.True(g.Has("MenuCode(Clone)") && !g.Has("MenuBattle(Clone)"));
+        Assert.Equal("BtlCht", g.gm.windowMode);
+        g.Tap("MenuCode(Clone)/cancel", 2);
+        Assert.True(g.Has("MenuBattle(Clone)"));
+        Assert.Equal("Btl", g.gm.windowMode);
+        g.NoErrors();
+    }
+
+    [Fact]
     public void DefendGuardsTheMember()
     {
         var g = Fight();

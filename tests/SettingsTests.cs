@@ -181,6 +181,9 @@ public class SettingsTests
         Assert.Contains(SystemInfo.operatingSystem, Overlay("debugtext1"));
         Assert.Equal(g.gm.log[0], Overlay("debuglog0"));
         Assert.True(g.Has("MenuSetting(Clone)"));
+        Assert.Equal("TwnStg", g.gm.windowMode);   // one tap leaves the settings
+        g.Tap("MenuSetting(Clone)/button_cancel", 20);
+        Assert.True(g.Has("MenuTown(Clone)"));
         g.NoErrors();
     }
 

@@ -203,6 +203,8 @@ public class TownTests
             Assert.True(g.Has("MenuShop(Clone)"));
         }
         Assert.Equal(5, g.player.getItemNum());
+        g.Tap("MenuShop(Clone)/button_cancel", 30);   // the purse on the town menu
+        Assert.Contains("MenuTown(Clone)/Money: " + g.player.money + "\n", g.Show());
         g.NoErrors();
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (not available here, not rebuilt): the engine's components and
 // assets. Display and sound components hold what the scripts set; nothing is drawn or played.
-// Art is missing: textures, sprites and clips are blank placeholders (a texture is 128x128).
+// Art is missing: textures, sprites and clips are blank placeholders (a texture is 256x256, so
+// every enemy size that the data uses keeps a box a tap can hit).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,8 +14,8 @@ namespace UnityEngine
     }
     public class Texture : Object
     {
-        public virtual int width { get { return 128; } }
-        public virtual int height { get { return 128; } }
+        public virtual int width { get { return 256; } }
+        public virtual int height { get { return 256; } }
     }
     public class Texture2D : Texture { }
     public class Sprite : Object { }

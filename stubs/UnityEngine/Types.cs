@@ -138,8 +138,9 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        /// <summary>The machine's real system; a test may set a phone's name.</summary>
-        public static string operatingSystem { get; set; } = System.Runtime.InteropServices.RuntimeInformation.OSDescription;
+        /// <summary>The environment variable GAME_OS when set (e.g. "Android OS 14"), else the
+        /// machine's real system; a test may set a phone's name.</summary>
+        public static string operatingSystem { get; set; } = System.Environment.GetEnvironmentVariable("GAME_OS") ?? System.Runtime.InteropServices.RuntimeInformation.OSDescription;
     }
 
     public static class Debug
