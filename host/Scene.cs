@@ -35,10 +35,10 @@ public static class Scene
     {
         return n.Child("button_cancel", c => c.Add<MenuCommand>().Set("buttonid", "cancel").Tap());
     }
-    // A MenuCommand that only supplies its buttonid to the collider path.
+    // A MenuCommand on a collider: a tap on it runs its own buttonid.
     static Node Command(this Node n, string name, string id, float x, float y)
     {
-        return n.Child(name, c => c.Add<MenuCommand>().Set("buttonid", id).Set("enabled", false).Box(x, y));
+        return n.Child(name, c => c.Add<MenuCommand>().Set("buttonid", id).Box(x, y));
     }
     // The purse: Money writes the player's money into its TextMesh every frame.
     static Node Purse(this Node n) { return n.Child("Money", c => c.Add<TextMesh>().Add<Money>()); }

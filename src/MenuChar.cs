@@ -345,7 +345,7 @@ public class MenuChar : MonoBehaviour {
 			}
 		}
 		
-		if(gmscript.category=="eq"){
+		if(gmscript.category=="eq" && (chardata.pos==0 || chardata.pos==1)){
 			for(int i=0;i<4;i++){
 				// Uses the root's eq panels and character, so every panel redraw goes through the
 				// root sheet.

@@ -47,9 +47,7 @@ public class MenuDebug : MonoBehaviour
         }
 
         int flagDataNo = 0;
-        // Only the upper bound is checked, so a negative number parses and then indexes eventflg
-        // out of range.
-        if (!int.TryParse(flagNo, out flagDataNo) || flagDataNo >= gmscript.playerData.eventflg.Length)
+        if (!int.TryParse(flagNo, out flagDataNo) || flagDataNo < 0 || flagDataNo >= gmscript.playerData.eventflg.Length)
         {
             transform.FindChild("Canvas/background/FlagStatus").GetComponent<Text>().text = "ERROR";
 
@@ -78,7 +76,7 @@ public class MenuDebug : MonoBehaviour
         int flagDataNo = 0;
         int flagDataValue = 0;
 
-        if (!int.TryParse(flagNo, out flagDataNo) || flagDataNo >= gmscript.playerData.eventflg.Length || !int.TryParse(flagValue, out flagDataValue))
+        if (!int.TryParse(flagNo, out flagDataNo) || flagDataNo < 0 || flagDataNo >= gmscript.playerData.eventflg.Length || !int.TryParse(flagValue, out flagDataValue))
         {
             gmscript.playSe("ng");
             return;
@@ -431,13 +429,17 @@ public class MenuDebug : MonoBehaviour
                 newcd.joblv[newcd.job] = 1;
 
                 int l = 0;
-                // If charData has no free slot, l equals Length and the write below throws.
                 for (l = 0; l < gmscript.playerData.charData.Length; l++)
                 {
                     if (gmscript.playerData.charData[l] == null)
                     {
                         break;
                     }
+                }
+                // A full roster ends the batch.
+                if (l == gmscript.playerData.charData.Length)
+                {
+                    return;
                 }
                 gmscript.playerData.charData[l] = newcd;
 

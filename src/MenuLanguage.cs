@@ -21,9 +21,8 @@ public class MenuLanguage : MonoBehaviour
 			Vector2 p = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			Collider2D col = Physics2D.OverlapPoint(p);
 
-			// Any collider hit continues, so a click on something other than the two buttons still
-			// saves and opens the title with the current language.
-			if(col)
+			// Only the two language buttons choose, save and open the title.
+			if(col && (col.gameObject.name == "Button_ja" || col.gameObject.name == "Button_en"))
 			{
 				GameObject clickobj = col.gameObject;
 

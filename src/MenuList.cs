@@ -68,6 +68,10 @@ public class MenuList : MonoBehaviour {
 			Destroy(GameObject.Find("loading(Clone)"));
 		}
 		
+		// Only the root makes the text windows; rows and buttons write to the root's.
+		if(menuscript != this){
+			return;
+		}
 		textbox = (GameObject)Instantiate(gmscript.winText);
 		textbox.transform.parent = this.gameObject.transform;
 
@@ -168,10 +172,9 @@ public class MenuList : MonoBehaviour {
 						listnum ++;
 					}				
 				}			
-				// The arithmetic is integer division before FloorToInt, so pagemax = (length-1)/5.
-				// Length 6 gives 1, which makes pages 0 and 1. The array here is one longer than
-				// the count, so the trailing null slot is included in the length.
-				gmscript.pagemax = Mathf.FloorToInt((itemdata.Length-1) / maxlist);
+				// The arithmetic is integer division before FloorToInt, so pagemax = (count-1)/5.
+				// The array here is one longer than the count; the trailing null slot makes no page.
+				gmscript.pagemax = Mathf.FloorToInt((listnum-1) / maxlist);
 				
 			}
 			UpdataDataBase();
@@ -209,10 +212,10 @@ public class MenuList : MonoBehaviour {
 					
 					gmscript.infocategory++;
 					
-					// The info view cycles from 1 to 4. Shop-style screens wrap back to 1 (price),
-					// and the others wrap back to 2, because they have no price view.
+					// The info view cycles from 1 to 4. Screens that start on the price view wrap
+					// back to 1, and the others wrap back to 2, because they have no price view.
 					if(gmscript.infocategory > 4){
-						if(gmscript.getWinstr() == "Bim" || gmscript.getWinstr() == "Sim" || gmscript.getWinstr() == "Smo" || gmscript.getWinstr() == "Jim"){
+						if(gmscript.getWinstr() == "Bim" || gmscript.getWinstr() == "Sim" || gmscript.getWinstr() == "Smo" || gmscript.getWinstr() == "Jim" || gmscript.getWinstr() == "Sro" || gmscript.getWinstr() == "Seo"){
 							gmscript.infocategory = 1;
 						}else{
 							gmscript.infocategory = 2;
@@ -1256,7 +1259,7 @@ public class MenuList : MonoBehaviour {
 				}
 			}
 			// The array holds one slot more than the matches, so the last slot stays null. pagemax
-			// is taken from the full length, so 5 matches give length 6 and pagemax 1.
+			// is taken from the matches, so 5 matches give pagemax 0.
 			itemdata = new ItemData[listnum+1];
 			listnum = 0;
 			for(int i=0;i<gmscript.playerData.itemData.Length;i++){	
@@ -1268,7 +1271,7 @@ public class MenuList : MonoBehaviour {
 				}
 			}
 			if(itemdata.Length != 0){
-				gmscript.pagemax = Mathf.FloorToInt((itemdata.Length-1) / maxlist);
+				gmscript.pagemax = Mathf.FloorToInt((listnum-1) / maxlist);
 			}
 		}
 		
@@ -1295,7 +1298,7 @@ public class MenuList : MonoBehaviour {
 				}
 			}
 			if(itemdata.Length != 0){
-				gmscript.pagemax = Mathf.FloorToInt((itemdata.Length-1) / maxlist);
+				gmscript.pagemax = Mathf.FloorToInt((listnum-1) / maxlist);
 			}
 		}
 		

@@ -30,9 +30,7 @@ public class MenuShop : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Unlike the other menus, this does not check isCommand, so taps count even while a
-		// command is locked.
-		if(telretia.getTouchDown(this.gameObject)){
+		if(telretia.getTouchDown(this.gameObject) && gmscript.isCommand){
 			if(this.gameObject.name=="button_buy"){
 				gmscript.playSe("touch");
 				gmscript.windowMode="shop_itembuy";

@@ -90,7 +90,7 @@ public class PlayerData
         //チュートリアル
         tutorial = 1;
         // 所持金
-        money = 1997997997;
+        money = 99999999;
 
         // イベントフラグ
         eventflg = new int[300];
@@ -255,7 +255,7 @@ public class PlayerData
         // This is a linear search by id and returns null when nothing matches.
         for (int i = 0; i < charData.Length; i++)
         {
-            if (charData[i].id == id)
+            if (charData[i] != null && charData[i].id == id)
             {
                 return charData[i];
             }
@@ -397,7 +397,7 @@ public class PlayerData
     {
         for (int i = 0; i < kinkoData.Length; i++)
         {
-            if (kinkoData[i].bag == bag)
+            if (kinkoData[i] != null && kinkoData[i].bag == bag)
             {
                 return kinkoData[i];
             }
@@ -408,7 +408,7 @@ public class PlayerData
     {
         for (int i = 0; i < kinkoData.Length; i++)
         {
-            if (kinkoData[i].bag == "" + bag)
+            if (kinkoData[i] != null && kinkoData[i].bag == "" + bag)
             {
                 kinkoData[i] = null;
                 break;

@@ -56,9 +56,9 @@ public class effectScript : MonoBehaviour {
 			// at frame 15 instead of 30.
 			if(count < 60 / speedhosei){
 				if(effectimg < 10){
-					// Each sprite frame is held for five Update calls, because effectcount counts
-					// 0 to 4 before effectimg advances.
-					if(effectcount < 4){
+					// Each sprite frame is held for five Update calls (three in auto mode), because
+					// effectcount counts 0 to 4 (0 to 2) before effectimg advances.
+					if(effectcount < 4 / speedhosei){
 						effectcount ++;
 					}
 					else{

@@ -80,7 +80,7 @@ public class ItemData  {
 			num3=this.quality*2;
 		}
 		int num4=0;
-		if(this.exp>0){
+		if(this.exp>0 && this.getNextExp()>0){
 			// exp/getNextExp is integer division, so this bonus is 0 until exp reaches the next
 			// threshold; then 20% of base per full step.
 			num4=(int)(this.at*(this.exp/this.getNextExp())*0.2f);
@@ -109,7 +109,7 @@ public class ItemData  {
 			num3=this.quality*2;
 		}
 		int num4=0;
-		if(this.exp>0){
+		if(this.exp>0 && this.getNextExp()>0){
 			num4=(int)(this.df*(this.exp/this.getNextExp())*0.2f);
 		}
 		int num5=0;
@@ -135,7 +135,7 @@ public class ItemData  {
 		}
 		
 		int num4=0;
-		if(this.exp>0){
+		if(this.exp>0 && this.getNextExp()>0){
 			num4=(int)(this.itl*(this.exp/this.getNextExp())*0.2f);
 		}
 		int num5=0;
@@ -155,7 +155,7 @@ public class ItemData  {
 	//技巧を計算する
 	public int getTcn(){
 		int num4=0;
-		if(this.exp>0){
+		if(this.exp>0 && this.getNextExp()>0){
 			num4=(int)(this.tcn*(this.exp/this.getNextExp())*0.2f);
 		}
 		int num5=0;
@@ -175,7 +175,7 @@ public class ItemData  {
 	//感性を計算する
 	public int getSpr(){
 		int num4=0;
-		if(this.exp>0){
+		if(this.exp>0 && this.getNextExp()>0){
 			num4=(int)(this.spr*(this.exp/this.getNextExp())*0.2f);
 		}
 		int num5=0;
@@ -195,7 +195,7 @@ public class ItemData  {
 	//魅力を計算する
 	public int getCh(){
 		int num4=0;
-		if(this.exp>0){
+		if(this.exp>0 && this.getNextExp()>0){
 			num4=(int)(this.ch*(this.exp/this.getNextExp())*0.2f);
 		}
 		int num5=0;

@@ -28,7 +28,7 @@ public class MenuCommand : MonoBehaviour {
 			Collider2D hit = Physics2D.OverlapPoint(touchPos);
 			if(hit){
 				GameObject obj = hit.gameObject;
-				if(obj.GetComponent<MenuCommand>() != null){
+				if(obj.GetComponent<MenuCommand>() == this){
 					
 					this.TouchEvent(obj.GetComponent<MenuCommand>().buttonid);
 				}

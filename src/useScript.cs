@@ -1167,6 +1167,8 @@ public class useScript : MonoBehaviour
 		if(Random.Range(0,100) < rate && target.getStatus(1) == 0){
 		    target.setStatus(11,5);
 	        target.sing = 0;
+		}else{
+	        result[0] = -2;
 		}
 		}
 		if(effect == "konran2_d"){

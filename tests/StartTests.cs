@@ -21,6 +21,7 @@ public class StartTests
         Assert.Equal("town", g.host.Music);
         Assert.Contains(DataBaseText.getText("letsgoguild", g.gm.systemData.language), g.Show());
         Assert.NotEqual("", PlayerPrefs.GetString("playerdata"));
+        Assert.Equal(99999999, g.player.getMoney());   // a new game's purse is within its cap
         g.NoErrors();
     }
 

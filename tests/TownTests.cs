@@ -192,6 +192,7 @@ public class TownTests
             var sold = Array.FindAll(DataBase.itemData, x => x.sell != 0 && x.item == cat && x.eve == -1);
             g.Tap("MenuShop(Clone)/" + buttons[cat], 30);
             Assert.Equal("TwnShpBim", g.gm.windowMode);
+            Assert.Equal(2, System.Linq.Enumerable.Count(EngineLoop.ActiveObjects(), o => o.name == "win_text(Clone)"));   // the list's own two
             Assert.Equal(Array.ConvertAll(sold[..Math.Min(5, sold.Length)], x => x.name[g.gm.systemData.language]), Rows(g));
             Assert.Equal("" + sold[0].price, Price(g, "list0"));
             int money = g.player.money;
