@@ -1,4 +1,4 @@
-// Battle (issue 9): from a dungeon encounter through the battle menu's taps, enemy and pet turns,
+// Battle: from a dungeon encounter through the battle menu's taps, enemy and pet turns,
 // resolution, the research card, the status popup, victory and defeat.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 10: floor and map bosses, kings, the final battle and the ending, the another world.
+// Floor and map bosses, kings, the final battle and the ending, the another world.
 using System;
 using System.Linq;
 using LitJson;

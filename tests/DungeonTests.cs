@@ -1,4 +1,4 @@
-// Issue 8: the dungeon's jobs, from the town gate, through the game's own scripts.
+// The dungeon's jobs, from the town gate, through the game's own scripts.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Issue 5: the guild's jobs (recruit, team, roster and sheet, equipment, skills, items, event
+// The guild's jobs (recruit, team, roster and sheet, equipment, skills, items, event
 // items, job change) through its menus, and the refusals their rules name.
 using System.Linq;
 using UnityEngine;

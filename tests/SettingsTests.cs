@@ -4,7 +4,7 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-// Issue 7: settings, code entry, debug menu, debug overlay, review prompt.
+// Settings, code entry, debug menu, debug overlay, review prompt.
 public class SettingsTests
 {
     static Game Settings(Game g) { return g.Tap("MenuTown(Clone)/buttonSetting", 20); }

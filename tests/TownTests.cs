@@ -1,4 +1,4 @@
-// Issue 6: the inn, the clinic and the shop, opened from the town menu with a recruited team.
+// The inn, the clinic and the shop, opened from the town menu with a recruited team.
 using System;
 using System.IO;
 using UnityEngine;
