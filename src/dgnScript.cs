@@ -79,7 +79,7 @@ public class dgnScript : MonoBehaviour {
 
 		playDungeonBgm(gmscript.playerData.placeData[0]);
 
-		GameObject dungeon = (GameObject)Instantiate(screenPrefab);
+		GameObject screen = (GameObject)Instantiate(screenPrefab);
 
 		moveScreen(gmscript.playerData.placeData, 4);
 	}
@@ -108,28 +108,28 @@ public class dgnScript : MonoBehaviour {
 				// The incoming room is "Screen(Clone)" and the outgoing one was renamed "screen"
 				// in moveScreen. Both must move by the same step so they stay edge to edge.
 				Vector3 pos = GameObject.Find("Screen(Clone)").transform.position;
-				Vector3 pos1 = GameObject.Find("screen").transform.position;
+				Vector3 oldpos = GameObject.Find("screen").transform.position;
 				// moveDirect is direct + 1. Direct 0 spawns the new screen 18 above the rest
 				// position, so value 1 slides both screens down; 2 slides left, 3 slides up and 4
 				// slides right.
 				if(moveDirect == 1){
 					pos.y = pos.y - speed;
-					pos1.y = pos1.y - speed;
+					oldpos.y = oldpos.y - speed;
 				}
 				if(moveDirect == 2){
 					pos.x = pos.x - speed;
-					pos1.x = pos1.x - speed;
+					oldpos.x = oldpos.x - speed;
 				}
 				if(moveDirect == 3){
 					pos.y = pos.y + speed;
-					pos1.y = pos1.y + speed;
+					oldpos.y = oldpos.y + speed;
 				}
 				if(moveDirect == 4){
 					pos.x = pos.x + speed;
-					pos1.x = pos1.x + speed;
+					oldpos.x = oldpos.x + speed;
 				}
 				GameObject.Find("Screen(Clone)").transform.position = pos;
-				GameObject.Find("screen").transform.position = pos1;
+				GameObject.Find("screen").transform.position = oldpos;
 				count++;
 			}
 			
@@ -191,9 +191,9 @@ public class dgnScript : MonoBehaviour {
 					//トラップ3-15-17-13
 					gmscript.recAutomap();
 
-					GameObject obj = (GameObject)Instantiate(MapObj_fall);
+					GameObject fall = (GameObject)Instantiate(MapObj_fall);
 
-					GameObject trapfalied = (GameObject)Instantiate(gmscript.winText);
+					GameObject trapfailed = (GameObject)Instantiate(gmscript.winText);
 
 					for(int m = 0; m < gmscript.playerData.automap_mark.Length; m++){
 						if(gmscript.playerData.automap_mark[m] != null && gmscript.playerData.automap_mark[m].dungeon == place[0] && gmscript.playerData.automap_mark[m].floor == place[1]){
@@ -206,7 +206,7 @@ public class dgnScript : MonoBehaviour {
 						}
 					}
 
-					gmscript.setTextbox(trapfalied, DataBaseText.getText("trapfailed", gmscript.systemData.language) + DataBaseText.getText("trap16", gmscript.systemData.language),
+					gmscript.setTextbox(trapfailed, DataBaseText.getText("trapfailed", gmscript.systemData.language) + DataBaseText.getText("trap16", gmscript.systemData.language),
 						string.Empty, string.Empty);
 					// The trap effect runs as a skill. Enemy "9999" is both user and target, and
 					// the critical rate is 0.
@@ -221,8 +221,8 @@ public class dgnScript : MonoBehaviour {
 
 					gmscript.DebugLog(gameObject.name + " Fall");
 
-					GameObject stat = (GameObject)Instantiate(gmscript.skillPrefab);
-					stat.GetComponent<useScript>().useSkill(usedata, false);
+					GameObject skillobj = (GameObject)Instantiate(gmscript.skillPrefab);
+					skillobj.GetComponent<useScript>().useSkill(usedata, false);
 				}
 				
 				else if( (place[0] == 4 && place[1] == 3 && place[2] == 11 && place[3] == 8) || (place[0] == 4 && place[1] == 3 && place[2] == 11 && place[3] == 10) 
@@ -231,7 +231,7 @@ public class dgnScript : MonoBehaviour {
 					//トラップ2-11-9-13
 					gmscript.recAutomap();
 
-					GameObject trapfalied = (GameObject)Instantiate(gmscript.winText);
+					GameObject trapfailed = (GameObject)Instantiate(gmscript.winText);
 
 					for(int m = 0; m < gmscript.playerData.automap_mark.Length; m++){
 						if(gmscript.playerData.automap_mark[m] != null && gmscript.playerData.automap_mark[m].dungeon == place[0] && gmscript.playerData.automap_mark[m].floor == place[1]){
@@ -241,7 +241,7 @@ public class dgnScript : MonoBehaviour {
 						}
 					}
 
-					gmscript.setTextbox(trapfalied, DataBaseText.getText("trapfailed", gmscript.systemData.language) + DataBaseText.getText("trap6", gmscript.systemData.language),
+					gmscript.setTextbox(trapfailed, DataBaseText.getText("trapfailed", gmscript.systemData.language) + DataBaseText.getText("trap6", gmscript.systemData.language),
 						string.Empty, string.Empty);
 					SkillData skill = DataBase.getSkillDataId("8005");	//トラップ：草
 					CharData targetChar = DataBase.getEnemyData("9999");
@@ -252,8 +252,8 @@ public class dgnScript : MonoBehaviour {
 					usedata[0].target = new CharData[]{targetChar};
 					usedata[0].criticalrate = 0;
 
-					GameObject stat = (GameObject)Instantiate(gmscript.skillPrefab);
-					stat.GetComponent<useScript>().useSkill(usedata, false);
+					GameObject skillobj = (GameObject)Instantiate(gmscript.skillPrefab);
+					skillobj.GetComponent<useScript>().useSkill(usedata, false);
 				}
 
 				//エンカウント
@@ -263,7 +263,7 @@ public class dgnScript : MonoBehaviour {
 					// never starts a random battle. The dungeon menu is shown instead.
 					if(gmscript.playerData.placeData[0] == 50 && gmscript.playerData.ijigenlevel % 5 == 0 && gmscript.playerData.ijigenlevel >= gmscript.playerData.ijigenmaxlevel){
 
-						GameObject clone2 = (GameObject)Instantiate(gmscript.menuDungeon[gmscript.systemData.buttontype]);
+						GameObject menu = (GameObject)Instantiate(gmscript.menuDungeon[gmscript.systemData.buttontype]);
 					}
 					else{
 						setEncount(null, "battle", -1);
@@ -312,8 +312,8 @@ public class dgnScript : MonoBehaviour {
 								usedata[0].useskill = skill;
 								usedata[0].user = gmscript.playerData.teamData[i];
 								usedata[0].target = new CharData[]{gmscript.playerData.teamData[i]};
-								GameObject stat = (GameObject)Instantiate(gmscript.skillPrefab);
-								stat.GetComponent<useScript>().useSkill(usedata, false);
+								GameObject skillobj = (GameObject)Instantiate(gmscript.skillPrefab);
+								skillobj.GetComponent<useScript>().useSkill(usedata, false);
 							}
 
 							//弱体カウント
@@ -373,7 +373,7 @@ public class dgnScript : MonoBehaviour {
 						
 					// The dungeon menu comes back after every quiet room. Battle and trap rooms
 					// leave the menu to their own flow.
-					GameObject clone2 = (GameObject)Instantiate(gmscript.menuDungeon[gmscript.systemData.buttontype]);
+					GameObject menu = (GameObject)Instantiate(gmscript.menuDungeon[gmscript.systemData.buttontype]);
 				}
 			}
 		}
@@ -388,13 +388,13 @@ public class dgnScript : MonoBehaviour {
 				GameObject.Find("Frame").transform.Rotate(0, 0, 10);
 
 				Vector3 scale = GameObject.Find("Screen(Clone)").transform.localScale;
-				Vector3 scale1 = GameObject.Find("Frame").transform.localScale;
+				Vector3 framescale = GameObject.Find("Frame").transform.localScale;
 				scale.x = scale.x - 0.05f;
 				scale.y = scale.y - 0.05f;
-				scale1.x = scale1.x - 0.05f;
-				scale1.y = scale1.y - 0.05f;
+				framescale.x = framescale.x - 0.05f;
+				framescale.y = framescale.y - 0.05f;
 				GameObject.Find("Screen(Clone)").transform.localScale = scale;
-				GameObject.Find("Frame").transform.localScale = scale1;
+				GameObject.Find("Frame").transform.localScale = framescale;
 
 				Vector3 pos = GameObject.Find("WalkChar0").transform.position;
 				// Each walker drifts to its own side and down. A member with pos 0 drops 0.05 less
@@ -450,10 +450,10 @@ public class dgnScript : MonoBehaviour {
 				for(int t = 0; t < 4; t++){
 					GameObject.Find("WalkChar" + t).GetComponent<walkScript>().turnWalk(0);
 				}
-				GameObject clone = (GameObject)Instantiate(gmscript.battlePrefab);
+				GameObject battle = (GameObject)Instantiate(gmscript.battlePrefab);
 				// The enemies and flag stored by setEncount are used here. Null enemies means a
 				// random battle, and -1 means no event flag.
-				clone.GetComponent<btlScript>().setBattle(fixenemydata, eventflg);
+				battle.GetComponent<btlScript>().setBattle(fixenemydata, eventflg);
 				Destroy(GameObject.Find("Screen(Clone)"));
 			}
 		}
