@@ -800,7 +800,7 @@ public class dgnScript : MonoBehaviour {
 			}
 		}
 
-		bool flg = false;
+		bool chestnear = false;
 		for(int i = sX; i < sX + mapRange * 2 + 1; i++){
 			for(int k = sY; k < sY + mapRange * 2 + 1; k++){
 				for(int m = 0; m < minichest.Length; m++){
@@ -818,7 +818,7 @@ public class dgnScript : MonoBehaviour {
 							}
 
 							if(!empty){
-								flg = true;
+								chestnear = true;
 							}
 						}
 					}
@@ -826,7 +826,7 @@ public class dgnScript : MonoBehaviour {
 			}
 		}
 		
-		if(flg){
+		if(chestnear){
 			obj_icon[index].transform.FindChild("mark").gameObject.GetComponent<GUITexture>().texture = iconalert;
 		}
 		else{
@@ -1181,8 +1181,8 @@ public class dgnScript : MonoBehaviour {
 						// or boss tile. getEventObj in probe mode (screen null) only reports a
 						// hit.
 						isDungeonNG = getEventObj(null, place);	//イベントがある場所ならtrueに
-						string[] bossdeta = alertBoss(place, 1);	//BOSSがいる場所ならtrueに
-						if(bossdeta != null){
+						string[] bossstate = alertBoss(place, 1);	//BOSSがいる場所ならtrueに
+						if(bossstate != null){
 							isDungeonNG = true;
 						}
 					}while(isDungeonNG);
@@ -1245,15 +1245,15 @@ public class dgnScript : MonoBehaviour {
 					
 					//初回の金
 					if(UnityEngine.Random.Range(0, 5) == 0){
-						ItemData itemdata1 = DataBase.getItemDataId("5800").getClone();
+						ItemData golditem = DataBase.getItemDataId("5800").getClone();
 						int gold = (int) ((placechestrate[2] * placechestrate[2] * 40 + 100) * UnityEngine.Random.Range(0.9f, 1.1f));
 						// The gold item's clone gets a name in every language, built from the
 						// amount and the localized "gold" text.
-						for(int j = 0; j < itemdata1.name.Length; j++){
-							itemdata1.name[j] = string.Empty + gold + DataBaseText.getText("gold", j);
+						for(int j = 0; j < golditem.name.Length; j++){
+							golditem.name[j] = string.Empty + gold + DataBaseText.getText("gold", j);
 						}
-						itemdata1.price = gold;
-						gmscript.playerData.dungeonChest[chestindex].itemdata[0] = itemdata1;
+						golditem.price = gold;
+						gmscript.playerData.dungeonChest[chestindex].itemdata[0] = golditem;
 						index++;
 					}
 
@@ -1280,21 +1280,21 @@ public class dgnScript : MonoBehaviour {
 						if(gmscript.playerData.dungeonChest[chestindex].itemdata[l].id.Substring(0, 1) == "1"
 							|| gmscript.playerData.dungeonChest[chestindex].itemdata[l].id.Substring(0, 1) == "2" || gmscript.playerData.dungeonChest[chestindex].itemdata[l].id.Substring(0, 1) == "3"){
 
-							int quarity = 0;
+							int quality = 0;
 					
 							// The rate is clamped to 3 to 10, and the quality roll is Range(0,
 							// rate). A roll of 0 keeps the clone's quality, so a higher rate means
 							// more chances of a non-zero quality.
-							int quarityrate = placechestrate[0] - gmscript.playerData.dungeonChest[chestindex].itemdata[l].rare;	//出る率: レア度が低いほど高い
-							if(quarityrate < 3){
-								quarityrate = 3;
+							int qualityrate = placechestrate[0] - gmscript.playerData.dungeonChest[chestindex].itemdata[l].rare;	//出る率: レア度が低いほど高い
+							if(qualityrate < 3){
+								qualityrate = 3;
 							}
-							if(quarityrate > 10){
-								quarityrate = 10;
+							if(qualityrate > 10){
+								qualityrate = 10;
 							}
-							quarity = UnityEngine.Random.Range(0, quarityrate);
-							if(quarity != 0){
-								gmscript.playerData.dungeonChest[chestindex].itemdata[l].quality = quarity;
+							quality = UnityEngine.Random.Range(0, qualityrate);
+							if(quality != 0){
+								gmscript.playerData.dungeonChest[chestindex].itemdata[l].quality = quality;
 							}
 						}
 						gmscript.playerData.dungeonChest[chestindex].itemdata[l].jg = 0;
