@@ -79,7 +79,7 @@ public class dgnScript : MonoBehaviour {
 
 		playDungeonBgm(gmscript.playerData.placeData[0]);
 
-		GameObject screen = (GameObject)Instantiate(screenPrefab);
+		GameObject screen = Instantiate(screenPrefab);
 
 		moveScreen(gmscript.playerData.placeData, 4);
 	}
@@ -191,9 +191,9 @@ public class dgnScript : MonoBehaviour {
 					//トラップ3-15-17-13
 					gmscript.recAutomap();
 
-					GameObject fall = (GameObject)Instantiate(MapObj_fall);
+					GameObject fall = Instantiate(MapObj_fall);
 
-					GameObject trapfailed = (GameObject)Instantiate(gmscript.winText);
+					GameObject trapfailed = Instantiate(gmscript.winText);
 
 					for(int m = 0; m < gmscript.playerData.automap_mark.Length; m++){
 						if(gmscript.playerData.automap_mark[m] != null && gmscript.playerData.automap_mark[m].dungeon == place[0] && gmscript.playerData.automap_mark[m].floor == place[1]){
@@ -221,7 +221,7 @@ public class dgnScript : MonoBehaviour {
 
 					gmscript.DebugLog(gameObject.name + " Fall");
 
-					GameObject skillobj = (GameObject)Instantiate(gmscript.skillPrefab);
+					GameObject skillobj = Instantiate(gmscript.skillPrefab);
 					skillobj.GetComponent<useScript>().useSkill(usedata, false);
 				}
 				
@@ -231,7 +231,7 @@ public class dgnScript : MonoBehaviour {
 					//トラップ2-11-9-13
 					gmscript.recAutomap();
 
-					GameObject trapfailed = (GameObject)Instantiate(gmscript.winText);
+					GameObject trapfailed = Instantiate(gmscript.winText);
 
 					for(int m = 0; m < gmscript.playerData.automap_mark.Length; m++){
 						if(gmscript.playerData.automap_mark[m] != null && gmscript.playerData.automap_mark[m].dungeon == place[0] && gmscript.playerData.automap_mark[m].floor == place[1]){
@@ -252,7 +252,7 @@ public class dgnScript : MonoBehaviour {
 					usedata[0].target = new CharData[]{targetChar};
 					usedata[0].criticalrate = 0;
 
-					GameObject skillobj = (GameObject)Instantiate(gmscript.skillPrefab);
+					GameObject skillobj = Instantiate(gmscript.skillPrefab);
 					skillobj.GetComponent<useScript>().useSkill(usedata, false);
 				}
 
@@ -263,7 +263,7 @@ public class dgnScript : MonoBehaviour {
 					// never starts a random battle. The dungeon menu is shown instead.
 					if(gmscript.playerData.placeData[0] == 50 && gmscript.playerData.ijigenlevel % 5 == 0 && gmscript.playerData.ijigenlevel >= gmscript.playerData.ijigenmaxlevel){
 
-						GameObject menu = (GameObject)Instantiate(gmscript.menuDungeon[gmscript.systemData.buttontype]);
+						GameObject menu = Instantiate(gmscript.menuDungeon[gmscript.systemData.buttontype]);
 					}
 					else{
 						setEncount(null, "battle", -1);
@@ -312,7 +312,7 @@ public class dgnScript : MonoBehaviour {
 								usedata[0].useskill = skill;
 								usedata[0].user = gmscript.playerData.teamData[i];
 								usedata[0].target = new CharData[]{gmscript.playerData.teamData[i]};
-								GameObject skillobj = (GameObject)Instantiate(gmscript.skillPrefab);
+								GameObject skillobj = Instantiate(gmscript.skillPrefab);
 								skillobj.GetComponent<useScript>().useSkill(usedata, false);
 							}
 
@@ -373,7 +373,7 @@ public class dgnScript : MonoBehaviour {
 						
 					// The dungeon menu comes back after every quiet room. Battle and trap rooms
 					// leave the menu to their own flow.
-					GameObject menu = (GameObject)Instantiate(gmscript.menuDungeon[gmscript.systemData.buttontype]);
+					GameObject menu = Instantiate(gmscript.menuDungeon[gmscript.systemData.buttontype]);
 				}
 			}
 		}
@@ -450,7 +450,7 @@ public class dgnScript : MonoBehaviour {
 				for(int t = 0; t < 4; t++){
 					GameObject.Find("WalkChar" + t).GetComponent<walkScript>().turnWalk(0);
 				}
-				GameObject battle = (GameObject)Instantiate(gmscript.battlePrefab);
+				GameObject battle = Instantiate(gmscript.battlePrefab);
 				// The enemies and flag stored by setEncount are used here. Null enemies means a
 				// random battle, and -1 means no event flag.
 				battle.GetComponent<btlScript>().setBattle(fixenemydata, eventflg);
@@ -708,7 +708,7 @@ public class dgnScript : MonoBehaviour {
 
 			gmscript.playSe("alertboss");
 
-			GameObject alert = (GameObject)Instantiate(bossalert);
+			GameObject alert = Instantiate(bossalert);
 
 			gmscript.playerData.eventflg[int.Parse(bossstate[0])] = 1;
 
@@ -910,7 +910,7 @@ public class dgnScript : MonoBehaviour {
 			// The outgoing screen is renamed so Find("Screen(Clone)") from here on returns the
 			// incoming one. Update destroys it by this name.
 			screen.name = "screen";
-			screen = (GameObject)Instantiate(screenPrefab);
+			screen = Instantiate(screenPrefab);
 			// The rest position is (0, 5). New screens spawn 18 units away (y 23, x 18, y -13, x
 			// -18), opposite to the slide direction.
 			screen.transform.position = new Vector3(0, 23, 0);
@@ -918,19 +918,19 @@ public class dgnScript : MonoBehaviour {
 
 		if(direct == 1){
 			screen.name = "screen";
-			screen = (GameObject)Instantiate(screenPrefab);
+			screen = Instantiate(screenPrefab);
 			screen.transform.position = new Vector3(18, 5, 0);
 		}
 
 		if(direct == 2){
 			screen.name = "screen";
-			screen = (GameObject)Instantiate(screenPrefab);
+			screen = Instantiate(screenPrefab);
 			screen.transform.position = new Vector3(0, -13, 0);
 		}
 
 		if(direct == 3){
 			screen.name = "screen";
-			screen = (GameObject)Instantiate(screenPrefab);
+			screen = Instantiate(screenPrefab);
 			screen.transform.position = new Vector3(-18, 5, 0);
 		}
 
@@ -2416,7 +2416,7 @@ public class dgnScript : MonoBehaviour {
 			return true;
 		}
 
-		GameObject clone = (GameObject)Instantiate(mapobj);
+		GameObject clone = Instantiate(mapobj);
 		Vector3 pos = screen.transform.position;
 		pos.x = pos.x + x;
 		pos.y = pos.y + y;
