@@ -675,12 +675,12 @@ public class btlScript : MonoBehaviour {
 						int oldtime = 30;
 						GameObject[] newobjs = new GameObject[]{gmscript.dungeonPrefab,gmscript.teamPrefab};
 						int newtime = 20;
-						string windowname = null;
+						string bgm = null;
 						GameObject[] menus = new GameObject[]{gmscript.menuDungeon[gmscript.systemData.buttontype]};
-						int num = 0;
-						string talkname = null;
+						int menutime = 0;
+						string menubgm = null;
 						GameObject[] delobj = new GameObject[]{GameObject.Find("Battle(Clone)"),GameObject.Find("ResultWindow(Clone)")};
-						gmscript.ShiftScreen(oldobjs,oldtime,newobjs,newtime,windowname,menus,num,talkname,delobj,false,true);
+						gmscript.ShiftScreen(oldobjs,oldtime,newobjs,newtime,bgm,menus,menutime,menubgm,delobj,false,true);
 					}
 				}
 				
@@ -753,12 +753,12 @@ public class btlScript : MonoBehaviour {
 					int oldtime = 30;
 					GameObject[] newobjs = new GameObject[]{gmscript.townPrefab};
 					int newtime = 20;
-					string windowname = "town";
+					string bgm = "town";
 					GameObject[] menus = new GameObject[]{gmscript.menuTown};
-					int num = 0;
-					string talkname = null;
+					int menutime = 0;
+					string menubgm = null;
 					GameObject[] delobj = new GameObject[]{GameObject.Find("Battle(Clone)"),GameObject.Find("ResultWindow(Clone)")};
-					gmscript.ShiftScreen(oldobjs,oldtime,newobjs,newtime,windowname,menus,num,talkname,delobj,false,true);
+					gmscript.ShiftScreen(oldobjs,oldtime,newobjs,newtime,bgm,menus,menutime,menubgm,delobj,false,true);
 					
 				}
 				
@@ -1419,12 +1419,12 @@ public class btlScript : MonoBehaviour {
 					int oldtime = 30;
 					GameObject[] newobjs = new GameObject[]{gmscript.dungeonPrefab,gmscript.teamPrefab};
 					int newtime = 20;
-					string windowname = null;
+					string bgm = null;
 					GameObject[] menus = new GameObject[]{gmscript.menuDungeon[gmscript.systemData.buttontype]};
-					int num = 0;
-					string talkname = null;
+					int menutime = 0;
+					string menubgm = null;
 					GameObject[] delobj = new GameObject[]{GameObject.Find("TeamInfo"),GameObject.Find("button_auto")};
-					gmscript.ShiftScreen(oldobjs,oldtime,newobjs,newtime,windowname,menus,num,talkname,delobj,false,true);
+					gmscript.ShiftScreen(oldobjs,oldtime,newobjs,newtime,bgm,menus,menutime,menubgm,delobj,false,true);
 					
 				}
 				
