@@ -431,8 +431,8 @@ public class btlScript : MonoBehaviour {
 						usds[0].user = ccdata;
 						usds[0].target = new CharData[1];
 						
-						GameObject objs = Instantiate(gmscript.skillPrefab);
-						objs.GetComponent<useScript>().useSkill(usds,false);
+						GameObject skillobj = Instantiate(gmscript.skillPrefab);
+						skillobj.GetComponent<useScript>().useSkill(usds,false);
 					}
 					bool kamisama = false;
 					for(int i = 0;i < gmscript.playerData.teamData.Length;i++){
@@ -450,8 +450,8 @@ public class btlScript : MonoBehaviour {
 						usds[0].user = ccdata;
 						usds[0].target = new CharData[1];
 						
-						GameObject objs = Instantiate(gmscript.skillPrefab);
-						objs.GetComponent<useScript>().useSkill(usds,false);
+						GameObject skillobj = Instantiate(gmscript.skillPrefab);
+						skillobj.GetComponent<useScript>().useSkill(usds,false);
 					}
 				}
 				
@@ -874,8 +874,8 @@ public class btlScript : MonoBehaviour {
 							usds[0].user = actionchar;
 							usds[0].target = new CharData[]{actionchar};
 							
-							GameObject objs = Instantiate(gmscript.skillPrefab);
-							objs.GetComponent<useScript>().useSkill(usds,false);
+							GameObject skillobj = Instantiate(gmscript.skillPrefab);
+							skillobj.GetComponent<useScript>().useSkill(usds,false);
 							
 							ispoison = true;
 							count = 0;
@@ -901,8 +901,8 @@ public class btlScript : MonoBehaviour {
 							usds[0].user = actionchar;
 							usds[0].target = new CharData[]{actionchar};
 							
-							GameObject objs = Instantiate(gmscript.skillPrefab);
-							objs.GetComponent<useScript>().useSkill(usds,false);
+							GameObject skillobj = Instantiate(gmscript.skillPrefab);
+							skillobj.GetComponent<useScript>().useSkill(usds,false);
 							
 							issaisei = true;
 							count = 0;
@@ -927,8 +927,8 @@ public class btlScript : MonoBehaviour {
 							usds[0].user = actionchar;
 							usds[0].target = new CharData[]{actionchar};
 							
-							GameObject objs = Instantiate(gmscript.skillPrefab);
-							objs.GetComponent<useScript>().useSkill(usds,false);
+							GameObject skillobj = Instantiate(gmscript.skillPrefab);
+							skillobj.GetComponent<useScript>().useSkill(usds,false);
 							
 							isgenki = true;
 							count = 0;
@@ -949,8 +949,8 @@ public class btlScript : MonoBehaviour {
 						usds[0].user = actionchar;
 						usds[0].target = new CharData[]{actionchar};
 						
-						GameObject objs = Instantiate(gmscript.skillPrefab);
-						objs.GetComponent<useScript>().useSkill(usds,false);
+						GameObject skillobj = Instantiate(gmscript.skillPrefab);
+						skillobj.GetComponent<useScript>().useSkill(usds,false);
 						
 						isiyashi = true;
 						count = 0;
@@ -1222,7 +1222,7 @@ public class btlScript : MonoBehaviour {
 								
 								CharData target = tauntdata[Random.Range(0,tauntdata.Length)];
 								
-								GameObject objs = Instantiate(enemyWin);
+								GameObject winobj = Instantiate(enemyWin);
 								
 								action = DataBaseText.getText("attack",gmscript.systemData.language);
 								
@@ -1231,7 +1231,7 @@ public class btlScript : MonoBehaviour {
 								//前回のスキルを保存
 								actionchar.preskill = selectskill;
 								
-								GameObject objs = Instantiate(enemyWin);
+								GameObject winobj = Instantiate(enemyWin);
 								
 								action = DataBase.getSkillDataId(selectskill).name[gmscript.systemData.language];
 								
@@ -1311,14 +1311,14 @@ public class btlScript : MonoBehaviour {
 							if(selectskill == "0000"){
 								CharData target = alldata[Random.Range(0,alldata.Length)];
 								
-								GameObject objs = Instantiate(enemyWin);
+								GameObject winobj = Instantiate(enemyWin);
 								
 								action = DataBaseText.getText("attack",gmscript.systemData.language);
 								
 								actionAttack(target);
 							}else{
 								
-								GameObject objs = Instantiate(enemyWin);
+								GameObject winobj = Instantiate(enemyWin);
 								
 								action = DataBase.getSkillDataId(selectskill).name[gmscript.systemData.language];
 								
