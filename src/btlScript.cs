@@ -1692,21 +1692,21 @@ public class btlScript : MonoBehaviour {
 							}
 							
 							
-							int num = 0;
+							int itemnum = 0;
 							
 							for(int j = 0;j < DataBase.itemData.Length;j++){
 								if(DataBase.itemData[j].drop == 1 && DataBase.itemData[j].rare >= droplevel && DataBase.itemData[j].rare <= level){
-									num++;
+									itemnum++;
 								}
 							}
 							
-							ItemData[] items = new ItemData[num];
+							ItemData[] items = new ItemData[itemnum];
 
-							num = 0;
+							itemnum = 0;
 							for(int j = 0;j < DataBase.itemData.Length;j++){
 								if(DataBase.itemData[j].drop == 1 && DataBase.itemData[j].rare >= droplevel && DataBase.itemData[j].rare <= level){
-									items[num] = DataBase.itemData[j];
-									num++;
+									items[itemnum] = DataBase.itemData[j];
+									itemnum++;
 								}
 							}
 							
@@ -1762,31 +1762,31 @@ public class btlScript : MonoBehaviour {
 				}
 			}
 			
-			// isbosslost checks HP above 0 on team members only, so pets alone cannot keep the
+			// isteamdown checks HP above 0 on team members only, so pets alone cannot keep the
 			// battle going.
-			bool isbosslost = true;
+			bool isteamdown = true;
 			
 			for(int i = 0;i < gmscript.playerData.teamData.Length;i++){
 				if(gmscript.playerData.teamData[i] != null && gmscript.playerData.teamData[i].getHp() > 0){
-					isbosslost = false;
+					isteamdown = false;
 				}
 			}
 			
-			bool isbosswin = true;
+			bool isenemygone = true;
 			
 			for(int i = 0;i < gmscript.playerData.enemyData.Length;i++){
 				if(gmscript.playerData.enemyData[i] != null){
-					isbosswin = false;
+					isenemygone = false;
 				}
 			}
 			
 			//勝敗判定
-			if(isbosslost){
+			if(isteamdown){
 				islost = true;
 				return;
 			}
 			
-			if(isbosswin){
+			if(isenemygone){
 				iswin = true;
 				return;
 			}
@@ -1928,26 +1928,26 @@ public class btlScript : MonoBehaviour {
 				
 				for(int i = 0;i < gmscript.playerData.teamData.Length;i++){
 					if(gmscript.playerData.teamData[i] != null && gmscript.playerData.teamData[i].getStatus(1) == 0){
-						int temp = gmscript.playerData.teamData[i].getSpr();
+						int spr = gmscript.playerData.teamData[i].getSpr();
 						// Each tick adds a fixed 1000 plus a random 0..spr-1, so speed only adds
 						// variance on top of a base that is the same for everyone. With spr 200,
 						// an actor passes 10000 after ten ticks in most cases, and a faster actor
 						// only sometimes gets ahead.
-						gmscript.playerData.teamData[i].ap = 1000 + gmscript.playerData.teamData[i].ap + Random.Range(0,temp);//spr依存だとFFみたいになる。
+						gmscript.playerData.teamData[i].ap = 1000 + gmscript.playerData.teamData[i].ap + Random.Range(0,spr);//spr依存だとFFみたいになる。
 					}
 				}
 				
 				for(int i = 0;i < gmscript.playerData.petData.Length;i++){
 					if(gmscript.playerData.petData[i] != null){
-						int temp = gmscript.playerData.petData[i].getSpr();
-						gmscript.playerData.petData[i].ap = 1000 + gmscript.playerData.petData[i].ap + Random.Range(0,temp);//spr依存だとFFみたいになる。
+						int spr = gmscript.playerData.petData[i].getSpr();
+						gmscript.playerData.petData[i].ap = 1000 + gmscript.playerData.petData[i].ap + Random.Range(0,spr);//spr依存だとFFみたいになる。
 					}
 				}
 				
 				for(int i = 0;i < gmscript.playerData.enemyData.Length;i++){
 					if(gmscript.playerData.enemyData[i] != null){
-						int temp = gmscript.playerData.enemyData[i].getSpr();
-						gmscript.playerData.enemyData[i].ap = 1000 + gmscript.playerData.enemyData[i].ap + Random.Range(0,temp);
+						int spr = gmscript.playerData.enemyData[i].getSpr();
+						gmscript.playerData.enemyData[i].ap = 1000 + gmscript.playerData.enemyData[i].ap + Random.Range(0,spr);
 					}
 				}
 				
