@@ -139,7 +139,7 @@ public class btlScript : MonoBehaviour {
 					// slot 0 with no gaps.
 					if(maxsize >= 4){
 
-						int count = 0;
+						int tries = 0;
 
 						while(true){
 							
@@ -163,11 +163,11 @@ public class btlScript : MonoBehaviour {
 								iscreate = true;
 							}
 
-							count++;
+							tries++;
 							
 							// The cap of 10000 draws stops the loop when no listed enemy fits the
 							// remaining budget. That slot then stays empty and spawning stops.
-							if(iscreate || count > 10000) break;
+							if(iscreate || tries > 10000) break;
 
 						}
 					}
@@ -415,11 +415,11 @@ public class btlScript : MonoBehaviour {
 				if(count == 90){
 					//戦闘終了後秒歌復活を使用する
 					bool sung = false;
-					CharData ccdata = null;
+					CharData userchar = null;
 					for(int i = 0;i < gmscript.playerData.teamData.Length;i++){
 						if(gmscript.playerData.teamData[i] != null && gmscript.playerData.teamData[i].getStatus(1) == 0 && gmscript.playerData.teamData[i].job == 3){
 							sung = true;
-							ccdata = gmscript.playerData.teamData[i];
+							userchar = gmscript.playerData.teamData[i];
 						}
 					}
 					if(sung){
@@ -428,7 +428,7 @@ public class btlScript : MonoBehaviour {
 						UseSkillData[] usds = new UseSkillData[1];
 						usds[0] = new UseSkillData();
 						usds[0].useskill = sung_skill;
-						usds[0].user = ccdata;
+						usds[0].user = userchar;
 						usds[0].target = new CharData[1];
 						
 						GameObject skillobj = Instantiate(gmscript.skillPrefab);
@@ -438,7 +438,7 @@ public class btlScript : MonoBehaviour {
 					for(int i = 0;i < gmscript.playerData.teamData.Length;i++){
 						if(gmscript.playerData.teamData[i] != null && gmscript.playerData.teamData[i].getStatus(1) == 0 && gmscript.playerData.teamData[i].job == 6){
 							kamisama = true;
-							ccdata = gmscript.playerData.teamData[i];
+							userchar = gmscript.playerData.teamData[i];
 						}
 					}
 					if(kamisama){
@@ -447,7 +447,7 @@ public class btlScript : MonoBehaviour {
 						UseSkillData[] usds = new UseSkillData[1];
 						usds[0] = new UseSkillData();
 						usds[0].useskill = hosyu_skill;
-						usds[0].user = ccdata;
+						usds[0].user = userchar;
 						usds[0].target = new CharData[1];
 						
 						GameObject skillobj = Instantiate(gmscript.skillPrefab);
@@ -1243,8 +1243,8 @@ public class btlScript : MonoBehaviour {
 							}
 						}else{
 							
-							CharData[] alldata2 = gmscript.getAllCharData();
-							CharData selectchar = alldata2[Random.Range(0,alldata2.Length)];
+							CharData[] allchars = gmscript.getAllCharData();
+							CharData selectchar = allchars[Random.Range(0,allchars.Length)];
 							
 							GameObject.Find("Battle(Clone)").GetComponent<btlScript>().actionAttack(selectchar);
 						}
@@ -1338,8 +1338,8 @@ public class btlScript : MonoBehaviour {
 							}
 						}else{
 							
-							CharData[] alldata2 = gmscript.getAllCharData();
-							CharData selectchar = alldata2[Random.Range(0,alldata2.Length)];
+							CharData[] allchars = gmscript.getAllCharData();
+							CharData selectchar = allchars[Random.Range(0,allchars.Length)];
 							
 							GameObject.Find("Battle(Clone)").GetComponent<btlScript>().actionAttack(selectchar);
 						}
@@ -1958,7 +1958,7 @@ public class btlScript : MonoBehaviour {
 
 
 
-	public void actionAttack(CharData enemydata){
+	public void actionAttack(CharData target){
 
 		//装備武器の数を確認
 		int arraynum = 0;
@@ -2012,9 +2012,9 @@ public class btlScript : MonoBehaviour {
 						// pow 200 at 150 gives 300.
 						skilldata[arraynum].useskill.power[0] = (int)(pow * (skilldata[arraynum].useskill.power[0] * 0.01));
 						skilldata[arraynum].user = actionchar;
-						skilldata[arraynum].target = new CharData[]{enemydata};
+						skilldata[arraynum].target = new CharData[]{target};
 						skilldata[arraynum].criticalrate = (int)(item.getCh() * (1 +  actionchar.getDex() * 0.01));
-						int wepresult = skilldata[arraynum].useskill.target;
+						int weptarget = skilldata[arraynum].useskill.target;
 						
 						arraynum++;
 						
@@ -2026,11 +2026,11 @@ public class btlScript : MonoBehaviour {
 							skilldata[arraynum] = new UseSkillData();
 							skilldata[arraynum].useskill = itemskills[l];
 							skilldata[arraynum].user = actionchar;
-							skilldata[arraynum].target = new CharData[]{enemydata};
+							skilldata[arraynum].target = new CharData[]{target};
 							skilldata[arraynum].criticalrate = 0;
 							// Extra attacks take the weapon skill's target type. They are shared
 							// skill objects, so the change is written onto them.
-							skilldata[arraynum].useskill.target = wepresult;
+							skilldata[arraynum].useskill.target = weptarget;
 							
 							arraynum++;
 						}
