@@ -1963,13 +1963,13 @@ public class btlScript : MonoBehaviour {
 		//装備武器の数を確認
 		int arraynum = 0;
 		
-		int wepanum = 1;
+		int wepnum = 1;
 		
 		// Statuses 70 to 73 set the number of weapon hits, and the higher status wins.
-		if(actionchar.getStatus(70) != 0){wepanum = 2;}
-		if(actionchar.getStatus(71) != 0){wepanum = 3;}
-		if(actionchar.getStatus(72) != 0){wepanum = 4;}
-		if(actionchar.getStatus(73) != 0){wepanum = 5;}
+		if(actionchar.getStatus(70) != 0){wepnum = 2;}
+		if(actionchar.getStatus(71) != 0){wepnum = 3;}
+		if(actionchar.getStatus(72) != 0){wepnum = 4;}
+		if(actionchar.getStatus(73) != 0){wepnum = 5;}
 		
 		for(int i = 0;i < actionchar.eq.Length;i++){
 			
@@ -1979,7 +1979,7 @@ public class btlScript : MonoBehaviour {
 				// The size is counted with the same loops as the fill below. For every hit of the
 				// skill there is one slot, plus one for each extra attack. For example, 2 hits,
 				// skill num 1 and one extra attack give 4.
-				for(int j = 0;j < item.getAtnum() * wepanum;j++){
+				for(int j = 0;j < item.getAtnum() * wepnum;j++){
 					for(int k = 0;k < DataBase.getSkillDataId(item.askill).num;k++){
 						arraynum++;
 						
@@ -2000,7 +2000,7 @@ public class btlScript : MonoBehaviour {
 			
 			if(item.askill != "0000"){
 				
-				for(int j = 0;j < item.getAtnum() * wepanum;j++){
+				for(int j = 0;j < item.getAtnum() * wepnum;j++){
 					for(int k = 0;k < DataBase.getSkillDataId(item.askill).num;k++){
 						
 						int pow = actionchar.getAtWeapon(i);
