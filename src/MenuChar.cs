@@ -60,32 +60,32 @@ public class MenuChar : MonoBehaviour {
 				gmscript.playSe("touch");
 				// Reads the second-to-last three-letter code of windowMode, the window under this
 				// sheet. windowMode must be at least six characters long.
-				string win2=gmscript.windowMode.Substring(gmscript.windowMode.Length-6,3);
+				string prevwin=gmscript.windowMode.Substring(gmscript.windowMode.Length-6,3);
 				string id=charscript.chardata.id;
 				CharData[] charDataArr=null;
 				// Opened from the roster list ("Sic") it cycles all characters; opened from team
 				// windows it cycles only the team.
-				if(win2=="Sic"){
+				if(prevwin=="Sic"){
 					charDataArr=gmscript.playerData.charData;
 				}
-				if(win2=="Ctm"||win2=="Stc"||win2=="Sei"){
+				if(prevwin=="Ctm"||prevwin=="Stc"||prevwin=="Sei"){
 					charDataArr=gmscript.playerData.teamData;
 				}
-				bool flag=true;
-				bool flg=false;
+				bool searching=true;
+				bool found=false;
 				int i=0;
 				// Steps through the array in the arrow's direction, wrapping at both ends. It
 				// first finds the current id, then stops at the next non-null entry. If that entry
 				// is the only one, the lap ends back on the same character.
 				do{
 					if(charDataArr[i]!=null){
-						if(flg){
-							flag=false;
+						if(found){
+							searching=false;
 							charscript.chardata=charDataArr[i];
 							gmscript.selectcharid=charDataArr[i].id;
 						}
 						else if(charDataArr[i].id==id){
-							flg=true;
+							found=true;
 						}
 					}
 					if(gameObject.name=="arrow_right"){
@@ -100,7 +100,7 @@ public class MenuChar : MonoBehaviour {
 							i=charDataArr.Length-1;
 						}
 					}
-				}while(flag==true);
+				}while(searching==true);
 				charscript.UpdataPage();
 			}
 			if(gameObject.name=="button_person"){
@@ -132,10 +132,10 @@ public class MenuChar : MonoBehaviour {
 				}
 			}
 			if(gameObject.name=="button_teamout"){
-				string win2=gmscript.windowMode.Substring(gmscript.windowMode.Length-6,3);
+				string prevwin=gmscript.windowMode.Substring(gmscript.windowMode.Length-6,3);
 				// Leaving the team is only allowed from the town window ("Twn") and not when the
 				// sheet sits on an "Sei" window.
-				if(gmscript.getWintop()!="Twn" || win2=="Sei"){
+				if(gmscript.getWintop()!="Twn" || prevwin=="Sei"){
 					gmscript.playSe("ng");
 					return;
 				}
@@ -185,8 +185,8 @@ public class MenuChar : MonoBehaviour {
 				Destroy(gameObject.transform.parent.gameObject);
 			}
 			if(gameObject.name.IndexOf("skillinfo")!=-1){
-				string win2=gmscript.windowMode.Substring(gmscript.windowMode.Length-6,3);
-				if(gmscript.getWintop()!="Twn" || win2=="Sei"){
+				string prevwin=gmscript.windowMode.Substring(gmscript.windowMode.Length-6,3);
+				if(gmscript.getWintop()!="Twn" || prevwin=="Sei"){
 					gmscript.playSe("ng");
 					return;
 				}
@@ -349,20 +349,20 @@ public class MenuChar : MonoBehaviour {
 			for(int i=0;i<4;i++){
 				// Uses the root's eq panels and character, so every panel redraw goes through the
 				// root sheet.
-				ItemData near=gmscript.playerData.getItemDataId(charscript.chardata.eq[i]);
-				Texture2D iconTex=Resources.Load("Images/icon/item/"+near.icon) as Texture2D;
+				ItemData eqitem=gmscript.playerData.getItemDataId(charscript.chardata.eq[i]);
+				Texture2D iconTex=Resources.Load("Images/icon/item/"+eqitem.icon) as Texture2D;
 				charscript.eq[i].transform.FindChild("icon").gameObject.GetComponent<GUITexture>().texture=iconTex;
-				charscript.eq[i].transform.FindChild("name").gameObject.GetComponent<GUIText>().text=near.getName(gmscript.systemData.language);
+				charscript.eq[i].transform.FindChild("name").gameObject.GetComponent<GUIText>().text=eqitem.getName(gmscript.systemData.language);
 				charscript.eq[i].SetActive(true);
 			}
 		}
 		
 		if(gmscript.category=="skill"){
 			for(int i=0;i<6;i++){
-				SkillData akuskill=DataBase.getSkillDataId(chardata.setskill[i]);
+				SkillData skilldata=DataBase.getSkillDataId(chardata.setskill[i]);
 				
-				charscript.skill[i].transform.FindChild("icon").gameObject.GetComponent<GUITexture>().texture=gmscript.iconskill[akuskill.icon];
-				charscript.skill[i].transform.FindChild("name").gameObject.GetComponent<GUIText>().text=akuskill.name[gmscript.systemData.language];
+				charscript.skill[i].transform.FindChild("icon").gameObject.GetComponent<GUITexture>().texture=gmscript.iconskill[skilldata.icon];
+				charscript.skill[i].transform.FindChild("name").gameObject.GetComponent<GUIText>().text=skilldata.name[gmscript.systemData.language];
 				charscript.skill[i].SetActive(true);
 			}
 		}
