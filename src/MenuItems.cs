@@ -135,16 +135,16 @@ public class MenuItems : MonoBehaviour {
 			}
 
 			//経験値バー、闘精バーの調整
-			float length1=0;
+			float ratio=0;
 			if(itemdata.getNextExp()!=0){
 				// The fill ratio is exp over the next threshold. For example, 30 of 60 gives 0.5,
 				// so the width is 40*0.5*scale. A threshold of 0 is skipped so that no division by
 				// zero occurs, and the bar stays empty.
-				length1=(float)itemdata.exp/(float)itemdata.getNextExp();
+				ratio=(float)itemdata.exp/(float)itemdata.getNextExp();
 			}
-			Rect pixerInset=transform.FindChild("exp_bar").GetComponent<GUITexture>().pixelInset;
-			pixerInset.width=(int)(40*length1*telretia.getScale());
-			transform.FindChild("exp_bar").GetComponent<GUITexture>().pixelInset=pixerInset;
+			Rect inset=transform.FindChild("exp_bar").GetComponent<GUITexture>().pixelInset;
+			inset.width=(int)(40*ratio*telretia.getScale());
+			transform.FindChild("exp_bar").GetComponent<GUITexture>().pixelInset=inset;
 
 			// The second bar shows only when exp has reached the threshold. It stays hidden when
 			// no threshold exists (0).
@@ -276,8 +276,8 @@ public class MenuItems : MonoBehaviour {
 					gmscript.sortItemData(gmscript.playerData.itemData);
 
 					//チュートリアル
-					int itn=int.Parse(itemscript.itemdata.id.Substring(0,1));
-					if(itn>0 && itn<5 && gmscript.playerData.tutorial==3){
+					int kind=int.Parse(itemscript.itemdata.id.Substring(0,1));
+					if(kind>0 && kind<5 && gmscript.playerData.tutorial==3){
 						gmscript.playerData.tutorial=4;
 					}
 
@@ -332,31 +332,31 @@ public class MenuItems : MonoBehaviour {
 
 			//魔改造
 			if(name=="button_modify"){
-				bool flag1=false;
+				bool hasroom=false;
 				// Only the first nine slots count here. At least one must be empty before
 				// upgrading is offered.
 				for(int i=0;i<9;i++){
 					if(itemscript.itemdata.modify[i]==null){
-						flag1=true;
+						hasroom=true;
 						break;
 					}
 				}
-				if(!flag1){
+				if(!hasroom){
 					gmscript.playSe("ng");
 					gmscript.setTextbox(null,DataBaseText.getText("kaizouakinashi",gmscript.systemData.language),"","");
 
 				}else{
 
 					//改造済みの数を数える
-					int level1=0;
+					int modcount=0;
 					for(int i=0;i<itemscript.itemdata.modify.Length;i++){
 						if(itemscript.itemdata.modify[i]!=null){
-							level1++;
+							modcount++;
 						}
 					}
 
 					//チェック
-					int invest1=0;
+					int materials=0;
 					// An owned identified item (jg==1) counts as material when its craft flag
 					// matches this item's kind (0 to 3). With no material, the upgrade is refused.
 					for(int i=0;i<gmscript.playerData.itemData.Length;i++){
@@ -365,13 +365,13 @@ public class MenuItems : MonoBehaviour {
 					itemscript.itemdata.item==1 && gmscript.playerData.itemData[i].craft[1]==1 ||
 					itemscript.itemdata.item==2 && gmscript.playerData.itemData[i].craft[2]==1 ||
 					itemscript.itemdata.item==3 && gmscript.playerData.itemData[i].craft[3]==1){
-								invest1+=1;
+								materials+=1;
 							}
 						}
 					}
 
 					//チェックが問題なければ
-					if(invest1==0){
+					if(materials==0){
 						gmscript.playSe("ng");
 						gmscript.setTextbox(null,DataBaseText.getText("hougyokunai",gmscript.systemData.language),"","");
 					}else{
@@ -402,24 +402,24 @@ public class MenuItems : MonoBehaviour {
 
 			//抽出
 			if(name=="button_extract"){
-				ItemData item2=gmscript.playerData.getItemDataId(gmscript.selectitemid);
+				ItemData item=gmscript.playerData.getItemDataId(gmscript.selectitemid);
 
 				//チェック
-				if(item2.chara!="-1"){
+				if(item.chara!="-1"){
 					gmscript.playSe("ng");
 					gmscript.setTextbox(null,DataBaseText.getText("soubitoridasanai",gmscript.systemData.language),"","");
 
 				}else{
-					bool flag1=false;
+					bool hasmodify=false;
 					// Extracting needs at least one filled upgrade slot.
-					for(int i=0;i<item2.modify.Length;i++){
-						if(item2.modify[i]!=null){
-							flag1=true;
+					for(int i=0;i<item.modify.Length;i++){
+						if(item.modify[i]!=null){
+							hasmodify=true;
 						}
 					}
 
 					//チェックが問題なければ
-					if(!flag1){
+					if(!hasmodify){
 						gmscript.playSe("ng");
 						gmscript.setTextbox(null,DataBaseText.getText("hougyokunashi",gmscript.systemData.language),"","");
 
@@ -436,17 +436,17 @@ public class MenuItems : MonoBehaviour {
 
 			//捨てる
 			if(name=="button_dump"){
-				ItemData item2=gmscript.playerData.getItemDataId(gmscript.selectitemid);
+				ItemData item=gmscript.playerData.getItemDataId(gmscript.selectitemid);
 
 				//チェック
-				if(item2.chara!="-1"){
+				if(item.chara!="-1"){
 					gmscript.playSe("ng");
 					gmscript.setTextbox(null,DataBaseText.getText("soubisutenai",gmscript.systemData.language),"","");
 				}else{
 					gmscript.playSe("dump");
 					// The item is removed by its bag slot, then the bag is re-sorted before the
 					// list is rebuilt.
-					gmscript.playerData.delItemData(item2.bag);
+					gmscript.playerData.delItemData(item.bag);
 					gmscript.sortItemData(gmscript.playerData.itemData);
 					gmscript.backWinstr();
 					gmscript.pagemax=0;
