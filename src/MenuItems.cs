@@ -26,7 +26,7 @@ public class MenuItems : MonoBehaviour {
 		//初期設定
 		if(name=="MenuItem(Clone)"){
 			// The textbox is parented to the window so it is destroyed together with it.
-			textbox=(GameObject)Instantiate(gmscript.winText);
+			textbox=Instantiate(gmscript.winText);
 			textbox.transform.parent=gameObject.transform;
 			Destroy(gmscript.arrow);
 
