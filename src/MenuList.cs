@@ -269,15 +269,15 @@ public class MenuList : MonoBehaviour {
 					if(gmscript.getWinstr() == "Sjc"){
 						CharData chardata = gmscript.playerData.getCharDataId(id);
 						gmscript.charjob = chardata.job;
-						bool overjob = false;
+						bool hasstatus = false;
 						// Any set status from 1 to 25 blocks the job change. Otherwise the job
 						// level must be at least 20.
 						for(int i=1;i<26;i++){
 							if(chardata.getStatus(i) != 0){
-								overjob = true;
+								hasstatus = true;
 							}
 						}
-						if(overjob){
+						if(hasstatus){
 							gmscript.playSe("ng");
 							gmscript.setTextbox(this.gameObject.transform.parent.GetComponent<MenuList>().textbox,DataBaseText.getText("tenshokudekinai1",gmscript.systemData.language),string.Empty,string.Empty);
 						}else if(chardata.getJobLv() < 20){
@@ -430,26 +430,26 @@ public class MenuList : MonoBehaviour {
 					
 					//武器改造
 					if(gmscript.getWinstr() == "Smo"){
-						ItemData item1 = gmscript.playerData.getItemDataId(id);
-						int repair_cost = gmscript.playerData.getItemDataId(gmscript.selectitemid).getModifyCost(gmscript.playerData.getItemDataId(id));
+						ItemData material = gmscript.playerData.getItemDataId(id);
+						int modify_cost = gmscript.playerData.getItemDataId(gmscript.selectitemid).getModifyCost(gmscript.playerData.getItemDataId(id));
 						
 						// Free mode zeroes the cost, so the money check always passes.
 						if(gmscript.isfree){
-							repair_cost = 0;
+							modify_cost = 0;
 						}
 						
 						//料金が足りない場合
-						if(gmscript.playerData.getMoney() < repair_cost){
+						if(gmscript.playerData.getMoney() < modify_cost){
 							gmscript.playSe("ng");
 							gmscript.setTextbox(this.gameObject.transform.parent.GetComponent<MenuList>().textbox,DataBaseText.getText("okanegatarinai",gmscript.systemData.language),string.Empty,string.Empty);									
 						//属性が異なる場合賭博武器の場合武器の改造ができない
-						}else if(item1.atri != -1 && gmscript.playerData.getItemDataId(gmscript.selectitemid).atri != 0){
+						}else if(material.atri != -1 && gmscript.playerData.getItemDataId(gmscript.selectitemid).atri != 0){
 							gmscript.playSe("ng");
 							gmscript.setTextbox(this.gameObject.transform.parent.GetComponent<MenuList>().textbox,DataBaseText.getText("zokuseihenkouhuka",gmscript.systemData.language),string.Empty,string.Empty);									
 						}else{
 							gmscript.playSe("modify");
 							
-							gmscript.playerData.changeMoney(-1 * repair_cost);
+							gmscript.playerData.changeMoney(-1 * modify_cost);
 							// A clone of the material is merged in before the material is deleted
 							// by its bag slot. The bag is then re-sorted to close the gap.
 							gmscript.playerData.getItemDataId(gmscript.selectitemid).modifyItem(gmscript.playerData.getItemDataId(id).getClone());
@@ -494,14 +494,14 @@ public class MenuList : MonoBehaviour {
 					//武器抽出
 					if(gmscript.getWinstr() == "Seo"){
 						
-						ItemData item1 = gmscript.playerData.getItemDataId(gmscript.selectitemid);
-						ItemData item2 = gmscript.playerData.getItemDataId(id);
+						ItemData source = gmscript.playerData.getItemDataId(gmscript.selectitemid);
+						ItemData target = gmscript.playerData.getItemDataId(id);
 						
-						if(item1.chara != "-1"){
+						if(source.chara != "-1"){
 							gmscript.playSe("ng");
 							gmscript.setTextbox(null,DataBaseText.getText("soubitoridasanai",gmscript.systemData.language),string.Empty,string.Empty);							
 						}else{
-							int extract_cost = gmscript.playerData.getItemDataId(gmscript.selectitemid).getExtractCost(item2);
+							int extract_cost = gmscript.playerData.getItemDataId(gmscript.selectitemid).getExtractCost(target);
 							
 							if(gmscript.isfree){
 								extract_cost = 0;
@@ -517,9 +517,9 @@ public class MenuList : MonoBehaviour {
 
 								gmscript.playerData.changeMoney(-1 * extract_cost);
 								
-								for(int i=0;i<item1.modify.Length;i++){
-									if(item1.modify[i] != null){
-										item2.modify[i] = item1.modify[i];
+								for(int i=0;i<source.modify.Length;i++){
+									if(source.modify[i] != null){
+										target.modify[i] = source.modify[i];
 									}
 								}
 								gmscript.playerData.delItemData(gmscript.selectitemid);
@@ -544,9 +544,9 @@ public class MenuList : MonoBehaviour {
 						
 						//武器装備の場合の処理 装備が気に入らなかったらリストのみを変更する
 						CharData chardata = gmscript.playerData.getCharDataId(gmscript.selectcharid);
-						ItemData item1 = gmscript.playerData.getItemDataId(id);
+						ItemData item = gmscript.playerData.getItemDataId(id);
 						
-						if(item1.jg == 0){
+						if(item.jg == 0){
 							gmscript.playSe("ng");
 							gmscript.setTextbox(this.gameObject.transform.parent.GetComponent<MenuList>().textbox,DataBaseText.getText("mikanteisoubi",gmscript.systemData.language),string.Empty,string.Empty);							
 						}else{
@@ -572,8 +572,8 @@ public class MenuList : MonoBehaviour {
 					
 					//機械倉庫入庫
 					if(gmscript.getWinstr() == "Kii"){
-						ItemData item1 = gmscript.playerData.getItemDataId(id);
-						if(item1.chara != "-1"){
+						ItemData item = gmscript.playerData.getItemDataId(id);
+						if(item.chara != "-1"){
 							gmscript.playSe("ng");
 							gmscript.setTextbox(this.gameObject.transform.parent.GetComponent<MenuList>().textbox,DataBaseText.getText("soubiirenai",gmscript.systemData.language),string.Empty,string.Empty);											
 						}else{
@@ -583,9 +583,9 @@ public class MenuList : MonoBehaviour {
 							// shows a message.
 							for(int i=0;i<gmscript.playerData.kinkoData.Length;i++){
 								if(gmscript.playerData.kinkoData[i] == null){
-									gmscript.playerData.kinkoData[i] = item1.getClone();
+									gmscript.playerData.kinkoData[i] = item.getClone();
 									gmscript.sortItemData(gmscript.playerData.kinkoData);
-									gmscript.playerData.delItemData(item1.bag);					
+									gmscript.playerData.delItemData(item.bag);					
 									gmscript.sortItemData(gmscript.playerData.itemData);
 									kinko = true;							
 									break;
@@ -604,15 +604,15 @@ public class MenuList : MonoBehaviour {
 					
 					//機械倉庫出庫
 					if(gmscript.getWinstr() == "Koi"){
-						ItemData item1 = gmscript.playerData.getKinkoDataId(id);
+						ItemData item = gmscript.playerData.getKinkoDataId(id);
 						bool get = false;
 						// Retrieval works the same way in reverse, with the first empty bag slot
 						// receiving the clone.
 						for(int i=0;i<gmscript.playerData.itemData.Length;i++){
 							if(gmscript.playerData.itemData[i] == null){
-								gmscript.playerData.itemData[i] = item1.getClone();
+								gmscript.playerData.itemData[i] = item.getClone();
 								gmscript.sortItemData(gmscript.playerData.itemData);
-								gmscript.playerData.delKinkoData(item1.bag);					
+								gmscript.playerData.delKinkoData(item.bag);					
 								gmscript.sortItemData(gmscript.playerData.kinkoData);
 								get = true;
 								break;
@@ -658,14 +658,14 @@ public class MenuList : MonoBehaviour {
 					
 					//アイテム鑑定
 					if(gmscript.getWinstr() == "Jim" || gmscript.getWinstr() == "Wim"){
-						ItemData item1 = gmscript.playerData.getItemDataId(id);
-						if(item1.jg == 1){
+						ItemData item = gmscript.playerData.getItemDataId(id);
+						if(item.jg == 1){
 							gmscript.playSe("ng");
 							gmscript.setTextbox(this.gameObject.transform.parent.GetComponent<MenuList>().textbox,DataBaseText.getText("kanteizumi",gmscript.systemData.language),string.Empty,string.Empty);											
 						}else{
 							// The appraisal fee is price/10 with integer division, so price 259
 							// costs 25. The same value is shown in the price column at line 1511.
-							if(gmscript.getWinstr() == "Jim" && item1.price/10 > gmscript.playerData.getMoney()){
+							if(gmscript.getWinstr() == "Jim" && item.price/10 > gmscript.playerData.getMoney()){
 								gmscript.playSe("ng");
 								gmscript.setTextbox(this.gameObject.transform.parent.GetComponent<MenuList>().textbox,DataBaseText.getText("okanegatarinai",gmscript.systemData.language),string.Empty,string.Empty);	
 							}else if(gmscript.getWinstr() == "Wim" && DataBase.getSkillDataId("2100").sp > gmscript.judgman.sp){
@@ -674,13 +674,13 @@ public class MenuList : MonoBehaviour {
 							}else{
 								if(gmscript.getWinstr() == "Jim"){
 									gmscript.playSe("money");
-									gmscript.playerData.changeMoney(-1 * (item1.price/10));
+									gmscript.playerData.changeMoney(-1 * (item.price/10));
 								}
 								if(gmscript.getWinstr() == "Wim"){
 									gmscript.playSe("judg");
 									gmscript.judgman.setSp(gmscript.judgman.sp-DataBase.getSkillDataId("2100").sp);
 								}
-								item1.jg = 1;
+								item.jg = 1;
 											
 								menuscript.UpdataDataBase();							
 							}
@@ -796,10 +796,10 @@ public class MenuList : MonoBehaviour {
 						
 						gmscript.playSe("touch");
 						CharData chardata = gmscript.playerData.getCharDataId(gmscript.selectcharid);
-						int temp =	int.Parse(gmscript.selectequipid);
+						int slot =	int.Parse(gmscript.selectequipid);
 						// selectequipid is the skill slot being filled, so it must parse as an int
 						// within setskill's range.
-						chardata.setskill[temp] = id;
+						chardata.setskill[slot] = id;
 						if(gmscript.playerData.tutorial == 17){
 							gmscript.playerData.tutorial = 18;
 						}
@@ -924,16 +924,16 @@ public class MenuList : MonoBehaviour {
 			list[i].transform.GetComponent<GUITexture>().pixelInset = pos;
 			
 			for (int j=0;j<list[i].transform.childCount;j++){
-				GameObject listx = list[i].transform.GetChild(j).gameObject;
+				GameObject child = list[i].transform.GetChild(j).gameObject;
 				if(list[i].transform.GetChild(j).GetComponent<GUITexture>() != null){
-					pos = listx.transform.GetComponent<GUITexture>().pixelInset;
+					pos = child.transform.GetComponent<GUITexture>().pixelInset;
 					pos.y -= 48 * i * telretia.getScale();
-					listx.transform.GetComponent<GUITexture>().pixelInset = pos;
+					child.transform.GetComponent<GUITexture>().pixelInset = pos;
 				}
 				if(list[i].transform.GetChild(j).GetComponent<GUIText>() != null){
-					Vector2 offset = listx.transform.GetComponent<GUIText>().pixelOffset;
+					Vector2 offset = child.transform.GetComponent<GUIText>().pixelOffset;
 					offset.y -= 48 * i * telretia.getScale();
-					listx.transform.GetComponent<GUIText>().pixelOffset = offset;
+					child.transform.GetComponent<GUIText>().pixelOffset = offset;
 				}
 			}
 			
@@ -941,10 +941,10 @@ public class MenuList : MonoBehaviour {
 			// child loop above moves only direct children.
 			if(gmscript.windowMode.IndexOf("equip") != -1){
 				for (int j=0;j<list[i].transform.FindChild("icon_status").transform.childCount;j++){
-					GameObject listx = list[i].transform.FindChild("icon_status").GetChild(j).gameObject;
-					Vector2 offset = listx.transform.GetComponent<GUIText>().pixelOffset;
+					GameObject child = list[i].transform.FindChild("icon_status").GetChild(j).gameObject;
+					Vector2 offset = child.transform.GetComponent<GUIText>().pixelOffset;
 					offset.y -= 48 * i * telretia.getScale();
-					listx.transform.GetComponent<GUIText>().pixelOffset = offset;
+					child.transform.GetComponent<GUIText>().pixelOffset = offset;
 				}
 			}
 		}
@@ -1249,10 +1249,10 @@ public class MenuList : MonoBehaviour {
 		
 		if(gmscript.getWinstr() == "Eim"){
 			int job = gmscript.playerData.getCharDataId(gmscript.selectcharid).job;
-			int temp =	int.Parse(gmscript.selectequipid);
+			int slot =	int.Parse(gmscript.selectequipid);
 			listnum = 0;
 			for(int i=0;i<gmscript.playerData.itemData.Length;i++){	
-				if(gmscript.playerData.itemData[i] != null && gmscript.playerData.itemData[i].job[job] != 0 && gmscript.playerData.itemData[i].eq == temp){
+				if(gmscript.playerData.itemData[i] != null && gmscript.playerData.itemData[i].job[job] != 0 && gmscript.playerData.itemData[i].eq == slot){
 					if(gmscript.playerData.itemData[i].chara == "-1" || gmscript.playerData.itemData[i].chara == gmscript.playerData.getCharDataId(gmscript.selectcharid).id){
 						listnum ++;							
 					}
@@ -1263,7 +1263,7 @@ public class MenuList : MonoBehaviour {
 			itemdata = new ItemData[listnum+1];
 			listnum = 0;
 			for(int i=0;i<gmscript.playerData.itemData.Length;i++){	
-				if(gmscript.playerData.itemData[i] != null && gmscript.playerData.itemData[i].job[job] != 0 && gmscript.playerData.itemData[i].eq == temp){
+				if(gmscript.playerData.itemData[i] != null && gmscript.playerData.itemData[i].job[job] != 0 && gmscript.playerData.itemData[i].eq == slot){
 					if(gmscript.playerData.itemData[i].chara == "-1" || gmscript.playerData.itemData[i].chara == gmscript.playerData.getCharDataId(gmscript.selectcharid).id){
 						itemdata[listnum] = gmscript.playerData.itemData[i];
 						listnum ++;							
@@ -1420,15 +1420,15 @@ public class MenuList : MonoBehaviour {
 			listnum = 0;
 			for(int i=0;i<gmscript.playerData.charData.Length;i++){
 				if(gmscript.playerData.charData[i] != null){
-					bool lack = false;
+					bool inteam = false;
 					// Characters already in the first four team slots are left out, so only
 					// reserve members can be placed.
 					for(int j=0;j<4;j++){
 						if(gmscript.playerData.teamData[j] != null && gmscript.playerData.teamData[j].id == gmscript.playerData.charData[i].id){
-							lack = true;
+							inteam = true;
 						}
 					}
-					if(!lack){
+					if(!inteam){
 						listnum ++;
 					}					
 				}
@@ -1437,13 +1437,13 @@ public class MenuList : MonoBehaviour {
 			listnum = 0;
 			for(int i=0;i<gmscript.playerData.charData.Length;i++){
 				if(gmscript.playerData.charData[i] != null){
-					bool lack = false;
+					bool inteam = false;
 					for(int j=0;j<4;j++){
 						if(gmscript.playerData.teamData[j] != null && gmscript.playerData.teamData[j].id == gmscript.playerData.charData[i].id){
-							lack = true;
+							inteam = true;
 						}
 					}
-					if(!lack){
+					if(!inteam){
 						chardata[listnum] = gmscript.playerData.charData[i];
 						listnum ++;
 					}					
@@ -1472,15 +1472,15 @@ public class MenuList : MonoBehaviour {
 					list[i].GetComponent<MenuList>().id = string.Empty+chardata[i+gmscript.page*maxlist].id;
 					
 					// Only sex values 0 and 1 choose an icon set.
-					Texture[] iconpop = null;
+					Texture[] iconjob = null;
 					if(chardata[i+gmscript.page*maxlist].sex == 0){
-						iconpop = gmscript.iconjob_m;
+						iconjob = gmscript.iconjob_m;
 					}
 					if(chardata[i+gmscript.page*maxlist].sex == 1){
-						iconpop = gmscript.iconjob_f;
+						iconjob = gmscript.iconjob_f;
 					}
 					
-					list[i].transform.FindChild("charchip").GetComponent<GUITexture>().texture = iconpop[chardata[i+gmscript.page*maxlist].job];
+					list[i].transform.FindChild("charchip").GetComponent<GUITexture>().texture = iconjob[chardata[i+gmscript.page*maxlist].job];
 					list[i].transform.FindChild("name").GetComponent<GUIText>().text = chardata[i+gmscript.page*maxlist].name[gmscript.systemData.language];
 					
 					if(gmscript.getWinstr() != "Lup"){
@@ -1526,15 +1526,15 @@ public class MenuList : MonoBehaviour {
 				if(gmscript.getWinstr() == "Scc"){
 					list[i].GetComponent<MenuList>().id = string.Empty+chardata[i+gmscript.page*maxlist].id;
 					
-					Texture[] iconpop = null;
+					Texture[] iconjob = null;
 					if(chardata[i+gmscript.page*maxlist].sex == 0){
-						iconpop = gmscript.iconjob_m;
+						iconjob = gmscript.iconjob_m;
 					}
 					if(chardata[i+gmscript.page*maxlist].sex == 1){
-						iconpop = gmscript.iconjob_f;
+						iconjob = gmscript.iconjob_f;
 					}
 					
-					list[i].transform.FindChild("charchip").GetComponent<GUITexture>().texture = iconpop[chardata[i+gmscript.page*maxlist].job];
+					list[i].transform.FindChild("charchip").GetComponent<GUITexture>().texture = iconjob[chardata[i+gmscript.page*maxlist].job];
 					list[i].transform.FindChild("name").GetComponent<GUIText>().text = chardata[i+gmscript.page*maxlist].name[gmscript.systemData.language];
 					list[i].transform.FindChild("lv").GetComponent<GUIText>().text = string.Empty+chardata[i+gmscript.page*maxlist].getLv();
 					
@@ -1585,15 +1585,15 @@ public class MenuList : MonoBehaviour {
 						list[i].transform.FindChild("name").GetComponent<GUIText>().text = itemdata[i+gmscript.page*maxlist].unknown[gmscript.systemData.language];
 					}
 					
-					float temp = 0;
+					float ratio = 0;
 					if( itemdata[i+gmscript.page*maxlist].getNextExp() != 0){
-						temp = (float)itemdata[i+gmscript.page*maxlist].exp / (float)itemdata[i+gmscript.page*maxlist].getNextExp();
+						ratio = (float)itemdata[i+gmscript.page*maxlist].exp / (float)itemdata[i+gmscript.page*maxlist].getNextExp();
 					}
 					
 					Rect pos = list[i].transform.FindChild("exp_bar").GetComponent<GUITexture>().pixelInset;
 					// The fill width is 40 * exp/nextExp * scale. At exp 30 of 60 and scale 2, the
 					// bar is 40 px wide. A nextExp of 0 leaves the bar empty.
-					pos.width = (int)(40*temp*telretia.getScale());
+					pos.width = (int)(40*ratio*telretia.getScale());
 					list[i].transform.FindChild("exp_bar").GetComponent<GUITexture>().pixelInset = pos;
 					
 
@@ -1673,14 +1673,14 @@ public class MenuList : MonoBehaviour {
 							// with one icon slot for each team index.
 							for(int j=0;j<gmscript.playerData.teamData.Length;j++){
 								if(gmscript.playerData.teamData[j] != null && itemdata[i+gmscript.page*maxlist].job[gmscript.playerData.teamData[j].job] != 0){
-									Texture[] iconpop = null;
+									Texture[] iconjob = null;
 									if(gmscript.playerData.teamData[j].sex == 0){
-										iconpop = gmscript.iconjob_m;
+										iconjob = gmscript.iconjob_m;
 									}
 									if(gmscript.playerData.teamData[j].sex == 1){
-										iconpop = gmscript.iconjob_f;
+										iconjob = gmscript.iconjob_f;
 									}
-									list[i].transform.FindChild("icon_job"+j).GetComponent<GUITexture>().texture = iconpop[gmscript.playerData.teamData[j].job];								
+									list[i].transform.FindChild("icon_job"+j).GetComponent<GUITexture>().texture = iconjob[gmscript.playerData.teamData[j].job];								
 								}else{
 									list[i].transform.FindChild("icon_job"+j).GetComponent<GUITexture>().texture = null;
 								}
