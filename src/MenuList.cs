@@ -72,7 +72,7 @@ public class MenuList : MonoBehaviour {
 		if(menuscript != this){
 			return;
 		}
-		textbox = (GameObject)Instantiate(gmscript.winText);
+		textbox = Instantiate(gmscript.winText);
 		textbox.transform.parent = this.gameObject.transform;
 
 		
@@ -135,7 +135,7 @@ public class MenuList : MonoBehaviour {
 			gmscript.setTextbox(textbox,DataBaseText.getText("ueitext0",gmscript.systemData.language),DataBaseText.getText("ueitext1",gmscript.systemData.language),DataBaseText.getText("ueitext2",gmscript.systemData.language));			
 		}
 		
-		GameObject textbox2 = (GameObject)Instantiate(gmscript.winText);
+		GameObject textbox2 = Instantiate(gmscript.winText);
 		textbox2.transform.parent = this.gameObject.transform;		
 		
 		maxlist = 5;
@@ -383,7 +383,7 @@ public class MenuList : MonoBehaviour {
 							}else{//罠がある
 								gmscript.removeman = gmscript.playerData.getCharDataId(id);
 								gmscript.backWinstr();
-								GameObject menuchest = (GameObject)Instantiate(gmscript.menuChest);
+								GameObject menuchest = Instantiate(gmscript.menuChest);
 								menuchest.GetComponent<MenuChest>().removeTrap();
 								Destroy(this.gameObject.transform.parent.gameObject);
 							}
@@ -696,7 +696,7 @@ public class MenuList : MonoBehaviour {
 							CharData user = null;
 							//変動アイテム選択時
 							if(gmscript.selectcharid == "-1"){
-								user = (CharData)DataBase.getEnemyData("9999");
+								user = DataBase.getEnemyData("9999");
 							//選択されているアイテム
 							}else{
 								user = gmscript.playerData.getCharDataId(gmscript.selectcharid);								
@@ -824,7 +824,7 @@ public class MenuList : MonoBehaviour {
 		//マーカ作成
 		for(int i=0;i < 5;i++){
 			if(gmscript.getWinstr() == "Sic" || gmscript.getWinstr() == "Lup" || gmscript.getWinstr() == "Scc" || gmscript.getWinstr() == "Sta" || gmscript.getWinstr() == "Suc" || gmscript.getWinstr() == "Stc" || gmscript.getWinstr() == "Sdc" || gmscript.getWinstr() == "Sjc" || gmscript.getWinstr() == "Rmc" || gmscript.getWinstr() == "Ssc" || gmscript.getWinstr() == "Sei"){
-				list[i] = (GameObject)Instantiate(listcharPrefab);
+				list[i] = Instantiate(listcharPrefab);
 				if(this.transform.FindChild("button_infochange") != null){
 					Destroy(this.gameObject.transform.FindChild("button_infochange").gameObject);
 				}
@@ -849,7 +849,7 @@ public class MenuList : MonoBehaviour {
 				}	
 			}
 			if(gmscript.getWinstr() == "Uim" || gmscript.getWinstr() == "Bim" || gmscript.getWinstr() == "Sim"|| gmscript.getWinstr() == "Eim" || gmscript.getWinstr() == "Cim" || gmscript.getWinstr() == "Jim" || gmscript.getWinstr() == "Wim"|| gmscript.getWinstr() == "Kii" || gmscript.getWinstr() == "Koi" || gmscript.getWinstr() == "Smi" || gmscript.getWinstr() == "Smo" || gmscript.getWinstr() == "Uei" || gmscript.getWinstr() == "Sro" || gmscript.getWinstr() == "Seo"){
-				list[i] = (GameObject)Instantiate(listitemPrefab);
+				list[i] = Instantiate(listitemPrefab);
 				
 				if(gmscript.getWinstr() == "Uei"){
 					if(this.transform.FindChild("button_infochange") != null){
@@ -909,7 +909,7 @@ public class MenuList : MonoBehaviour {
 			}
 			
 			if(gmscript.getWinstr() == "Usk" || gmscript.getWinstr() == "Csk"){
-				list[i] = (GameObject)Instantiate(listskillPrefab);
+				list[i] = Instantiate(listskillPrefab);
 				Destroy(this.gameObject.transform.FindChild("button_infochange").gameObject);
 			}
 			
@@ -1616,7 +1616,7 @@ public class MenuList : MonoBehaviour {
 						}
 						if(gmscript.getWinstr() == "Sim"){
 							// The disposal column shows half the price, truncated, so 75 shows 37.
-							list[i].transform.FindChild("price").GetComponent<GUIText>().text = string.Empty+(int)(itemdata[i+gmscript.page*maxlist].price/2);
+							list[i].transform.FindChild("price").GetComponent<GUIText>().text = string.Empty+itemdata[i+gmscript.page*maxlist].price/2;
 						}
 						if(gmscript.getWinstr() == "Smo"){
 							list[i].transform.FindChild("price").GetComponent<GUIText>().text = string.Empty+gmscript.playerData.getItemDataId(gmscript.selectitemid).getModifyCost(itemdata[i+gmscript.page*maxlist]);
