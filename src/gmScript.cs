@@ -167,9 +167,9 @@ public class gmScript : MonoBehaviour {
         istitle = true;
         counttitle = 0;
         windowMode = "Ttl";
-        GameObject tilte = (GameObject) (Instantiate(titlePrefab));
+        Instantiate(titlePrefab);
         if (isnewgame) Instantiate(menuLanguage);   // 初回起動は言語選択
-        GameObject asdasd = (GameObject) (Instantiate(loading));
+        Instantiate(loading);
 
         usescript = this.gameObject.GetComponent<useScript>();
 
@@ -288,7 +288,7 @@ public class gmScript : MonoBehaviour {
             }
             else
             {
-                GameObject asdasd = (GameObject)(Instantiate(loading));
+                Instantiate(loading);
 
                 // Ads appear only on level-up transitions. adsnum runs 0 to 3: three Nend
                 // interstitials, then one myadsobj, then it resets. That makes a repeating cycle
@@ -428,58 +428,58 @@ public class gmScript : MonoBehaviour {
     //キャラデータがある＝ゲッt時、trueを返す関数
     public bool isChar()
     {
-        bool isreturn = false;
+        bool found = false;
         for (int i = 0; i < playerData.charData.Length; i++)
         {
             if (playerData.charData[i] != null)
             {
-                isreturn = true;
+                found = true;
                 break;
             }
         }
-        return isreturn;
+        return found;
     }
 
     //キャラデータがある＝ゲッt時、trueを返す関数(チーム専用)
     public bool isTeam()
     {
-        bool isreturn = false;
+        bool found = false;
         for (int i = 0; i < playerData.teamData.Length; i++)
         {
             if (playerData.teamData[i] != null)
             {
-                isreturn = true;
+                found = true;
                 break;
             }
         }
-        return isreturn;
+        return found;
     }
     //全員のデータを連続して返す関数
     public int getAllCharNum()
     {
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < playerData.teamData.Length; i++)
         {
             if (playerData.teamData[i] != null)
             {
-                num++;
+                count++;
             }
         }
         for (int i = 0; i < playerData.petData.Length; i++)
         {
             if (playerData.petData[i] != null)
             {
-                num++;
+                count++;
             }
         }
         for (int i = 0; i < playerData.enemyData.Length; i++)
         {
             if (playerData.enemyData[i] != null)
             {
-                num++;
+                count++;
             }
         }
-        return num;
+        return count;
     }
 
     /// <summary>
@@ -489,29 +489,29 @@ public class gmScript : MonoBehaviour {
     public CharData[] getAllCharData()
     {
         CharData[] chardata = new CharData[getAllCharNum()];
-        int improve = 0;
+        int n = 0;
         for (int i = 0; i < playerData.teamData.Length; i++)
         {
             if (playerData.teamData[i] != null)
             {
-                chardata[improve] = playerData.teamData[i];
-                improve++;
+                chardata[n] = playerData.teamData[i];
+                n++;
             }
         }
         for (int i = 0; i < playerData.petData.Length; i++)
         {
             if (playerData.petData[i] != null)
             {
-                chardata[improve] = playerData.petData[i];
-                improve++;
+                chardata[n] = playerData.petData[i];
+                n++;
             }
         }
         for (int i = 0; i < playerData.enemyData.Length; i++)
         {
             if (playerData.enemyData[i] != null)
             {
-                chardata[improve] = playerData.enemyData[i];
-                improve++;
+                chardata[n] = playerData.enemyData[i];
+                n++;
             }
         }
         return chardata;
@@ -521,15 +521,15 @@ public class gmScript : MonoBehaviour {
     //誰がパーティに参加しているか判定する
     public int getTeamElement(CharData chardata)
     {
-        int isreturn = -1;
+        int element = -1;
         for (int i = 0; i < playerData.teamData.Length; i++)
         {
             if (playerData.teamData[i] != null && playerData.teamData[i].id == chardata.id)
             {
-                isreturn = i;
+                element = i;
             }
         }
-        return isreturn;
+        return element;
     }
 
     //自動マップメソッド
@@ -756,7 +756,7 @@ public class gmScript : MonoBehaviour {
         else if (useitem.utarget == 4)
         {
             windowMode = windowMode+"Sie";
-            GameObject teamlist = (GameObject)(Instantiate(menuEnemy));
+            Instantiate(menuEnemy);
             Destroy(delobj);
         }
         else
