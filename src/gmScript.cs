@@ -970,29 +970,29 @@ public class gmScript : MonoBehaviour {
         //次へフロア設定
         if (lv % 5 == 0 && playerData.ijigenlevel >= playerData.ijigenmaxlevel)
         {
-            int wastepos = 5;
-            int wastepos2 = 10;
-            playerData.ijigenstep = new int[2] { wastepos, wastepos2 };
-            Debug.Log("異次元階段 " + wastepos + ", " + wastepos2);
+            int stairx = 5;
+            int stairy = 10;
+            playerData.ijigenstep = new int[2] { stairx, stairy };
+            Debug.Log("異次元階段 " + stairx + ", " + stairy);
         }
         else
         {
             // Stairs are re-rolled until the tile's chip is one of the listed types. The loop has
             // no attempt limit, so the floor's map data must contain at least one such tile in the
             // 5 to 14 range.
-            bool setnone = false;
+            bool isset = false;
             do
             {
-                int wastepos = UnityEngine.Random.Range(5, 15);
-                int wastepos2 = UnityEngine.Random.Range(5, 15);
-                int maptype = DataBase.getDungeonMap(new int[] { 50, 0, wastepos, wastepos2 })-1;
+                int stairx = UnityEngine.Random.Range(5, 15);
+                int stairy = UnityEngine.Random.Range(5, 15);
+                int maptype = DataBase.getDungeonMap(new int[] { 50, 0, stairx, stairy })-1;
                 if (maptype == 18 || maptype == 22 || maptype == 26 || maptype == 30 || maptype == 33 || maptype == 35 || maptype == 36 || maptype == 39 || maptype == 40 || maptype == 43 || maptype == 44 || maptype == 45)
                 {
-                    playerData.ijigenstep = new int[2] { wastepos, wastepos2 };
-                    Debug.Log("異次元階段 " + wastepos + ", " + wastepos2);
-                    setnone = true;
+                    playerData.ijigenstep = new int[2] { stairx, stairy };
+                    Debug.Log("異次元階段 " + stairx + ", " + stairy);
+                    isset = true;
                 }
-            } while (!setnone);
+            } while (!isset);
         }
         
         //移動開始
@@ -1071,7 +1071,7 @@ public class gmScript : MonoBehaviour {
 
         for (int i = 0; i < backdata.Length; i++)
         {
-            bool setnone = false;
+            bool isset = false;
             if (i == 0 || UnityEngine.Random.Range(0, 10) > i + rand)
             {
                 //サイズ合うかな？
@@ -1086,14 +1086,14 @@ public class gmScript : MonoBehaviour {
                             // the DataBase entries.
                             backdata[i] = tempchar.getClone();
                             sizelimit-=tempchar.size;
-                            setnone = true;
+                            isset = true;
                         }
                         count++;
-                    }while(!setnone && count<=10000);
+                    }while(!isset && count<=10000);
                 }
             }
 
-            if (!setnone)
+            if (!isset)
             {
                 break;
             }
@@ -1374,9 +1374,9 @@ public class gmScript : MonoBehaviour {
                     }
                     else
                     {
-                        int num1 = int.Parse(charData[j].id);
-                        int num2 = int.Parse(charData[j + 1].id);
-                        if (num1 > num2)
+                        int id1 = int.Parse(charData[j].id);
+                        int id2 = int.Parse(charData[j + 1].id);
+                        if (id1 > id2)
                         {
                             CharData tempchar = charData[j + 1];
                             charData[j + 1] = charData[j];
@@ -1404,9 +1404,9 @@ public class gmScript : MonoBehaviour {
                     }
                     else
                     {
-                        int num1 = int.Parse(itemData[j].id);
-                        int num2 = int.Parse(itemData[j + 1].id);
-                        if (num1 > num2)
+                        int id1 = int.Parse(itemData[j].id);
+                        int id2 = int.Parse(itemData[j + 1].id);
+                        if (id1 > id2)
                         {
                             ItemData tempitem = itemData[j + 1].getClone();
                             itemData[j + 1] = itemData[j].getClone();
@@ -1434,9 +1434,9 @@ public class gmScript : MonoBehaviour {
                     }
                     else
                     {
-                        int num1 = int.Parse(skillData[j]);
-                        int num2 = int.Parse(skillData[j + 1]);
-                        if (num1 > num2)
+                        int id1 = int.Parse(skillData[j]);
+                        int id2 = int.Parse(skillData[j + 1]);
+                        if (id1 > id2)
                         {
                             String tempskill = skillData[j + 1];
                             skillData[j + 1] = skillData[j];
