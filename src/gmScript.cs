@@ -336,7 +336,7 @@ public class gmScript : MonoBehaviour {
                     {//レベルアップ時の時の画面遷移
                         windowMode = windowMode+"Lup";
                         playSe("lvup");
-                        GameObject lvup = (GameObject)(Instantiate(menuList));
+                        Instantiate(menuList);
                     }else{
                         GameObject[] s1 = new GameObject[showscreen1.Length];
                         for (int i = 0; i < showscreen1.Length; i++)
@@ -749,7 +749,7 @@ public class gmScript : MonoBehaviour {
             pagemax = 0;
             page = 0;
             windowMode = windowMode+"Suc";
-            GameObject teamlist = (GameObject)(Instantiate(menuList));
+            Instantiate(menuList);
             Destroy(delobj);
         }
         //敵対象スキル時敵の選択画面で処理を保留する
@@ -803,12 +803,12 @@ public class gmScript : MonoBehaviour {
             if (getWintop() == "Twn")
             {
                 windowMode = "TwnBar";
-                GameObject town = (GameObject)(Instantiate(menuGuild));
+                Instantiate(menuGuild);
             }
             if (getWintop() == "Dgn")
             {
                 windowMode = "DgnCmp";
-                GameObject dungeon = (GameObject)(Instantiate(menuCamp));
+                Instantiate(menuCamp);
             }
         }
         else
@@ -872,12 +872,12 @@ public class gmScript : MonoBehaviour {
             if (getWintop() == "Twn")
             {
                 windowMode = "TwnBar";
-                GameObject town = (GameObject)(Instantiate(menuGuild));
+                Instantiate(menuGuild);
             }
             if (getWintop() == "Dgn")
             {
                 windowMode = "DgnCmp";
-                GameObject dungeon = (GameObject)(Instantiate(menuCamp));
+                Instantiate(menuCamp);
             }
         }
         else
@@ -1469,46 +1469,46 @@ public class gmScript : MonoBehaviour {
         }
         if (str == "Twn")
         {//街のメニュー
-            GameObject topmenu = (GameObject)(Instantiate(menuTown));
+            Instantiate(menuTown);
         }
         if (str == "Dgn")
         {//ダンジョン戦闘時
-            GameObject dungeonmenu = (GameObject)(Instantiate(menuDungeon[systemData.buttontype]));
+            Instantiate(menuDungeon[systemData.buttontype]);
 
         }
         if (str == "Btl")
         {//戦闘メニュー
-            GameObject dungeonmenu = (GameObject)(Instantiate(menuBattle[systemData.buttontype]));
+            Instantiate(menuBattle[systemData.buttontype]);
 
         }
         if (str == "Bar")
         {
-            GameObject barmenu = (GameObject)(Instantiate(menuGuild));
+            Instantiate(menuGuild);
         }
         if (str == "Inn")
         {
             pagemax = 0;
             page = 0;
-            GameObject innmenu = (GameObject)(Instantiate(menuInn));
+            Instantiate(menuInn);
         }
         if (str == "Cln")
         {
-            GameObject clinicmenu = (GameObject)(Instantiate(menuClinic));
+            Instantiate(menuClinic);
         }
         if (str == "Shp")
         {
             category = String.Empty;
             pagemax = 0;
             page = 0;
-            GameObject shopmenu = (GameObject)(Instantiate(menuShop));
+            Instantiate(menuShop);
         }
         if (str == "Ent")
         {
-            GameObject barmenu = (GameObject)(Instantiate(menuEntrance));
+            Instantiate(menuEntrance);
         }
         if (str == "Stg")
         {
-            GameObject barmenu = (GameObject)(Instantiate(menuSetting));
+            Instantiate(menuSetting);
         }
         // The name entry menu opens only while the roster has a free slot. Otherwise it plays
         // "ng".
@@ -1523,7 +1523,7 @@ public class gmScript : MonoBehaviour {
             }
 
             if(ischarspace){
-                GameObject barmenu = (GameObject)(Instantiate(menuName));
+                Instantiate(menuName);
             }else{
                 playSe("ng");
             }
@@ -1533,96 +1533,96 @@ public class gmScript : MonoBehaviour {
         {
             pagemax = 0;
             page = 0;
-            GameObject barmenu = (GameObject)(Instantiate(menuList));
+            Instantiate(menuList);
         }
         if (str == "Stc")
         {
             pagemax = 0;
             page = 0;
-            GameObject barmenu = (GameObject)(Instantiate(menuList));
+            Instantiate(menuList);
         }
         if (str == "Sjc")
         {
             pagemax = 0;
             page = 0;
-            GameObject barmenu = (GameObject)(Instantiate(menuList));
+            Instantiate(menuList);
         }
         if (str == "Ich")
         {
-            GameObject barmenu = (GameObject)(Instantiate(menuChar));
+            Instantiate(menuChar);
         }
         if (str == "Scc")
         {
             pagemax = 0;
             page = 0;
-            GameObject barmenu = (GameObject)(Instantiate(menuList));
+            Instantiate(menuList);
         }
         if (str == "Ssc")
         {
             pagemax = 0;
             page = 0;
-            GameObject barmenu = (GameObject)(Instantiate(menuList));
+            Instantiate(menuList);
         }
         if (str == "Iiu")
         {
-            GameObject barmenu = (GameObject)(Instantiate(menuItem));
+            Instantiate(menuItem);
         }
         if (str == "Iie")
         {
-            GameObject barmenu = (GameObject)(Instantiate(menuItem));
+            Instantiate(menuItem);
         }
         if (str == "Iib")
         {
-            GameObject barmenu = (GameObject)(Instantiate(menuItem));
+            Instantiate(menuItem);
         }
         if (str == "Iis")
         {
-            GameObject barmenu = (GameObject)(Instantiate(menuItem));
+            Instantiate(menuItem);
         }
         if (str == "Iic")
         {
-            GameObject barmenu = (GameObject)(Instantiate(menuItem));
+            Instantiate(menuItem);
         }
         if (str == "Bim")
         {
-            GameObject barmenu = (GameObject)(Instantiate(menuList));
+            Instantiate(menuList);
         }
         if (str == "Sim")
         {
-            GameObject barmenu = (GameObject)(Instantiate(menuList));
+            Instantiate(menuList);
         }
         if (str == "Eim")
         {
-            GameObject barmenu = (GameObject)(Instantiate(menuList));
+            Instantiate(menuList);
         }
         if (str == "Smi")
         {
-            GameObject barmenu = (GameObject)(Instantiate(menuList));
+            Instantiate(menuList);
         }
         if (str == "Smo")
         {
-            GameObject barmenu = (GameObject)(Instantiate(menuList));
+            Instantiate(menuList);
         }
 
         if (str == "Sei")//入れ替え時
         {
             pagemax = 0;
             page = 0;
-            GameObject barmenu = (GameObject)(Instantiate(menuList));
+            Instantiate(menuList);
         }
 
         if (str == "Uim")//アイテム使用指定時
         {
             pagemax = 0;
             page = 0;
-            GameObject barmenu = (GameObject)(Instantiate(menuList));
+            Instantiate(menuList);
         }
 
         if (str == "Dim")
         {//ダンジョンアイテムのリスト
             pagemax = 0;
             page = 0;
-            GameObject dungeonmenu = (GameObject)(Instantiate(menuList));
+            Instantiate(menuList);
 
         }
 
@@ -1630,53 +1630,53 @@ public class gmScript : MonoBehaviour {
         {//アイテムリスト
             pagemax = 0;
             page = 0;
-            GameObject tempbg = (GameObject)(Instantiate(menuList));
+            Instantiate(menuList);
         }
 
         if (str == "Koi")
         {//アイテムリスト
             pagemax = 0;
             page = 0;
-            GameObject tempbg = (GameObject)(Instantiate(menuList));
+            Instantiate(menuList);
         }
 
         if (str == "Cim")
         {//鑑定アイテム
             pagemax = 0;
             page = 0;
-            GameObject tempbg = (GameObject)(Instantiate(menuList));
+            Instantiate(menuList);
         }
 
         if (str == "Jim")
         {//鑑定アイテム
             pagemax = 0;
             page = 0;
-            GameObject tempbg = (GameObject)(Instantiate(menuList));
+            Instantiate(menuList);
         }
 
         if (str == "Uei")
         {//売却アイテム
             pagemax = 0;
             page = 0;
-            GameObject tempbg = (GameObject)(Instantiate(menuList));
+            Instantiate(menuList);
         }
 
         if (str == "Usk")
         {//欠けウルアイテム
             pagemax = 0;
             page = 0;
-            GameObject tempbg = (GameObject)(Instantiate(menuList));
+            Instantiate(menuList);
         }
         if (str == "Ctm")//チーム変更メニュー
         {//チームメンバー入れ替えメニュー
             pagemax = 0;
             page = 0;
-            GameObject barmenu = (GameObject)(Instantiate(menuTeam));
+            Instantiate(menuTeam);
         }
 
         if (str == "Sde")
         {//敵一覧メニュー
-            GameObject barmenu = (GameObject)(Instantiate(menuEnemy));
+            Instantiate(menuEnemy);
         }
 
         if (str == "Cmp")
@@ -1693,7 +1693,7 @@ public class gmScript : MonoBehaviour {
             GameObject.Find("WalkChar1").GetComponent<walkScript>().turnWalk(3);
             GameObject.Find("WalkChar2").GetComponent<walkScript>().turnWalk(0);
             GameObject.Find("WalkChar3").GetComponent<walkScript>().turnWalk(1);
-            GameObject barmenu = (GameObject)(Instantiate(menuCamp));
+            Instantiate(menuCamp);
         }
 
         if (str == "Map")
@@ -1707,7 +1707,7 @@ public class gmScript : MonoBehaviour {
         if (str == "Cdg")
         {//チェストを開いた時のメニュー
 
-            GameObject barmenu = (GameObject)(Instantiate(menuChest));
+            Instantiate(menuChest);
         }
         
 
