@@ -42,13 +42,13 @@ public class endingScript : MonoBehaviour {
 				GameObject.Find("Dungeon(Clone)"), GameObject.Find("Screen(Clone)"), GameObject.Find("Team(Clone)")};
 			int delfadeF = 30;
 			GameObject[] after = new GameObject[1]{gmscript.titlePrefab};
-			int afstatus = 0;
-			string afmode = null;
-			GameObject[] delobj = null;
-			int delobjlv = 0;
-			string delwindow = null;
-			GameObject[] fadeobj = new GameObject[0];
-			gmscript.ShiftScreen(before, delfadeF, after, afstatus, afmode, delobj, delobjlv, delwindow, fadeobj, false, true);
+			int wait1 = 0;
+			string bgm1 = null;
+			GameObject[] showscreen2 = null;
+			int wait2 = 0;
+			string bgm2 = null;
+			GameObject[] delobj = new GameObject[0];
+			gmscript.ShiftScreen(before, delfadeF, after, wait1, bgm1, showscreen2, wait2, bgm2, delobj, false, true);
 		}
 		if(isbgm){
 			if(count < 0){
