@@ -1113,156 +1113,156 @@ public class gmScript : MonoBehaviour {
     }
 
     //SEの再生
-    public void playSe(string bgmname)
+    public void playSe(string sename)
     {
-        DebugLog("gmscript.SE:" + bgmname);
+        DebugLog("gmscript.SE:" + sename);
 
         AudioSource s = se.GetComponent<AudioSource>();
-        if (bgmname == "start")
+        if (sename == "start")
         {
             s.clip = seStart;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "touch")
+        if (sename == "touch")
         {
             s.clip = seTouch;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "money")
+        if (sename == "money")
         {
             s.clip = seMoney;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "ng")
+        if (sename == "ng")
         {
             s.clip = seNg;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "lvup")
+        if (sename == "lvup")
         {
             s.clip = seLvup;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "move")
+        if (sename == "move")
         {
             s.clip = seMove;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "dump")
+        if (sename == "dump")
         {
             s.clip = seDump;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "judg")
+        if (sename == "judg")
         {
             s.clip = seJudg;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "open")
+        if (sename == "open")
         {
             s.clip = seOpen;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "unlock")
+        if (sename == "unlock")
         {
             s.clip = seUnlock;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "equip")
+        if (sename == "equip")
         {
             s.clip = seEquip;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "encount")
+        if (sename == "encount")
         {
             s.clip = seEncount;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "modify")
+        if (sename == "modify")
         {
             s.clip = seModify;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "cancel")
+        if (sename == "cancel")
         {
             s.clip = seCancel;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "cheat")
+        if (sename == "cheat")
         {
             s.clip = seCheat;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "get")
+        if (sename == "get")
         {
             s.clip = seGet;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "crash")
+        if (sename == "crash")
         {
             s.clip = seCrash;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "mushi")
+        if (sename == "mushi")
         {
             s.clip = seMushi;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "alertboss")
+        if (sename == "alertboss")
         {
             s.clip = seAlertBoss;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "chestok")
+        if (sename == "chestok")
         {
             s.clip = seChestok;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "chestng")
+        if (sename == "chestng")
         {
             s.clip = seChestng;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "fall")
+        if (sename == "fall")
         {
             s.clip = seFall;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "teleport")
+        if (sename == "teleport")
         {
             s.clip = seTeleport;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "ashioto")
+        if (sename == "ashioto")
         {
             s.clip = seAshioto;
             s.loop = false;
             s.Play();
         }
-        if (bgmname == "bossvoice")
+        if (sename == "bossvoice")
         {
             s.clip = seBossvoice;
             s.loop = false;
