@@ -925,18 +925,18 @@ public class gmScript : MonoBehaviour {
         }
 
         //異次元ターボージ読み込み
-        DungeonData[] tempdata;
-        TextAsset jsonString = (TextAsset)Resources.Load("DataDungeonIjigen");
-        tempdata = JsonMapper.ToObject<DungeonData[]>(jsonString.text);
+        DungeonData[] dungeons;
+        TextAsset json = (TextAsset)Resources.Load("DataDungeonIjigen");
+        dungeons = JsonMapper.ToObject<DungeonData[]>(json.text);
         int floorpos =0;
         
         // Floor entry 0 is the boss layout. Random.Range with ints excludes the maximum, so
         // regular floors draw from 1 to Length - 1.
         if (lv % 5 != 0 || playerData.ijigenlevel < playerData.ijigenmaxlevel)
         {
-            floorpos = UnityEngine.Random.Range(1, tempdata[0].floorData.Length);
+            floorpos = UnityEngine.Random.Range(1, dungeons[0].floorData.Length);
         }
-        playerData.ijigenmap = tempdata[0].floorData[floorpos].mapData;
+        playerData.ijigenmap = dungeons[0].floorData[floorpos].mapData;
         Debug.Log("異次元マップ: " + floorpos);
 
         //始まりの地点
@@ -1061,7 +1061,7 @@ public class gmScript : MonoBehaviour {
     //異次元ボスチェンジメソッド
     public CharData[] changeBoss()
     {
-        CharData[] backdata = new CharData[playerData.enemyData.Length];
+        CharData[] boss = new CharData[playerData.enemyData.Length];
         CharData[] regendata = null;
         
         regendata = DataBase.getDungeonEnemy(playerData.placeData, 1);
@@ -1069,7 +1069,7 @@ public class gmScript : MonoBehaviour {
         int rand = 0;
         int sizelimit=20;
 
-        for (int i = 0; i < backdata.Length; i++)
+        for (int i = 0; i < boss.Length; i++)
         {
             bool isset = false;
             if (i == 0 || UnityEngine.Random.Range(0, 10) > i + rand)
@@ -1084,7 +1084,7 @@ public class gmScript : MonoBehaviour {
                         if(tempchar.size<=sizelimit){
                             // Each member is a clone, so the boss copies do not share state with
                             // the DataBase entries.
-                            backdata[i] = tempchar.getClone();
+                            boss[i] = tempchar.getClone();
                             sizelimit-=tempchar.size;
                             isset = true;
                         }
@@ -1099,7 +1099,7 @@ public class gmScript : MonoBehaviour {
             }
         }
 
-        return backdata;
+        return boss;
     }
 
     //BGMの再生
