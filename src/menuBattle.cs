@@ -40,7 +40,7 @@ public class MenuBattle : MonoBehaviour {
 			yubiobj.transform.parent=gameObject.transform;
 			
 			if(GameObject.Find("MarkInfo(Clone)")==null){
-				GameObject newobj=Instantiate(markchar) as GameObject;
+				GameObject mark=Instantiate(markchar) as GameObject;
 				int elem=0;
 				for(int i=0;i<gmscript.playerData.teamData.Length;i++){
 					if(gmscript.playerData.teamData[i]!=null && gmscript.playerData.teamData[i].id==btlscript.actionchar.id){
@@ -48,11 +48,11 @@ public class MenuBattle : MonoBehaviour {
 						elem=i;
 					}
 				}
-				Rect inset=newobj.transform.GetComponent<GUITexture>().pixelInset;
+				Rect inset=mark.transform.GetComponent<GUITexture>().pixelInset;
 				// Each team slot sits 20 units lower, counted from the top. For example, slot 2 at
 				// scale 1 gives 460-(5+40)=415.
 				inset.y=(460-(5+elem*20))*telretia.getScale();
-				newobj.transform.GetComponent<GUITexture>().pixelInset=inset;
+				mark.transform.GetComponent<GUITexture>().pixelInset=inset;
 			}
 			
 			for(int i=0;i<gmscript.playerData.teamData.Length;i++){
@@ -173,8 +173,8 @@ public class MenuBattle : MonoBehaviour {
 				useSkillData[0].user=btlscript.actionchar;
 				useSkillData[0].target=new CharData[1];
 				useSkillData[0].criticalrate=0;
-				GameObject newobj=(GameObject)Instantiate(gmscript.skillPrefab);
-				newobj.GetComponent<useScript>().useSkill(useSkillData,true);
+				GameObject skill=(GameObject)Instantiate(gmscript.skillPrefab);
+				skill.GetComponent<useScript>().useSkill(useSkillData,true);
 				Destroy(GameObject.Find("iconYubi(Clone)"));
 				Destroy(gameObject.transform.parent.gameObject);
 			}
