@@ -13,14 +13,14 @@ public class textLoader : MonoBehaviour {
 		gmScript gmscript = GameObject.Find( "GameManager" ).GetComponent<gmScript>();
 
 		// Text コンポーネントを取得
-		Text obj = GetComponent<Text>();
+		Text label = GetComponent<Text>();
 
 		// オブジェクトが取得でき、idに何かが入っているなら
-		if ( obj != null && textid != "" )
+		if ( label != null && textid != "" )
 		{
 
 			// 言語の種類によって変える
-			obj.text = DataBaseText.getText( textid, gmscript.systemData.language );
+			label.text = DataBaseText.getText( textid, gmscript.systemData.language );
 
 		}
 
