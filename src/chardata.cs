@@ -105,16 +105,16 @@ public class CharData  {
 		gold=0;
 		exp=0;
 		drop=null;
-		int num=0;
+		int count=0;
 		// Skills whose job entry equals 1 are learned at creation; the first six found also fill
 		// the six set-skill slots, the rest stay "0000".
 		for(int k=0;k<DataBase.skillData.Length;k++){
 			if(DataBase.skillData[k].job[this.job]==1){
-				if(num<6){
-					setskill[num]=DataBase.skillData[k].id;
+				if(count<6){
+					setskill[count]=DataBase.skillData[k].id;
 				}			
-				skill[num]=DataBase.skillData[k].id;
-				num++;
+				skill[count]=DataBase.skillData[k].id;
+				count++;
 			}
 		}
 	}
@@ -125,7 +125,7 @@ public class CharData  {
 	/// </summary>
 	public int upLevel(){
 		lvupinfo1=0;
-		bool b1=false;
+		bool leveled=false;
 		//レベルアップ
 		while(this.charexp>=getNextExp()){
 			this.charexp-=getNextExp();
@@ -133,10 +133,10 @@ public class CharData  {
 			// consumed at the cap.
 			if(this.lv<50){
 				this.lv++;
-				b1=true;				
+				leveled=true;				
 			}
 		}
-		if(b1){
+		if(leveled){
 			lvupinfo1++;
 		}
 		return lvupinfo1;
@@ -147,25 +147,25 @@ public class CharData  {
 	/// </summary>
 	public int upJobLevel(){
 		lvupinfo2=0;
-		bool b1=false;
-		bool b2=false;
+		bool leveled=false;
+		bool learned=false;
 		//レベルアップ
 		while(this.jobexp[this.job]>=getNextJobExp()){
 			this.jobexp[this.job]-=getNextJobExp();
 			if(this.joblv[this.job]<50){
 				this.joblv[this.job]++;
-				b1=true;
+				leveled=true;
 			}
 			// Skill checks run on each pass, so skills unlock as each intermediate job level is
 			// crossed.
 			if(this.getNewskill(0)){
-				b2=true;
+				learned=true;
 			}
 		}
-		if(b1){
+		if(leveled){
 			lvupinfo2++;
 		}
-		if(b2){
+		if(learned){
 			lvupinfo2++;
 		}
 		return lvupinfo2;
@@ -174,25 +174,25 @@ public class CharData  {
 	//スキルを更新する。戻り値は新規スキルの有無
 	public bool getNewskill(int mode){
 		gmScript gm=GameObject.Find("GameManager").GetComponent<gmScript>();
-		bool b=false;
+		bool learned=false;
 		for(int k=0;k<DataBase.skillData.Length;k++){
 			// && binds tighter than ||, so mode 1 bypasses both job checks.
 			if (DataBase.skillData[k].job[this.job] > 0 && DataBase.skillData[k].job[this.job] <= this.joblv[this.job] || mode==1) {
-				bool flag1=false;
+				bool known=false;
 				for(int i=0;i<skill.Length;i++){
 					if(skill[i]==DataBase.skillData[k].id){
-						flag1=true;
+						known=true;
 					}
 				}
-				if(!flag1){
-					bool flag2=false;
+				if(!known){
+					bool placed=false;
 					for(int i=0;i<skill.Length;i++){
 						// Only the first empty slot is filled; if all slots are taken the skill is
 						// silently not learned.
-						if(skill[i]==null && !flag2){
+						if(skill[i]==null && !placed){
 							skill[i]=DataBase.skillData[k].id;
-							flag2=true;
-							b=true;
+							placed=true;
+							learned=true;
 						}
 					}
 				}
@@ -200,7 +200,7 @@ public class CharData  {
 		}
 		// The list is re-sorted after additions, so slot positions are not stable across calls.
 		gm.sortSkillData(skill);
-		return b;
+		return learned;
 
 	}
 
