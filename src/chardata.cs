@@ -303,38 +303,38 @@ public class CharData  {
 	//武力を算出
 	public int getStr(){
 		gmScript gm=GameObject.Find("GameManager").GetComponent<gmScript>();
-		int num=this.getCapa(0);
+		int str=this.getCapa(0);
 		for(int i=0;i<this.eq.Length;i++){
 			ItemData arm=this.getEquipmentData(i);
 			// Only items whose id starts with "4" add their attack to strength.
 			if(arm.id.Substring(0,1)=="4"){
-				num+=arm.getAt();
+				str+=arm.getAt();
 			}
 		}
 
-		return num;
+		return str;
 	}
 
 	//頑丈を算出
 	public int getVit(){
 		gmScript gm=GameObject.Find("GameManager").GetComponent<gmScript>();
-		int num=this.getCapa(1);
+		int vit=this.getCapa(1);
 		for(int i=0;i<this.eq.Length;i++){
 			ItemData arm=this.getEquipmentData(i);
 			if(arm.id.Substring(0,1)=="4"){
-				num+=arm.getDf();
+				vit+=arm.getDf();
 			}
 		}
-		return num;
+		return vit;
 	}
 	
 	//精神を算出
 	public int getItl(){
 		gmScript gm=GameObject.Find("GameManager").GetComponent<gmScript>();
-		int num=this.getCapa(2);
+		int itl=this.getCapa(2);
 		for(int i=0;i<this.eq.Length;i++){
 			ItemData arm=this.getEquipmentData(i);
-			num+=arm.getItl();
+			itl+=arm.getItl();
 		}
 		// Status debuffs and buffs add up into one multiplier clamped at 0, e.g. status 18 plus a
 		// song 3 gives 1-0.5+0.5 = 1.
@@ -348,17 +348,17 @@ public class CharData  {
 		if(this.status[31]!=0){rate+=1f;}
 		if(this.getSinging(3)){rate+=0.5f;}
 		if(rate<0){rate=0;}
-		num=(int)(num*rate);
-		return num;
+		itl=(int)(itl*rate);
+		return itl;
 	}
 	
 	//技術を算出
 	public int getDex(){
 		gmScript gm=GameObject.Find("GameManager").GetComponent<gmScript>();
-		int num=this.getCapa(3);
+		int dex=this.getCapa(3);
 		for(int i=0;i<this.eq.Length;i++){
 			ItemData arm=this.getEquipmentData(i);
-			num+=arm.getTcn();
+			dex+=arm.getTcn();
 		}
 		float rate=1;
 		
@@ -370,17 +370,17 @@ public class CharData  {
 		if(this.status[33]!=0||this.status[37]!=0){rate+=1f;}
 		if(this.getSinging(4)){rate+=1f;}
 		if(rate<0){rate=0;}
-		num=(int)(num*rate);
-		return num;
+		dex=(int)(dex*rate);
+		return dex;
 	}
 
 	//知力を算出
 	public int getSpr(){
 		gmScript gm=GameObject.Find("GameManager").GetComponent<gmScript>();
-		int num=this.getCapa(4);
+		int spr=this.getCapa(4);
 		for(int i=0;i<this.eq.Length;i++){
 			ItemData arm=this.getEquipmentData(i);
-			num+=arm.getSpr();
+			spr+=arm.getSpr();
 		}
 		float rate=1;
 		
@@ -392,18 +392,18 @@ public class CharData  {
 		if(this.status[35]!=0||this.status[37]!=0){rate+=1f;}
 		if(this.getSinging(5)){rate+=1f;}
 		if(rate<0){rate=0;}
-		num=(int)(num*rate);
-		return num;
+		spr=(int)(spr*rate);
+		return spr;
 	}
 	
 	//総HPを算出
 	public int getMaxHp(){
-		int num=this.getCapa(5);
+		int maxhp=this.getCapa(5);
 		for(int i=0;i<this.eq.Length;i++){
 			ItemData arm=this.getEquipmentData(i);
-			num+=arm.getHp();
+			maxhp+=arm.getHp();
 		}
-		return num;
+		return maxhp;
 	}
 
 	//現在のHPを算出
@@ -435,13 +435,13 @@ public class CharData  {
 	//総SPを算出
 	public int getMaxSp(){
 		
-		int num=this.getCapa(6);
+		int maxsp=this.getCapa(6);
 		for(int i=0;i<this.eq.Length;i++){
 			ItemData arm=this.getEquipmentData(i);
-			num+=arm.getSp();
+			maxsp+=arm.getSp();
 		}
 		
-		return num;
+		return maxsp;
 	}
 	
 	//現在のSPを算出
@@ -472,14 +472,14 @@ public class CharData  {
 	/// Attack for one slot; items with askill "0000" contribute nothing, not even strength.
 	/// </summary>
 	public int getAtWeapon(int equipno){
-		int num=0;
+		int str=0;
 		ItemData arm=this.getEquipmentData(equipno);
-		int num3=0;
+		int at=0;
 		//服はスルー
 		if(arm.askill!="0000"){
 			// Strength is added once per attacking slot, so two weapons each count full strength.
-			num=this.getStr();
-			num3=arm.getAt();
+			str=this.getStr();
+			at=arm.getAt();
 			
 			//武器追加攻撃
 			
@@ -518,11 +518,11 @@ public class CharData  {
 			if(b2){
 				add+=DataBase.getSkillDataId(ido2).power[0];
 			}
-			num3+=add;
+			at+=add;
 		}
 
 		
-		return num+num3;
+		return str+at;
 	}
 	
 	//攻撃力を算出
@@ -537,14 +537,14 @@ public class CharData  {
 	
 	//防御力を算出   
 	public int getDf(){
-		int num=this.getVit();
-		int num3=0;
+		int vit=this.getVit();
+		int df=0;
 		for(int i=0;i<this.eq.Length;i++){
 			ItemData arm=this.getEquipmentData(i);
 			// Items starting with "4" are skipped here because getVit already counts their
 			// defense.
 			if(arm.id.Substring(0,1)!="4"){
-				num3+=arm.getDf();
+				df+=arm.getDf();
 				//防御品追加効果
 				//防具の歌演出
 				if(arm.id.Substring(0,1)=="3"){
@@ -569,12 +569,12 @@ public class CharData  {
 					if(b2){
 						add+=DataBase.getSkillDataId(ido2).power[0];
 					}
-					num3+=add;
+					df+=add;
 				}
 				
 			}
 		}
-		return num+num3;
+		return vit+df;
 	}
 	
 	//耐性値を算出
@@ -751,36 +751,36 @@ public class CharData  {
 	
 	//ドロップ、お金の期待値の算出
 	public int getGold(){
-		float num=this.getLv()*this.getLv();
-		float num2=0;
+		float lvsq=this.getLv()*this.getLv();
+		float capasum=0;
 		for(int i=0;i<this.capa.Length;i++){
-			num2=num2+this.capa[i];
+			capasum=capasum+this.capa[i];
 		}
-		float num3=0;
+		float skillnum=0;
 		for(int k=0;k<this.setskill.Length;k++){
 			if(this.setskill[k]!="0000"){
-				num3=num3+1;
+				skillnum=skillnum+1;
 			}
 		}
-		int rt= (int)((num/2f+num2/30f)*(1+num3*0.1f));
+		int rt= (int)((lvsq/2f+capasum/30f)*(1+skillnum*0.1f));
 		return (rt+10)/this.gold;
 	}
 	/// <summary>
 	/// Same formula as getGold with the exp field as divisor.
 	/// </summary>
 	public int getExp(){
-		float num=this.getLv()*this.getLv();
-		float num2=0;
+		float lvsq=this.getLv()*this.getLv();
+		float capasum=0;
 		for(int i=0;i<this.capa.Length;i++){
-			num2=num2+this.capa[i];
+			capasum=capasum+this.capa[i];
 		}
-		float num3=0;
+		float skillnum=0;
 		for(int k=0;k<this.setskill.Length;k++){
 			if(this.setskill[k]!="0000"){
-				num3=num3+1;
+				skillnum=skillnum+1;
 			}
 		}
-		int rt= (int)((num/2f+num2/30f)*(1+num3*0.1f));
+		int rt= (int)((lvsq/2f+capasum/30f)*(1+skillnum*0.1f));
 		return (rt+10)/this.exp;
 	}
 
