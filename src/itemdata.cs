@@ -51,12 +51,12 @@ public class ItemData  {
 
 
 	public string getName(int language) {
-		string num=this.name[language];
+		string label=this.name[language];
 		// Positive quality is shown as a suffix, e.g. quality 3 gives "+3".
 		if(this.quality>0){
-			num+=string.Empty+"+"+this.quality;
+			label+=string.Empty+"+"+this.quality;
 		}		
-		return num;
+		return label;
 	}
 	
 	//求める言語に基づいた名称を設定する
@@ -71,28 +71,28 @@ public class ItemData  {
 	
 	//攻撃力を計算する
 	public int getAt(){
-		int num3=0;
+		int plus=0;
 		//武器系なら品質によって+を付加
 		if(this.id.Substring(0,2)=="10"
 		   ||this.id.Substring(0,2)=="11"
 	     || this.id.Substring(0,2) == "12"
 		   ||this.id.Substring(0,2)=="15"){
-			num3=this.quality*2;
+			plus=this.quality*2;
 		}
-		int num4=0;
+		int growth=0;
 		if(this.exp>0 && this.getNextExp()>0){
 			// exp/getNextExp is integer division, so this bonus is 0 until exp reaches the next
 			// threshold; then 20% of base per full step.
-			num4=(int)(this.at*(this.exp/this.getNextExp())*0.2f);
+			growth=(int)(this.at*(this.exp/this.getNextExp())*0.2f);
 		}
-		int num5=0;
+		int mods=0;
 		for(int i=0;i<this.modify.Length;i++){
 			// Only positive contributions from attached materials are added.
 			if(this.modify[i]!=null && DataBase.getItemDataId(this.modify[i]).getAt()>0){
-				num5+=DataBase.getItemDataId(this.modify[i]).getAt();
+				mods+=DataBase.getItemDataId(this.modify[i]).getAt();
 			}
 		}
-		return this.at+num3+num4+num5;
+		return this.at+plus+growth+mods;
 	}
 	
 	//直接的には攻撃力を増減しない
@@ -102,23 +102,23 @@ public class ItemData  {
 	
 	//防御力を計算する
 	public int getDf(){
-		int num3=0;
+		int plus=0;
 		//防具系なら品質によって+を付加
 		if(this.id.Substring(0,2)=="20"
 		   ||this.id.Substring(0,2)=="30"){
-			num3=this.quality*2;
+			plus=this.quality*2;
 		}
-		int num4=0;
+		int growth=0;
 		if(this.exp>0 && this.getNextExp()>0){
-			num4=(int)(this.df*(this.exp/this.getNextExp())*0.2f);
+			growth=(int)(this.df*(this.exp/this.getNextExp())*0.2f);
 		}
-		int num5=0;
+		int mods=0;
 		for(int i=0;i<this.modify.Length;i++){
 			if(this.modify[i]!=null && DataBase.getItemDataId(this.modify[i]).getDf()>0){
-				num5+=DataBase.getItemDataId(this.modify[i]).getDf();
+				mods+=DataBase.getItemDataId(this.modify[i]).getDf();
 			}
 		}
-		return this.df+num3+num4+num5;
+		return this.df+plus+growth+mods;
 	}
 	
 	//直接的には変更不可能
@@ -128,23 +128,23 @@ public class ItemData  {
 	
 	//知性を計算する
 	public int getItl(){
-		int num3=0;
+		int plus=0;
 		//アイテム系なら品質によって+を付加
 		if(this.id.Substring(0,2)=="16"){			
-			num3=this.quality*2;
+			plus=this.quality*2;
 		}
 		
-		int num4=0;
+		int growth=0;
 		if(this.exp>0 && this.getNextExp()>0){
-			num4=(int)(this.itl*(this.exp/this.getNextExp())*0.2f);
+			growth=(int)(this.itl*(this.exp/this.getNextExp())*0.2f);
 		}
-		int num5=0;
+		int mods=0;
 		for(int i=0;i<this.modify.Length;i++){
 			if(this.modify[i]!=null && DataBase.getItemDataId(this.modify[i]).getItl()>0){
-				num5+=DataBase.getItemDataId(this.modify[i]).getItl();
+				mods+=DataBase.getItemDataId(this.modify[i]).getItl();
 			}
 		}
-		return this.itl+num3+num4+num5;
+		return this.itl+plus+growth+mods;
 	}
 	
 	//直接的には変更不可能
@@ -154,17 +154,17 @@ public class ItemData  {
 	
 	//技巧を計算する
 	public int getTcn(){
-		int num4=0;
+		int growth=0;
 		if(this.exp>0 && this.getNextExp()>0){
-			num4=(int)(this.tcn*(this.exp/this.getNextExp())*0.2f);
+			growth=(int)(this.tcn*(this.exp/this.getNextExp())*0.2f);
 		}
-		int num5=0;
+		int mods=0;
 		for(int i=0;i<this.modify.Length;i++){
 			if(this.modify[i]!=null && DataBase.getItemDataId(this.modify[i]).getTcn()>0){
-				num5+=DataBase.getItemDataId(this.modify[i]).getTcn();
+				mods+=DataBase.getItemDataId(this.modify[i]).getTcn();
 			}
 		}
-		return this.tcn+num4+num5;
+		return this.tcn+growth+mods;
 	}
 	
 	//直接的には変更不可能
@@ -174,17 +174,17 @@ public class ItemData  {
 	
 	//感性を計算する
 	public int getSpr(){
-		int num4=0;
+		int growth=0;
 		if(this.exp>0 && this.getNextExp()>0){
-			num4=(int)(this.spr*(this.exp/this.getNextExp())*0.2f);
+			growth=(int)(this.spr*(this.exp/this.getNextExp())*0.2f);
 		}
-		int num5=0;
+		int mods=0;
 		for(int i=0;i<this.modify.Length;i++){
 			if(this.modify[i]!=null && DataBase.getItemDataId(this.modify[i]).getSpr()>0){
-				num5+=DataBase.getItemDataId(this.modify[i]).getSpr();
+				mods+=DataBase.getItemDataId(this.modify[i]).getSpr();
 			}
 		}
-		return this.spr+num4+num5;
+		return this.spr+growth+mods;
 	}
 	
 	//直接的には変更不可能
@@ -194,17 +194,17 @@ public class ItemData  {
 	
 	//魅力を計算する
 	public int getCh(){
-		int num4=0;
+		int growth=0;
 		if(this.exp>0 && this.getNextExp()>0){
-			num4=(int)(this.ch*(this.exp/this.getNextExp())*0.2f);
+			growth=(int)(this.ch*(this.exp/this.getNextExp())*0.2f);
 		}
-		int num5=0;
+		int mods=0;
 		for(int i=0;i<this.modify.Length;i++){
 			if(this.modify[i]!=null && DataBase.getItemDataId(this.modify[i]).getCh()>0){
-				num5+=DataBase.getItemDataId(this.modify[i]).getCh();
+				mods+=DataBase.getItemDataId(this.modify[i]).getCh();
 			}
 		}
-		return this.ch+num4+num5;
+		return this.ch+growth+mods;
 	}
 	
 	//直接的には変更不可能
@@ -214,13 +214,13 @@ public class ItemData  {
 	
 	//HPを計算
 	public int getHp(){
-		int num4=0;
+		int mods=0;
 		for(int i=0;i<this.modify.Length;i++){
 			if(this.modify[i]!=null && DataBase.getItemDataId(this.modify[i]).getHp()>0){
-				num4+=DataBase.getItemDataId(this.modify[i]).getHp();
+				mods+=DataBase.getItemDataId(this.modify[i]).getHp();
 			}
 		}
-		return this.hp+num4;
+		return this.hp+mods;
 	}
 	
 	//直接的には変更不可能
@@ -230,13 +230,13 @@ public class ItemData  {
 	
 	//SPを計算
 	public int getSp(){
-		int num4=0;
+		int mods=0;
 		for(int i=0;i<this.modify.Length;i++){
 			if(this.modify[i]!=null && DataBase.getItemDataId(this.modify[i]).getSp()>0){
-				num4+=DataBase.getItemDataId(this.modify[i]).getSp();
+				mods+=DataBase.getItemDataId(this.modify[i]).getSp();
 			}
 		}
-		return this.sp+num4;
+		return this.sp+mods;
 	}
 	
 	//直接的には変更不可能
@@ -251,44 +251,44 @@ public class ItemData  {
 	
 	//耐性を計算する。
 	public int getResist1(int no){
-		int num=this.resist1[no];
+		int resist=this.resist1[no];
 		for(int i=0;i<this.modify.Length;i++){
 			if(this.modify[i]!=null && DataBase.getItemDataId(this.modify[i]).getResist1(no)>0){
-				num+=DataBase.getItemDataId(this.modify[i]).getResist1(no);
+				resist+=DataBase.getItemDataId(this.modify[i]).getResist1(no);
 			}
 		}
-		return num;
+		return resist;
 	}
 
 	public int getResist2(int no){
-		int num=this.resist2[no];
+		int resist=this.resist2[no];
 		for(int i=0;i<this.modify.Length;i++){
 			if(this.modify[i]!=null && DataBase.getItemDataId(this.modify[i]).getResist2(no)>0){
-				num+=DataBase.getItemDataId(this.modify[i]).getResist2(no);
+				resist+=DataBase.getItemDataId(this.modify[i]).getResist2(no);
 			}
 		}
-		return num;
+		return resist;
 	}
 	
 	//攻撃回数を計算
 	public int getAtnum(){
-		int num=this.atnum;
+		int count=this.atnum;
 		for(int i=0;i<this.modify.Length;i++){
 			if(this.modify[i]!=null && DataBase.getItemDataId(this.modify[i]).atnum>0){
-				num+=DataBase.getItemDataId(this.modify[i]).atnum;
+				count+=DataBase.getItemDataId(this.modify[i]).atnum;
 			}
 		}
-		return num;
+		return count;
 	}
 	
 	//次のレベルまでの経験値を求める
 	public int getNextExp(){
-		int num=0;
+		int need=0;
 		if(this.rare>0){
 			// Example: rare 2 needs 2*2*400+200 = 1800 exp; rare 0 returns 0.
-			num=this.rare * this.rare * 400 + 200;
+			need=this.rare * this.rare * 400 + 200;
 		}
-		return num;
+		return need;
 	}
 	
 	//改良に必要なルビーの数を求める
@@ -304,14 +304,14 @@ public class ItemData  {
 
 	//抽出に必要なルビーの数を求める
 	public int getExtractCost(ItemData additem){
-		int num=additem.rare*additem.rare*100;
+		int cost=additem.rare*additem.rare*100;
 		for(int i=0;i<this.modify.Length;i++){
 			if(this.modify[i]!=null){
 				ItemData item=DataBase.getItemDataId(this.modify[i]);
-				num+=item.rare*item.rare*100;
+				cost+=item.rare*item.rare*100;
 			}
 		}
-		return num;
+		return cost;
 	}
 	
 	
@@ -373,25 +373,25 @@ public class ItemData  {
 		}
 		sum=0;
 		for(int i=0;i<ido.Length;i++){
-			int sum2=0;
-			int sum3=0;
-			int sum4=0;
+			int power0=0;
+			int power1=0;
+			int merged=0;
 			if(ido[i]!=null && ido[i]!="0000"){
 				string temp=ido[i];
 				for(int k=0;k<ido.Length;k++){
 					if(ido[k]!=null){
 						if(temp.Substring(0,3)==ido[k].Substring(0,3)){
-							sum2+=DataBase.getSkillDataId(ido[k]).power[0];
-							sum3+=DataBase.getSkillDataId(ido[k]).power[1];
-							sum4++;
+							power0+=DataBase.getSkillDataId(ido[k]).power[0];
+							power1+=DataBase.getSkillDataId(ido[k]).power[1];
+							merged++;
 							ido[k]=null;
 						}
 					}
 				}
 				att[sum]=DataBase.getSkillDataId(temp);
 				// Merged power gets 10% per merged entry, e.g. two entries of 10 give 20*1.2 = 24.
-				att[sum].power[0]= (int)(sum2 * (1f + sum4 * 0.1f));
-				att[sum].power[1]= (int)(sum3 * (1f + sum4 * 0.1f));
+				att[sum].power[0]= (int)(power0 * (1f + merged * 0.1f));
+				att[sum].power[1]= (int)(power1 * (1f + merged * 0.1f));
 				sum++;
 				
 			}
