@@ -272,7 +272,7 @@ public class PlayerData
         // arrays.
         while (true)
         {
-            bool flg = false;
+            bool taken = false;
             for (int i = 0; i < itemData.Length; i++)
             {
                 if (itemData[i] != null)
@@ -280,7 +280,7 @@ public class PlayerData
                     if (itemData[i].bag == "" + n)
                     {
                         n++;
-                        flg = true;
+                        taken = true;
                     }
                 }
             }
@@ -290,11 +290,11 @@ public class PlayerData
                     if (kinkoData[i].bag == "" + n)
                     {
                         n++;
-                        flg = true;
+                        taken = true;
                     }
                 }       
             }
-            if (!flg) break;
+            if (!taken) break;
         }
 
         // 未使用スペースに格納
@@ -357,22 +357,22 @@ public class PlayerData
     // アイテム持ち数を取得 
     public int getItemNum()
     {
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < itemData.Length; i++)
         {
             if (itemData[i] != null)
             {
-                num++;
+                count++;
             }
         }
         // Four is taken off the count of filled slots.
-        return num - 4;
+        return count - 4;
     }
 
     //チーム所持アイテムあまりスロット数
     public int getTeamItemRemitNum()
     {
-        int num = 0;
+        int slots = 0;
         // Each member adds 15 slots, or 30 with job 2. A job-2 member plus three others gives 30 +
         // 45 = 75.
         for (int i = 0; i < teamData.Length; i++)
@@ -381,15 +381,15 @@ public class PlayerData
             {
                 if (teamData[i].job == 2)
                 {
-                    num += 30;
+                    slots += 30;
                 }
                 else
                 {
-                    num += 15;
+                    slots += 15;
                 }
             }
         }
-        return num;
+        return slots;
     }
 
     // bag からアイテムの取得
