@@ -18,26 +18,26 @@ public static class DataBase
     /// </summary>
     public static void loadData()
     {
-        TextAsset textAsset = Resources.Load("DataJob") as TextAsset;
-        jobData = LitJson.JsonMapper.ToObject<JobData[]>(textAsset.text);
+        TextAsset jobtext = Resources.Load("DataJob") as TextAsset;
+        jobData = LitJson.JsonMapper.ToObject<JobData[]>(jobtext.text);
 
-        TextAsset textAsset2 = Resources.Load("DataItem") as TextAsset;
-        itemData = LitJson.JsonMapper.ToObject<ItemData[]>(textAsset2.text);
+        TextAsset itemtext = Resources.Load("DataItem") as TextAsset;
+        itemData = LitJson.JsonMapper.ToObject<ItemData[]>(itemtext.text);
 
-        TextAsset textAsset3 = Resources.Load("DataSkill") as TextAsset;
-        skillData = LitJson.JsonMapper.ToObject<SkillData[]>(textAsset3.text);
+        TextAsset skilltext = Resources.Load("DataSkill") as TextAsset;
+        skillData = LitJson.JsonMapper.ToObject<SkillData[]>(skilltext.text);
 
-        TextAsset textAsset4 = Resources.Load("DataDungeon") as TextAsset;
-        dungeonData = LitJson.JsonMapper.ToObject<DungeonData[]>(textAsset4.text);
+        TextAsset dungeontext = Resources.Load("DataDungeon") as TextAsset;
+        dungeonData = LitJson.JsonMapper.ToObject<DungeonData[]>(dungeontext.text);
 
-        TextAsset textAsset5 = Resources.Load("DataEnemy") as TextAsset;
-        enemyData = LitJson.JsonMapper.ToObject<CharData[]>(textAsset5.text);
+        TextAsset enemytext = Resources.Load("DataEnemy") as TextAsset;
+        enemyData = LitJson.JsonMapper.ToObject<CharData[]>(enemytext.text);
 
-        TextAsset textAsset6 = Resources.Load("DataDungeonEnemy") as TextAsset;
-        dungeonenemyData = LitJson.JsonMapper.ToObject<DungeonData[]>(textAsset6.text);
+        TextAsset dungeonenemytext = Resources.Load("DataDungeonEnemy") as TextAsset;
+        dungeonenemyData = LitJson.JsonMapper.ToObject<DungeonData[]>(dungeonenemytext.text);
 
-        TextAsset textAsset7 = Resources.Load("DataJoutai") as TextAsset;
-        joutaiData = LitJson.JsonMapper.ToObject<JoutaiData[]>(textAsset7.text);
+        TextAsset joutaitext = Resources.Load("DataJoutai") as TextAsset;
+        joutaiData = LitJson.JsonMapper.ToObject<JoutaiData[]>(joutaitext.text);
 
     }
 
