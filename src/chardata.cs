@@ -579,11 +579,11 @@ public class CharData  {
 	
 	//耐性値を算出
 	public int getResist1(int no){		
-		int num=0;
+		int resist=0;
 
 		for(int i=0;i<this.eq.Length;i++){
 			ItemData arm=this.getEquipmentData(i);
-			num+=arm.getResist1(no);
+			resist+=arm.getResist1(no);
 			//防具の歌演出
 			if(arm.id.Substring(0,1)=="3"){
 				string ido1="1101";
@@ -607,42 +607,42 @@ public class CharData  {
 				if(b2){
 					add+=DataBase.getSkillDataId(ido2).power[0];
 				}
-				num+=add;
+				resist+=add;
 			}
 			
 		}		
 		// The result is capped at 100; the job 2 bonus and status 44 to 47 bonuses apply before
 		// the cap.
-		num+=this.resist1[no];
+		resist+=this.resist1[no];
 		
 		if(this.job==2){
-			num+=10;//オフェンサーは状態異常に強い	
+			resist+=10;//オフェンサーは状態異常に強い	
 		}
 		if(no==1 && this.getStatus(44)!=0){
-            num += 50;
+            resist += 50;
 		}
 		if(no==2 && this.getStatus(45)!=0){
-			num+=50;
+			resist+=50;
 		}
 		if(no==3 && this.getStatus(46)!=0){
-			num+=50;
+			resist+=50;
 		}
 		if(no==4 && this.getStatus(47)!=0){
-			num+=50;
+			resist+=50;
 		}
-		if(num>100){
-            num = 100;
+		if(resist>100){
+            resist = 100;
 		}
 
-		return num;
+		return resist;
 
 	}
 	public int getResist2(int no){		
-		int num=0;
+		int resist=0;
 
 		for(int i=0;i<this.eq.Length;i++){
 			ItemData arm=this.getEquipmentData(i);
-			num+=arm.getResist2(no);
+			resist+=arm.getResist2(no);
 			//防具の歌演出
 			if(arm.id.Substring(0,1)=="3"){
 				string ido1="1101";
@@ -666,18 +666,18 @@ public class CharData  {
 				if(b2){
 					add+=DataBase.getSkillDataId(ido2).power[0];
 				}
-				num+=add;
+				resist+=add;
 			}
 			
 		}		
-		num+=this.resist2[no];
+		resist+=this.resist2[no];
 		if(this.job==2){
-			num+=20;//オフェンサーは状態異常に強い	
+			resist+=20;//オフェンサーは状態異常に強い	
 		}
-		if(num>100){
-			num=100;
+		if(resist>100){
+			resist=100;
 		}
-		return num;
+		return resist;
 	}
 
 	public int getResist3(int no){
@@ -687,11 +687,11 @@ public class CharData  {
 	//一時的なステータスを取得
 	public int getStatus(int no){
 		gmScript gm=GameObject.Find("GameManager").GetComponent<gmScript>();
-		int num=this.status[no];
+		int value=this.status[no];
 		if(gm.playerData.zonestatus==no){
-			num=-1;
+			value=-1;
 		}
-		return num;
+		return value;
 	}
 	
 	public void setStatus(int no,int num){
