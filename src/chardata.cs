@@ -694,8 +694,8 @@ public class CharData  {
 		return value;
 	}
 	
-	public void setStatus(int no,int num){
-		this.status[no]=num;
+	public void setStatus(int no,int value){
+		this.status[no]=value;
 	}
 
 	//防具の装備
