@@ -75,40 +75,40 @@ public class MenuMap : MonoBehaviour {
 				// Cleared first so that unexplored tiles come out blank and not as stale art from
 				// the last refresh.
 				mapchip.transform.GetComponent<GUITexture>().texture=null;
-				int num=a*20+b;
+				int cell=a*20+b;
 				
 				if(gmscript.playerData.placeData[0]==50){
-					if(gmscript.playerData.ijigenautomap[num]!=null){
-						int map=gmscript.playerData.ijigenautomap[num].map;
+					if(gmscript.playerData.ijigenautomap[cell]!=null){
+						int map=gmscript.playerData.ijigenautomap[cell].map;
 						mapchip.transform.GetComponent<GUITexture>().texture=mapimage1[map];		
 					}
 				}else{
 					// Outside dungeon 50, this assumes a matching automap entry was found above.
 					// Otherwise mapdata is null here.
-					if(mapdata.maprecord[num]!=null){
-						int map=mapdata.maprecord[num].mapchip;
+					if(mapdata.maprecord[cell]!=null){
+						int map=mapdata.maprecord[cell].mapchip;
 						mapchip.transform.GetComponent<GUITexture>().texture=mapimage1[map];		
 					}
 					// Drawn after the permanent layer, so a one-time record overrides the normal
 					// tile image on the same cell.
-					if(mapdata_onetime.maprecord[num]!=null){
-						int map=mapdata_onetime.maprecord[num].mapchip;
+					if(mapdata_onetime.maprecord[cell]!=null){
+						int map=mapdata_onetime.maprecord[cell].mapchip;
 						mapchip.transform.GetComponent<GUITexture>().texture=mapimage2[map];		
 					}
 				}
 				
 				GameObject markchip=GameObject.Find("mark"+a+"_"+b);
 				markchip.transform.GetComponent<GUITexture>().texture=null;
-				num=a*20+b;
+				cell=a*20+b;
 				
 				if(gmscript.playerData.placeData[0]==50){
-					if(gmscript.playerData.ijigenautomap_mark[num]!=null){
-						int map=gmscript.playerData.ijigenautomap_mark[num].map;
+					if(gmscript.playerData.ijigenautomap_mark[cell]!=null){
+						int map=gmscript.playerData.ijigenautomap_mark[cell].map;
 						markchip.transform.GetComponent<GUITexture>().texture=markimage[map];
 					}
 				}else{
-					if(mapdata_mark.maprecord[num]!=null){
-						int map=mapdata_mark.maprecord[num].mapchip;
+					if(mapdata_mark.maprecord[cell]!=null){
+						int map=mapdata_mark.maprecord[cell].mapchip;
 						markchip.transform.GetComponent<GUITexture>().texture=markimage[map];		
 					}	
 				}
