@@ -156,26 +156,26 @@ public class MenuDungeon : MonoBehaviour
             {
                 // Finds the flat automap index of the current dungeon and floor by counting floors
                 // in order. The inner break leaves only the floor loop, but later floors no longer
-                // match, so hp keeps the right value.
-                int h = 0;
-                int hp = 0;
+                // match, so automapno keeps the right value.
+                int auto_n = 0;
+                int automapno = 0;
                 for (int i = 0; i < DataBase.dungeonData.Length; i++)
                 {
                     for (int j = 0; j < DataBase.dungeonData[i].floorData.Length; j++)
                     {
                         if (i == gmscript.playerData.placeData[0] && j == gmscript.playerData.placeData[1])
                         {
-                            hp = h;
+                            automapno = auto_n;
                             break;
                         }
-                        h++;
+                        auto_n++;
                     }
                 }
 
                 // When every cell of this floor is recorded, the boss alert is triggered.
-                for (int i = 0; i < gmscript.playerData.automap[hp].maprecord.Length; i++)
+                for (int i = 0; i < gmscript.playerData.automap[automapno].maprecord.Length; i++)
                 {
-                    if (gmscript.playerData.automap[hp].maprecord[i] == null)
+                    if (gmscript.playerData.automap[automapno].maprecord[i] == null)
                     {
                         iscomp = false;
                     }
@@ -197,14 +197,14 @@ public class MenuDungeon : MonoBehaviour
         if (gameObject.name.IndexOf("MenuDungeon") != -1 && Input.GetMouseButtonDown(0) && gmscript.isCommand)
         {
             Vector2 tapPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            Collider2D collition2d = Physics2D.OverlapPoint(tapPoint);
+            Collider2D collision2d = Physics2D.OverlapPoint(tapPoint);
 
-            if (collition2d)
+            if (collision2d)
             {
-                GameObject ho = collition2d.gameObject;
-                if (ho.GetComponent<eventScript>().id != string.Empty)
+                GameObject hit = collision2d.gameObject;
+                if (hit.GetComponent<eventScript>().id != string.Empty)
                 {
-                    ho.GetComponent<eventScript>().getEvent();
+                    hit.GetComponent<eventScript>().getEvent();
                 }
             }
         }
