@@ -54,14 +54,14 @@ public class MenuEnemy : MonoBehaviour
         if (Input.GetMouseButtonDown(0) && gmscript.isCommand)
         {
             Vector2 tapPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            Collider2D collition2d = Physics2D.OverlapPoint(tapPoint);
+            Collider2D collision2d = Physics2D.OverlapPoint(tapPoint);
 
-            if (collition2d == true)
+            if (collision2d == true)
             {
-                string x = collition2d.gameObject.name.ToString();
+                string hitname = collision2d.gameObject.name.ToString();
                 // The enemy index is the last character of the collider's name, for example
                 // "Enemy2" gives 2, so only indices 0 to 9 can be picked.
-                int i = int.Parse(x.Substring(x.Length - 1, 1));
+                int i = int.Parse(hitname.Substring(hitname.Length - 1, 1));
                 CharData cd = gmscript.playerData.enemyData[i];
                 if (cd == null) return;
 
@@ -73,7 +73,7 @@ public class MenuEnemy : MonoBehaviour
                 }
                 if (gmscript.getWinstr() == "Sie")//item
                 {
-                    ItemData id = gmscript.playerData.getItemDataId(gmscript.selectitemid);
+                    ItemData item = gmscript.playerData.getItemDataId(gmscript.selectitemid);
                     CharData user = null;
                     // A selectcharid of "-1" means no party member is selected, so the enemy
                     // record with id "9999" is used as the item user.
@@ -93,7 +93,7 @@ public class MenuEnemy : MonoBehaviour
                     {
                         gmscript.backWinstr();
                     }
-                    gmscript.useItem(id, user, target, gameObject);
+                    gmscript.useItem(item, user, target, gameObject);
                 }
                 if (gmscript.getWinstr() == "Sse")//skill
                 {
