@@ -89,10 +89,10 @@ public class MenuDebug : MonoBehaviour
     private void movedungeon()
     {
         string dNo = transform.FindChild("Canvas/background/DungeonNo/Text").GetComponent<Text>().text.ToLower();
-        string dfloar = transform.FindChild("Canvas/background/DungeonFloar/Text").GetComponent<Text>().text.ToLower();
+        string dfloor = transform.FindChild("Canvas/background/DungeonFloar/Text").GetComponent<Text>().text.ToLower();
         string dx = transform.FindChild("Canvas/background/DungeonX/Text").GetComponent<Text>().text.ToLower();
         string dy = transform.FindChild("Canvas/background/DungeonY/Text").GetComponent<Text>().text.ToLower();
-        if (dNo == string.Empty || dfloar == string.Empty || dx == string.Empty || dy == string.Empty)
+        if (dNo == string.Empty || dfloor == string.Empty || dx == string.Empty || dy == string.Empty)
         {
             gmscript.playSe("ng");
             return;
@@ -102,7 +102,7 @@ public class MenuDebug : MonoBehaviour
         int floorNo = 0;
         int posX = 0;
         int posY = 0;
-        if (!int.TryParse(dNo, out dungeonNo) || !int.TryParse(dfloar, out floorNo) || !int.TryParse(dx, out posX) || !int.TryParse(dy, out posY))
+        if (!int.TryParse(dNo, out dungeonNo) || !int.TryParse(dfloor, out floorNo) || !int.TryParse(dx, out posX) || !int.TryParse(dy, out posY))
         {
             gmscript.playSe("ng");
             return;
@@ -156,21 +156,21 @@ public class MenuDebug : MonoBehaviour
 
     private void movedimention()
     {
-        string dNo = transform.FindChild("Canvas/background/DimentionLevel/Text").GetComponent<Text>().text.ToLower();
-        if (dNo == string.Empty)
+        string dLevel = transform.FindChild("Canvas/background/DimentionLevel/Text").GetComponent<Text>().text.ToLower();
+        if (dLevel == string.Empty)
         {
             gmscript.playSe("ng");
             return;
         }
 
-        int dungeonNo = 0;
-        if (!int.TryParse(dNo, out dungeonNo) )
+        int level = 0;
+        if (!int.TryParse(dLevel, out level) )
         {
             gmscript.playSe("ng");
             return;
         }
         // The integer typed in DimentionLevel is passed as the first argument of goIjigen.
-        gmscript.goIjigen(dungeonNo,2);
+        gmscript.goIjigen(level,2);
         Destroy(gameObject);
     }
 
