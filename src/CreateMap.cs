@@ -13,17 +13,17 @@ public class CreateMap : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-        GameObject mapchips = GameObject.Find("map");
+        GameObject template = GameObject.Find("map");
         // Builds two 20 by 20 layers from the "map" template: map chips and marks.
         for (int y = 0; y < 20; y++)
         {
             for (int x = 0; x < 20; x++)
             {
-                GameObject clone = GameObject.Instantiate(mapchips) as GameObject;
-                clone.gameObject.transform.parent = GameObject.Find("mapchip_box").gameObject.transform;
+                GameObject chip = GameObject.Instantiate(template) as GameObject;
+                chip.gameObject.transform.parent = GameObject.Find("mapchip_box").gameObject.transform;
                 // The name holds the row, then the column.
-                clone.name = "map" + y + "_" + x;
-                Rect position = clone.transform.GetComponent<GUITexture>().pixelInset;
+                chip.name = "map" + y + "_" + x;
+                Rect position = chip.transform.GetComponent<GUITexture>().pixelInset;
                 position.x = start_x + x * size;
                 // Rows step down the screen, so the chip at row 19, column 19 lands at x 220, y
                 // 260.
@@ -31,19 +31,19 @@ public class CreateMap : MonoBehaviour {
                 position.width = position.width;
                 position.height = position.height;
 
-                clone.transform.GetComponent<GUITexture>().pixelInset = position;
+                chip.transform.GetComponent<GUITexture>().pixelInset = position;
 
-                GameObject clone2 = GameObject.Instantiate(mapchips) as GameObject;
-                clone2.gameObject.transform.parent = GameObject.Find("mapmark_box").gameObject.transform;
-                clone2.name = "mark" + y + "_" + x;
-                position = clone2.transform.GetComponent<GUITexture>().pixelInset;
+                GameObject mark = GameObject.Instantiate(template) as GameObject;
+                mark.gameObject.transform.parent = GameObject.Find("mapmark_box").gameObject.transform;
+                mark.name = "mark" + y + "_" + x;
+                position = mark.transform.GetComponent<GUITexture>().pixelInset;
                 // Marks use the same positions as the chips, so each one sits over its cell.
                 position.x = start_x + x * size;
                 position.y = start_y - y * size;
                 position.width = position.width;
                 position.height = position.height;
 
-                clone2.transform.GetComponent<GUITexture>().pixelInset = position;
+                mark.transform.GetComponent<GUITexture>().pixelInset = position;
             }
         }
 	
