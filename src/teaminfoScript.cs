@@ -45,24 +45,24 @@ public class teaminfoScript : MonoBehaviour {
 
 			// Expects child objects named CharName0, CharHp0, CharSp0 and so on for every team
 			// slot. If one is missing, FindChild returns null and this line throws.
-			GameObject textobj = (GameObject)transform.FindChild("CharName" + i).gameObject;
+			GameObject textobj = transform.FindChild("CharName" + i).gameObject;
 			if( gmscript.playerData.teamData[i] != null )
 			{
-				bool flg = false;
+				bool isijou = false;
 				// Any nonzero status from 3 to 24 turns the name magenta. Status 1 takes priority
 				// over it and shows red.
 				for(int j=3; j<25; j++)
 				{
 					if(gmscript.playerData.teamData[i].getStatus(j) != 0)
 					{
-						flg = true;
+						isijou = true;
 						break;
 					}
 				}
 				if(gmscript.playerData.teamData[i].getStatus(1) != 0)
 				{
 					textobj.transform.GetComponent<GUIText>().color = Color.red;
-				}else if(flg == true)
+				}else if(isijou == true)
 				{
 					textobj.transform.GetComponent<GUIText>().color = Color.magenta;
 				}else{
@@ -75,7 +75,7 @@ public class teaminfoScript : MonoBehaviour {
 				textobj.transform.GetComponent<GUIText>().text = "";
 			}
 			
-			textobj = (GameObject)transform.FindChild("CharHp" + i).gameObject;
+			textobj = transform.FindChild("CharHp" + i).gameObject;
 			if( gmscript.playerData.teamData[i] != null )
 			{
 				if(gmscript.playerData.teamData[i].getStatus(1) != 0)
@@ -93,7 +93,7 @@ public class teaminfoScript : MonoBehaviour {
 				textobj.transform.GetComponent<GUIText>().text = "";
 			}
 			
-			textobj = (GameObject)transform.FindChild("CharSp" + i).gameObject;
+			textobj = transform.FindChild("CharSp" + i).gameObject;
 			if( gmscript.playerData.teamData[i] != null )
 			{
 				if(gmscript.playerData.teamData[i].getStatus(1) != 0)
