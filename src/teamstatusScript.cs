@@ -42,21 +42,21 @@ public class teamstatusScript : MonoBehaviour {
 			// キャラ名
 			if( gmscript.playerData.teamData[i] != null )
 			{
-				bool flg = false;
+				bool isijou = false;
 				// Statuses 3 to 24 turn the name magenta, and status 1 overrides this with red,
 				// matching teaminfoScript.
 				for(int j=3; j<25; j++)
 				{
 					if(gmscript.playerData.teamData[i].getStatus(j) != 0)
 					{
-						flg = true;
+						isijou = true;
 						break;
 					}
 				}
 				if(gmscript.playerData.teamData[i].getStatus(1) != 0)
 				{
 					CharName[i].color = Color.red;
-				}else if(flg == true)
+				}else if(isijou == true)
 				{
 					CharName[i].color = Color.magenta;
 				}else{
