@@ -100,8 +100,8 @@ public class MenuTitle : MonoBehaviour {
 			}
 			
 			// 固定チェスト生成
-			TextAsset a = Resources.Load ("DataChest") as TextAsset;
-			ChestData[] chests = JsonMapper.ToObject<ChestData[]>(a.text);
+			TextAsset chestjson = Resources.Load ("DataChest") as TextAsset;
+			ChestData[] chests = JsonMapper.ToObject<ChestData[]>(chestjson.text);
 			// Only empty chest slots are filled from the data file, so existing saves keep the
 			// state of their chests.
 			for(int ii=0;ii<chests.Length;ii++){
