@@ -18,8 +18,8 @@ public class MenuLanguage : MonoBehaviour
 		if (Input.GetMouseButtonDown(0) && gmscript.isCommand)
 		{
 
-			Vector2 p = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-			Collider2D col = Physics2D.OverlapPoint(p);
+			Vector2 tapPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			Collider2D col = Physics2D.OverlapPoint(tapPoint);
 
 			// Only the two language buttons choose, save and open the title.
 			if(col && (col.gameObject.name == "Button_ja" || col.gameObject.name == "Button_en"))
