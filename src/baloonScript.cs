@@ -32,8 +32,8 @@ public class baloonScript : MonoBehaviour {
 				// Any collider whose name contains "baloon" opens the status window for its own
 				// character. Command input then stays blocked until that window gives it back.
 				if(name.IndexOf("baloon") != -1){
-					GameObject menu2 = (GameObject)Instantiate(menuIjou);
-					menu2.SendMessage("showIjou", col.GetComponent<baloonScript>().chardata);
+					GameObject menu = (GameObject)Instantiate(menuIjou);
+					menu.SendMessage("showIjou", col.GetComponent<baloonScript>().chardata);
 					
 					gmscript.isCommand = false;
 				}
