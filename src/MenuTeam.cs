@@ -57,9 +57,9 @@ public class MenuTeam : MonoBehaviour {
 						chobj.transform.GetComponent<GUITexture>().pixelInset = pos;
 					}
 					if(list[ii].transform.GetChild(jj).GetComponent<GUIText>() != null){
-						Vector2 ofset = chobj.transform.GetComponent<GUIText>().pixelOffset;
-						ofset.y -= 72*ii*telretia.getScale();
-						chobj.transform.GetComponent<GUIText>().pixelOffset = ofset;
+						Vector2 offset = chobj.transform.GetComponent<GUIText>().pixelOffset;
+						offset.y -= 72*ii*telretia.getScale();
+						chobj.transform.GetComponent<GUIText>().pixelOffset = offset;
 					}
 				}
 			}
