@@ -62,10 +62,10 @@ public class enemyScript : MonoBehaviour {
 				if(count == 60 / speedhosei){
 					// Enemies given delImage need an AudioSource here, because Start only checks
 					// for one when muting.
-					AudioSource AS = transform.GetComponent<AudioSource>();
-					AS.clip = lost;
-					AS.loop = false;
-					AS.Play();
+					AudioSource source = transform.GetComponent<AudioSource>();
+					source.clip = lost;
+					source.loop = false;
+					source.Play();
 				}
 				if(count > 60 / speedhosei){
 					Vector3 vec;
