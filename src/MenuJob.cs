@@ -151,14 +151,14 @@ public class MenuJob : MonoBehaviour
 					CharData charData = gmscript.playerData.getCharDataId(gmscript.selectcharid);
 
 					//装備を捨てる
-					ItemData itemA = gmscript.playerData.getItemDataId("0");
-					charData.setArm(itemA);
-					itemA = gmscript.playerData.getItemDataId("1");
-					charData.setArm(itemA);
-					itemA = gmscript.playerData.getItemDataId("2");
-					charData.setArm(itemA);
-					itemA = gmscript.playerData.getItemDataId("3");
-					charData.setArm(itemA);
+					ItemData noequip = gmscript.playerData.getItemDataId("0");
+					charData.setArm(noequip);
+					noequip = gmscript.playerData.getItemDataId("1");
+					charData.setArm(noequip);
+					noequip = gmscript.playerData.getItemDataId("2");
+					charData.setArm(noequip);
+					noequip = gmscript.playerData.getItemDataId("3");
+					charData.setArm(noequip);
 
 					//職業変える
 					charData.job = gmscript.charjob;
