@@ -120,9 +120,9 @@ public class MenuDungeon : MonoBehaviour
             }
             else if (gmscript.playerData.isautomap)
             {
-                GameObject gobj = (GameObject)Instantiate(gmscript.menuMap[gmscript.systemData.buttontype]);
-                gobj.name = "MenuMap(Clone)";
-                gobj.transform.parent = GameObject.Find("Dungeon(Clone)").transform;
+                GameObject mapmenu = (GameObject)Instantiate(gmscript.menuMap[gmscript.systemData.buttontype]);
+                mapmenu.name = "MenuMap(Clone)";
+                mapmenu.transform.parent = GameObject.Find("Dungeon(Clone)").transform;
             }
 
             bool iscomp = true;
@@ -226,9 +226,9 @@ public class MenuDungeon : MonoBehaviour
         if (GameObject.Find("MenuMap(Clone)") == null)
         {
             gmscript.playerData.isautomap = true;
-            GameObject gobj = (GameObject)Instantiate(gmscript.menuMap[gmscript.systemData.buttontype]);
-            gobj.name = "MenuMap(Clone)";
-            gobj.transform.parent = GameObject.Find("Dungeon(Clone)").transform;
+            GameObject mapmenu = (GameObject)Instantiate(gmscript.menuMap[gmscript.systemData.buttontype]);
+            mapmenu.name = "MenuMap(Clone)";
+            mapmenu.transform.parent = GameObject.Find("Dungeon(Clone)").transform;
         }
         else
         {
