@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public class MenuCommand : MonoBehaviour {
 	
@@ -9,8 +8,6 @@ public class MenuCommand : MonoBehaviour {
 	
 	public string buttonid;
 	
-	private static Dictionary<string,int> gh;
-
 	void Awake () {
 		GameObject.Find("Main Camera").GetComponent<telretia2DScript>().setScaling(this.gameObject);
 	}
