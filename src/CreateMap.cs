@@ -19,7 +19,7 @@ public class CreateMap : MonoBehaviour {
         {
             for (int x = 0; x < 20; x++)
             {
-                GameObject chip = GameObject.Instantiate(template) as GameObject;
+                GameObject chip = GameObject.Instantiate(template);
                 chip.gameObject.transform.parent = GameObject.Find("mapchip_box").gameObject.transform;
                 // The name holds the row, then the column.
                 chip.name = "map" + y + "_" + x;
@@ -33,7 +33,7 @@ public class CreateMap : MonoBehaviour {
 
                 chip.transform.GetComponent<GUITexture>().pixelInset = position;
 
-                GameObject mark = GameObject.Instantiate(template) as GameObject;
+                GameObject mark = GameObject.Instantiate(template);
                 mark.gameObject.transform.parent = GameObject.Find("mapmark_box").gameObject.transform;
                 mark.name = "mark" + y + "_" + x;
                 position = mark.transform.GetComponent<GUITexture>().pixelInset;

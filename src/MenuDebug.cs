@@ -30,8 +30,8 @@ public class MenuDebug : MonoBehaviour
         gmscript.playSe("touch");
         gmscript.backWinstr();
 
-        GameObject go = (GameObject)Instantiate(gmscript.debugPrefab);
-        GameObject menu = (GameObject)Instantiate(gmscript.menuSetting);
+        GameObject go = Instantiate(gmscript.debugPrefab);
+        GameObject menu = Instantiate(gmscript.menuSetting);
         Destroy(gameObject);
     }
 

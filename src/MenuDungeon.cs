@@ -39,7 +39,7 @@ public class MenuDungeon : MonoBehaviour
             || gameObject.name == "MenuDungeon1(Clone)"
             || gameObject.name == "MenuDungeon2(Clone)")
         {
-            textbox = Instantiate(gmscript.winText) as GameObject;
+            textbox = Instantiate(gmscript.winText);
             textbox.transform.parent = gameObject.transform;
 
             // Any tutorial marker left from the previous menu is removed before a new one may be
@@ -53,7 +53,7 @@ public class MenuDungeon : MonoBehaviour
             {
                 gmscript.setTextbox(textbox, DataBaseText.getText("letsmapobject1", gmscript.systemData.language), DataBaseText.getText("letsmapobject2", gmscript.systemData.language), string.Empty);
 
-                GameObject tutorialgobj = (GameObject)Instantiate(tutorialmark);
+                GameObject tutorialgobj = Instantiate(tutorialmark);
                 tutorialgobj.transform.SetParent(transform.FindChild("Canvas").transform);
 
                 tutorialgobj.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
@@ -63,7 +63,7 @@ public class MenuDungeon : MonoBehaviour
             {
                 gmscript.setTextbox(textbox, DataBaseText.getText("letschestmark1", gmscript.systemData.language), DataBaseText.getText("letschestmark2", gmscript.systemData.language), string.Empty);
 
-                GameObject tutorialgobj = (GameObject)Instantiate(tutorialmark);
+                GameObject tutorialgobj = Instantiate(tutorialmark);
                 tutorialgobj.transform.SetParent(transform.FindChild("Canvas").transform);
 
                 tutorialgobj.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
@@ -120,7 +120,7 @@ public class MenuDungeon : MonoBehaviour
             }
             else if (gmscript.playerData.isautomap)
             {
-                GameObject mapmenu = (GameObject)Instantiate(gmscript.menuMap[gmscript.systemData.buttontype]);
+                GameObject mapmenu = Instantiate(gmscript.menuMap[gmscript.systemData.buttontype]);
                 mapmenu.name = "MenuMap(Clone)";
                 mapmenu.transform.parent = GameObject.Find("Dungeon(Clone)").transform;
             }
@@ -226,7 +226,7 @@ public class MenuDungeon : MonoBehaviour
         if (GameObject.Find("MenuMap(Clone)") == null)
         {
             gmscript.playerData.isautomap = true;
-            GameObject mapmenu = (GameObject)Instantiate(gmscript.menuMap[gmscript.systemData.buttontype]);
+            GameObject mapmenu = Instantiate(gmscript.menuMap[gmscript.systemData.buttontype]);
             mapmenu.name = "MenuMap(Clone)";
             mapmenu.transform.parent = GameObject.Find("Dungeon(Clone)").transform;
         }

@@ -28,7 +28,7 @@ public class MenuEnemy : MonoBehaviour
             {
                 if (gmscript.playerData.enemyData[i] != null)
                 {
-                    GameObject yubigo = (GameObject)Instantiate(iconyubi);
+                    GameObject yubigo = Instantiate(iconyubi);
 
                     Vector3 pos = GameObject.Find("Enemy" + i).transform.position;
                     

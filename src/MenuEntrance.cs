@@ -34,7 +34,7 @@ public class MenuEntrance : MonoBehaviour {
 		// Only the cloned instance sets up the textbox and tutorial mark, so a copy placed in the
 		// scene under its own name skips them.
 		if(this.gameObject.name == "MenuEntrance(Clone)"){
-			textbox = Instantiate(gmscript.winText) as GameObject;
+			textbox = Instantiate(gmscript.winText);
 			textbox.transform.parent = this.gameObject.transform;
 			
 			// tutorial mark
@@ -44,7 +44,7 @@ public class MenuEntrance : MonoBehaviour {
 			
 			if(gmscript.playerData.tutorial == 6){
 				gmscript.setTextbox(textbox,DataBaseText.getText("letssougen",gmscript.systemData.language),"","");
-				GameObject tutorialmark = Instantiate(gmscript.tutorialmark) as GameObject;
+				GameObject tutorialmark = Instantiate(gmscript.tutorialmark);
 				tutorialmark.transform.SetParent(tutorialsougen.transform);
 				tutorialmark.GetComponent<RectTransform>().localScale = new Vector3(1f,1f,1f);
 				tutorialmark.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f,0f);

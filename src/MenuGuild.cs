@@ -19,7 +19,7 @@ public class MenuGuild : MonoBehaviour {
 		telretia = GameObject.Find ("Main Camera").GetComponent<telretia2DScript>();
 		gmscript = GameObject.Find ("GameManager").GetComponent<gmScript>();
 		
-		textbox = Instantiate(gmscript.winText) as GameObject;
+		textbox = Instantiate(gmscript.winText);
 		textbox.transform.parent = this.gameObject.transform;
 		
 		// tutorial mark
@@ -31,25 +31,25 @@ public class MenuGuild : MonoBehaviour {
 		// on the button to press next.
 		if(gmscript.playerData.tutorial == 1){
 			gmscript.setTextbox(textbox,DataBaseText.getText("letscreatechar1",gmscript.systemData.language),DataBaseText.getText("letscreatechar2",gmscript.systemData.language),DataBaseText.getText("letscreatechar3",gmscript.systemData.language));
-			GameObject tutorialmark = Instantiate(gmscript.tutorialmark) as GameObject;
+			GameObject tutorialmark = Instantiate(gmscript.tutorialmark);
 			tutorialmark.transform.SetParent(tutorialentry.transform);
 			tutorialmark.GetComponent<RectTransform>().localScale = new Vector3(1f,1f,1f);
 			tutorialmark.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f,0f);
 		}else if(gmscript.playerData.tutorial == 2){
 			gmscript.setTextbox(textbox,DataBaseText.getText("letseditteam",gmscript.systemData.language),"","");
-			GameObject tutorialmark = Instantiate(gmscript.tutorialmark) as GameObject;
+			GameObject tutorialmark = Instantiate(gmscript.tutorialmark);
 			tutorialmark.transform.SetParent(tutorialteam.transform);
 			tutorialmark.GetComponent<RectTransform>().localScale = new Vector3(1f,1f,1f);
 			tutorialmark.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f,0f);
 		}else if(gmscript.playerData.tutorial == 3){
 			gmscript.setTextbox(textbox,DataBaseText.getText("letsshopping",gmscript.systemData.language),"","");
-			GameObject tutorialmark = Instantiate(gmscript.tutorialmark) as GameObject;
+			GameObject tutorialmark = Instantiate(gmscript.tutorialmark);
 			tutorialmark.transform.SetParent(tutorialexit.transform);
 			tutorialmark.GetComponent<RectTransform>().localScale = new Vector3(1f,1f,1f);
 			tutorialmark.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f,0f);
 		}else if(gmscript.playerData.tutorial == 4){
 			gmscript.setTextbox(textbox,DataBaseText.getText("letsequip3",gmscript.systemData.language),DataBaseText.getText("letsequip4",gmscript.systemData.language),"");
-			GameObject tutorialmark = Instantiate(gmscript.tutorialmark) as GameObject;
+			GameObject tutorialmark = Instantiate(gmscript.tutorialmark);
 			tutorialmark.transform.SetParent(tutorialteam.transform);
 			tutorialmark.GetComponent<RectTransform>().localScale = new Vector3(1f,1f,1f);
 			tutorialmark.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f,0f);
@@ -57,7 +57,7 @@ public class MenuGuild : MonoBehaviour {
 			gmscript.setTextbox(textbox,DataBaseText.getText("letsdisarm1",gmscript.systemData.language),DataBaseText.getText("letsdisarm2",gmscript.systemData.language),"");
 		}else if(gmscript.playerData.tutorial == 17){
 			gmscript.setTextbox(textbox,DataBaseText.getText("letssetskill3",gmscript.systemData.language),DataBaseText.getText("letssetskill4",gmscript.systemData.language),"");
-			GameObject tutorialmark = Instantiate(gmscript.tutorialmark) as GameObject;
+			GameObject tutorialmark = Instantiate(gmscript.tutorialmark);
 			tutorialmark.transform.SetParent(tutorialteam.transform);
 			tutorialmark.GetComponent<RectTransform>().localScale = new Vector3(1f,1f,1f);
 			tutorialmark.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f,0f);

@@ -38,7 +38,7 @@ public class MenuInn : MonoBehaviour {
 		// The loading overlay left from the previous screen is removed when the inn opens.
 		if(GameObject.Find ("loading(Clone)") != null) Destroy(GameObject.Find ("loading(Clone)"));
 
-		textbox = Instantiate(gmscript.winText) as GameObject;
+		textbox = Instantiate(gmscript.winText);
 		textbox.transform.parent = this.gameObject.transform;
 
 		// tutorial mark

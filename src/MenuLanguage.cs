@@ -42,10 +42,10 @@ public class MenuLanguage : MonoBehaviour
 				gmscript.playBGM("title", true);
 
 				// The language value picks the logo, so it must be a valid index into logo_title.
-				GameObject logo = Instantiate(gmscript.logo_title[gmscript.systemData.language]) as GameObject;
+				GameObject logo = Instantiate(gmscript.logo_title[gmscript.systemData.language]);
 				logo.transform.parent = GameObject.Find("Title(Clone)").transform;
 
-				GameObject menuOb = Instantiate(gmscript.logo_start) as GameObject;
+				GameObject menuOb = Instantiate(gmscript.logo_start);
 				menuOb.transform.parent = GameObject.Find("Title(Clone)").transform;
 
 				// Destroying this menu stops further clicks from spawning extra title logos.

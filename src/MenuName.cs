@@ -9,7 +9,7 @@ public class MenuName : MonoBehaviour {
 	void Start () {
 		telretia=GameObject.Find("Main Camera").GetComponent<telretia2DScript>();
 		gmscript=GameObject.Find("GameManager").GetComponent<gmScript>();
-		textbox=Object.Instantiate(gmscript.winText) as GameObject;
+		textbox=Object.Instantiate(gmscript.winText);
 		textbox.transform.parent=this.gameObject.transform;
 		gmscript.setTextbox(textbox,DataBaseText.getText("inputcomment0",gmscript.systemData.language),DataBaseText.getText("inputcomment1",gmscript.systemData.language),DataBaseText.getText("inputcomment2",gmscript.systemData.language));
 	}
@@ -42,7 +42,7 @@ public class MenuName : MonoBehaviour {
 				// "Sjb" is appended and does not replace the mode, so the earlier window-mode path
 				// is kept for the job step.
 				gmscript.windowMode=gmscript.windowMode+"Sjb";
-				GameObject menujob=Object.Instantiate(gmscript.menuJob) as GameObject;	
+				GameObject menujob=Object.Instantiate(gmscript.menuJob);	
 				// This destroys the parent menu, not just the button, so the whole name screen
 				// closes once the job menu exists.
 				Destroy(this.gameObject.transform.parent.gameObject);

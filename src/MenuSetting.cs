@@ -17,7 +17,7 @@ public class MenuSetting : MonoBehaviour {
 	void Start () {
 		telretia=GameObject.Find("Main Camera").GetComponent<telretia2DScript>();
 		gmscript=GameObject.Find("GameManager").GetComponent<gmScript>();
-		textbox=Object.Instantiate(gmscript.winText) as GameObject;
+		textbox=Object.Instantiate(gmscript.winText);
 		textbox.transform.parent=this.gameObject.transform;
 		// This runs on every instance: the root and each button all create a textbox and destroy
 		// the arrow.
@@ -90,7 +90,7 @@ public class MenuSetting : MonoBehaviour {
 				gmscript.SaveSystemdata();
 				// Language and layout changes rebuild the whole settings menu, so every texture
 				// and text is reloaded with the new value.
-				GameObject menutomenu=Object.Instantiate(gmscript.menuSetting) as GameObject;
+				GameObject menutomenu=Object.Instantiate(gmscript.menuSetting);
 				Destroy(this.gameObject.transform.parent.gameObject);
 			}
 			
@@ -102,7 +102,7 @@ public class MenuSetting : MonoBehaviour {
 					gmscript.systemData.buttontype=0;
 				}
 				gmscript.SaveSystemdata();
-				GameObject menutomenu=Object.Instantiate(gmscript.menuSetting) as GameObject;
+				GameObject menutomenu=Object.Instantiate(gmscript.menuSetting);
 				Destroy(this.gameObject.transform.parent.gameObject);
 			}	
 			

@@ -13,7 +13,7 @@ public class MenuShop : MonoBehaviour {
 	void Start () {
 		telretia=GameObject.Find("Main Camera").GetComponent<telretia2DScript>();
 		gmscript=GameObject.Find("GameManager").GetComponent<gmScript>();
-		textbox=Object.Instantiate(gmscript.winText) as GameObject;
+		textbox=Object.Instantiate(gmscript.winText);
 		textbox.transform.parent=this.gameObject.transform;
 		// category is set to "0" when the shop opens. The buy and sell lists reset it to empty
 		// before opening.
@@ -37,7 +37,7 @@ public class MenuShop : MonoBehaviour {
 				gmscript.category=string.Empty;
 				gmscript.pagemax=0;
 				gmscript.page=0;
-				GameObject menulist=Object.Instantiate(gmscript.menuList) as GameObject;
+				GameObject menulist=Object.Instantiate(gmscript.menuList);
 				Destroy(this.gameObject.transform.parent.gameObject);
 			}
 			if(this.gameObject.name=="button_sell"){
@@ -46,7 +46,7 @@ public class MenuShop : MonoBehaviour {
 				gmscript.category=string.Empty;
 				gmscript.pagemax=0;
 				gmscript.page=0;
-				GameObject menulist=Object.Instantiate(gmscript.menuList) as GameObject;
+				GameObject menulist=Object.Instantiate(gmscript.menuList);
 				Destroy(this.gameObject.transform.parent.gameObject);
 			}
 			if(this.gameObject.name=="button_judge"){

@@ -29,13 +29,13 @@ public class MenuTeam : MonoBehaviour {
 		// Only the root builds the rows; each instantiated row carries this same script and must
 		// skip this block.
 		if(name == "MenuTeam(Clone)"){
-			textbox = (GameObject)Instantiate(gmscript.winText);
+			textbox = Instantiate(gmscript.winText);
 			textbox.transform.parent = gameObject.transform;
 			gmscript.setTextbox(textbox,DataBaseText.getText("teamtext0",gmscript.systemData.language),DataBaseText.getText("teamtext1",gmscript.systemData.language),DataBaseText.getText("teamtext2",gmscript.systemData.language));	// 編成メッセージ表示	
 			
 		// パーティー表示
 			for(int ii=0;ii<4;ii++){
-				list[ii] = (GameObject)Instantiate(listTeam);
+				list[ii] = Instantiate(listTeam);
 				list[ii].transform.parent = gameObject.transform;
 				list[ii].name = "list" + ii;
 				list[ii].transform.FindChild("no").GetComponent<GUITexture>().texture = iconno[ii];
@@ -79,14 +79,14 @@ public class MenuTeam : MonoBehaviour {
 						gmscript.windowMode += "Ich";
 						gmscript.selectcharid = "" + gmscript.playerData.teamData[id].id;
 						gmscript.category = "person";
-						GameObject menu = (GameObject)Instantiate(gmscript.menuChar);
+						GameObject menu = Instantiate(gmscript.menuChar);
 						// The parent is the team menu root, so this closes the whole menu rather
 						// than just the row.
 						Destroy(gameObject.transform.parent.gameObject);
 					}else{	// スターティングゲート作成ページへ
 						gmscript.windowMode += "Sta";
 						gmscript.selectid = "" + id;
-						GameObject menu = (GameObject)Instantiate(gmscript.menuList);
+						GameObject menu = Instantiate(gmscript.menuList);
 						
 						Destroy(GameObject.Find("MenuTeam(Clone)"));
 					}

@@ -57,14 +57,14 @@ public class MenuTown : MonoBehaviour {
 			Destroy(GameObject.Find("loading(Clone)"));
 		}
 		
-		textbox = (GameObject)Instantiate(gmscript.winText);
+		textbox = Instantiate(gmscript.winText);
 		textbox.transform.parent = gameObject.transform;
 		
 		// The earlier tutorial mark is removed so that only one mark is shown at a time.
 		if(GameObject.Find("tutorialmark(Clone)") != null) Destroy(GameObject.Find("tutorialmark(Clone)"));
 		if(gmscript.playerData.tutorial == 1){	// ギルドに行こう
 			gmscript.setTextbox(textbox,DataBaseText.getText("letsgoguild",gmscript.systemData.language),"","");	// 街メッセージ表示
-			GameObject tutorial = (GameObject)Instantiate(gmscript.tutorialmark);
+			GameObject tutorial = Instantiate(gmscript.tutorialmark);
 			// The mark is parented under the button it points at; the scale and position are reset
 			// after parenting so it sits centred on that button.
 			tutorial.transform.SetParent(tutorialguild.transform);
@@ -72,31 +72,31 @@ public class MenuTown : MonoBehaviour {
 			tutorial.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);
 		}else if(gmscript.playerData.tutorial == 2){	// ギルドキャラ帰郷
 			gmscript.setTextbox(textbox,DataBaseText.getText("letseditguild",gmscript.systemData.language),"","");	// 街メッセージ表示
-			GameObject tutorial = (GameObject)Instantiate(gmscript.tutorialmark);
+			GameObject tutorial = Instantiate(gmscript.tutorialmark);
 			tutorial.transform.SetParent(tutorialguild.transform);
 			tutorial.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
 			tutorial.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);
 		}else if(gmscript.playerData.tutorial == 3){	// 買い物チュートリアル
 			gmscript.setTextbox(textbox,DataBaseText.getText("letsshopping",gmscript.systemData.language),"","");	// 買い物
-			GameObject tutorial = (GameObject)Instantiate(gmscript.tutorialmark);
+			GameObject tutorial = Instantiate(gmscript.tutorialmark);
 			tutorial.transform.SetParent(tutorialshop.transform);
 			tutorial.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
 			tutorial.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);
 		}else if(gmscript.playerData.tutorial == 4){	// 装備チュートリアル
 			gmscript.setTextbox(textbox,DataBaseText.getText("letsequip2",gmscript.systemData.language),"","");	// 装備
-			GameObject tutorial = (GameObject)Instantiate(gmscript.tutorialmark);
+			GameObject tutorial = Instantiate(gmscript.tutorialmark);
 			tutorial.transform.SetParent(tutorialguild.transform);
 			tutorial.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
 			tutorial.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);
 		}else if(gmscript.playerData.tutorial == 5){	// 設定の保存チュートリアル
 			gmscript.setTextbox(textbox,DataBaseText.getText("letssave1",gmscript.systemData.language),"","");	// 設定の保存
-			GameObject tutorial = (GameObject)Instantiate(gmscript.tutorialmark);
+			GameObject tutorial = Instantiate(gmscript.tutorialmark);
 			tutorial.transform.SetParent(tutorialsetting.transform);
 			tutorial.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
 			tutorial.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);
 		}else if(gmscript.playerData.tutorial == 6){	// 入場チュートリアル
 			gmscript.setTextbox(textbox,DataBaseText.getText("letsentrance1",gmscript.systemData.language),DataBaseText.getText("letsentrance2",gmscript.systemData.language),"");	// 入場チュートリアル
-			GameObject tutorial = (GameObject)Instantiate(gmscript.tutorialmark);
+			GameObject tutorial = Instantiate(gmscript.tutorialmark);
 			tutorial.transform.SetParent(tutorialgate.transform);
 			tutorial.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
 			tutorial.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);
@@ -104,7 +104,7 @@ public class MenuTown : MonoBehaviour {
 			gmscript.setTextbox(textbox,DataBaseText.getText("letsinn",gmscript.systemData.language),DataBaseText.getText("letsclinic",gmscript.systemData.language),DataBaseText.getText("letsgogo",gmscript.systemData.language));	// 宿屋、病院チュートリアル
 		}else if(gmscript.playerData.tutorial == 17){	// スキル配置チュートリアル
 			gmscript.setTextbox(textbox,DataBaseText.getText("letssetskill1",gmscript.systemData.language),DataBaseText.getText("letssetskill2",gmscript.systemData.language),"");	// スキル配置チュートリアル
-			GameObject tutorial = (GameObject)Instantiate(gmscript.tutorialmark);
+			GameObject tutorial = Instantiate(gmscript.tutorialmark);
 			tutorial.transform.SetParent(tutorialguild.transform);
 			tutorial.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
 			tutorial.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);
@@ -120,7 +120,7 @@ public class MenuTown : MonoBehaviour {
 			// The review prompt only appears on mobile operating systems; on other platforms the
 			// town menu stays open.
 			if(SystemInfo.operatingSystem.Contains("Android") || SystemInfo.operatingSystem.Contains("iPhone") || SystemInfo.operatingSystem.Contains("iPad")){
-				GameObject reviewobj = (GameObject)Instantiate(gmscript.reviewPrefab);
+				GameObject reviewobj = Instantiate(gmscript.reviewPrefab);
 				// The town menu is destroyed while the review prompt is open.
 				Destroy(gameObject);
 			}

@@ -16,7 +16,7 @@ public class Sound : MonoBehaviour{
 		AudioClip bgmclip = Resources.Load<AudioClip>("Sounds/bgm/" + bgmname);	// 呼び出し
 		// Destroying the previous BGM object first means only one BGM plays at a time.
 		Destroy(bgmobj);
-		bgmobj = (GameObject)Instantiate(bgmprefab);
+		bgmobj = Instantiate(bgmprefab);
 		// A sound value of true means muted; the clip is still played, just silently.
 		if(GetComponent<gmScript>().systemData.sound == true){	// SEをＯＦＦにしていたら
 			bgmobj.GetComponent<AudioSource>().mute = true;
@@ -34,7 +34,7 @@ public class Sound : MonoBehaviour{
 		GameObject.Find("GameManager").GetComponent<gmScript>().DebugLog("SE:" + sename);
 		AudioClip seclip = Resources.Load<AudioClip>("Sounds/se/" + sename);	// 呼び出し
 		// Each SE gets a new object, so several effects can overlap.
-		GameObject seobj = (GameObject)Instantiate(seprefab);
+		GameObject seobj = Instantiate(seprefab);
 		if(GetComponent<gmScript>().systemData.sound == true){	// SEをＯＦＦにしていたら
 			seobj.GetComponent<AudioSource>().mute = true;
 		}

@@ -32,7 +32,7 @@ public class baloonScript : MonoBehaviour {
 				// Any collider whose name contains "baloon" opens the status window for its own
 				// character. Command input then stays blocked until that window gives it back.
 				if(name.IndexOf("baloon") != -1){
-					GameObject menu = (GameObject)Instantiate(menuIjou);
+					GameObject menu = Instantiate(menuIjou);
 					menu.SendMessage("showIjou", col.GetComponent<baloonScript>().chardata);
 					
 					gmscript.isCommand = false;

@@ -341,14 +341,14 @@ public class gmScript : MonoBehaviour {
                         GameObject[] s1 = new GameObject[showscreen1.Length];
                         for (int i = 0; i < showscreen1.Length; i++)
                         {
-                            s1[i] = (GameObject)(Instantiate(showscreen1[i]));
+                            s1[i] = Instantiate(showscreen1[i]);
                         }
                     }
                 }else{
                     GameObject[] s1 = new GameObject[showscreen1.Length];
                     for (int i = 0; i < showscreen1.Length; i++)
                     {
-                        s1[i] = (GameObject)(Instantiate(showscreen1[i]));
+                        s1[i] = Instantiate(showscreen1[i]);
                     }
                 }
                 // The autosave runs after the new screens are created and before the BGM starts,
@@ -387,7 +387,7 @@ public class gmScript : MonoBehaviour {
                     // Only showscreen2 skips null entries. showscreen1 has no such check.
                     if (showscreen2[i] != null)
                     {
-                        s2[i] = (GameObject)(Instantiate(showscreen2[i]));
+                        s2[i] = Instantiate(showscreen2[i]);
                     }
                 }
                 if (bgm2 != null) { playBGM(bgm2, true); }
@@ -821,7 +821,7 @@ public class gmScript : MonoBehaviour {
             playerData.ijigenmovelevel = useitem.rare;
         }
         
-        GameObject skill = (GameObject)(Instantiate(skillPrefab));
+        GameObject skill = Instantiate(skillPrefab);
         skill.GetComponent<useScript>().useSkill(mugen, true);
         Destroy(delobj);
 
@@ -884,7 +884,7 @@ public class gmScript : MonoBehaviour {
         {
             windowMode = "Btl";
         }
-        GameObject skill = (GameObject)(Instantiate(skillPrefab));
+        GameObject skill = Instantiate(skillPrefab);
         skill.GetComponent<useScript>().useSkill(mugen,true);
         Destroy(delobj);
 
@@ -1698,7 +1698,7 @@ public class gmScript : MonoBehaviour {
 
         if (str == "Map")
         {//ダンジョンマップ
-            GameObject map = (GameObject)(Instantiate(menuMap[systemData.buttontype]));
+            GameObject map = Instantiate(menuMap[systemData.buttontype]);
             // The rename keeps the lookups for "MenuMap(Clone)" matching whichever menuMap variant
             // was created.
             map.name = "MenuMap(Clone)";

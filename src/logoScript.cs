@@ -23,10 +23,10 @@ public class logoScript : MonoBehaviour {
 		if( count > 200 )
 		{
 			// プレハブのゲームオブジェクトを複製し、生成する
-			GameObject title = GameObject.Instantiate(gmscript.titlePrefab) as GameObject;
+			GameObject title = GameObject.Instantiate(gmscript.titlePrefab);
 			// The title and the ad object are created before this logo is destroyed, so there is
 			// never a frame with neither on screen.
-			GameObject ad = GameObject.Instantiate(admob) as GameObject;
+			GameObject ad = GameObject.Instantiate(admob);
 
 			// このゲームオブジェクトを削除する
 			GameObject.Destroy( this.gameObject );

@@ -33,14 +33,14 @@ public class MenuBattle : MonoBehaviour {
 		// Only the menu roots build the pointer, row mark, balloons and row-button icon. The
 		// button objects share this script but skip this setup.
 		if(gameObject.name=="MenuBattle(Clone)" || gameObject.name=="MenuBattle1(Clone)"){
-			GameObject yubiobj=(GameObject)Instantiate(iconyubi);
+			GameObject yubiobj=Instantiate(iconyubi);
 			Vector3 target=GameObject.Find(btlscript.actionchar.obj).transform.position;
 			Vector3 pos=new Vector3(target.x-1.7f,target.y+0.5f,0);
 			yubiobj.transform.position=pos;
 			yubiobj.transform.parent=gameObject.transform;
 			
 			if(GameObject.Find("MarkInfo(Clone)")==null){
-				GameObject mark=Instantiate(markchar) as GameObject;
+				GameObject mark=Instantiate(markchar);
 				int elem=0;
 				for(int i=0;i<gmscript.playerData.teamData.Length;i++){
 					if(gmscript.playerData.teamData[i]!=null && gmscript.playerData.teamData[i].id==btlscript.actionchar.id){
@@ -65,7 +65,7 @@ public class MenuBattle : MonoBehaviour {
 						}
 					}
 					if(isStatus){
-						GameObject baloonobj=(GameObject)Instantiate(baloon);
+						GameObject baloonobj=Instantiate(baloon);
 						baloonobj.name="baloonteam"+i;
 						baloonobj.GetComponent<baloonScript>().chardata=gmscript.playerData.teamData[i];
 						target=GameObject.Find(gmscript.playerData.teamData[i].obj).transform.position;
@@ -85,7 +85,7 @@ public class MenuBattle : MonoBehaviour {
 						}
 					}
 					if(isStatus){
-						GameObject baloonobj=(GameObject)Instantiate(baloon);
+						GameObject baloonobj=Instantiate(baloon);
 						baloonobj.name="baloonpet"+i;
 						baloonobj.GetComponent<baloonScript>().chardata=gmscript.playerData.petData[i];
 						target=GameObject.Find(gmscript.playerData.petData[i].obj).transform.position;
@@ -105,7 +105,7 @@ public class MenuBattle : MonoBehaviour {
 						}
 					}
 					if(isStatus){
-						GameObject baloonobj=(GameObject)Instantiate(baloon);
+						GameObject baloonobj=Instantiate(baloon);
 						baloonobj.name="baloonenemy"+i;
 						baloonobj.GetComponent<baloonScript>().chardata=gmscript.playerData.enemyData[i];
 						target=GameObject.Find(gmscript.playerData.enemyData[i].obj).transform.position;
@@ -173,7 +173,7 @@ public class MenuBattle : MonoBehaviour {
 				useSkillData[0].user=btlscript.actionchar;
 				useSkillData[0].target=new CharData[1];
 				useSkillData[0].criticalrate=0;
-				GameObject skill=(GameObject)Instantiate(gmscript.skillPrefab);
+				GameObject skill=Instantiate(gmscript.skillPrefab);
 				skill.GetComponent<useScript>().useSkill(useSkillData,true);
 				Destroy(GameObject.Find("iconYubi(Clone)"));
 				Destroy(gameObject.transform.parent.gameObject);

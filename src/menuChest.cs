@@ -24,7 +24,7 @@ public class MenuChest : MonoBehaviour {
 	void Start () {
 		telretia = GameObject.Find("Main Camera").GetComponent("telretia2DScript") as telretia2DScript;
 		
-		GameObject instbaloon = Instantiate(this.baloon) as GameObject;
+		GameObject instbaloon = Instantiate(this.baloon);
 		instbaloon.transform.parent = GameObject.Find("Team(Clone)").transform;
 		Vector3 pos = GameObject.Find(gmscript.removeman.obj).transform.position;
 		pos.y += 2.5f;
@@ -66,7 +66,7 @@ public class MenuChest : MonoBehaviour {
 					userinfo[0].target = new CharData[] {useman};
 					userinfo[0].criticalrate = 0;
 					//アニメーション付きでスキル発動処理
-					GameObject instskill = Instantiate(gmscript.skillPrefab) as GameObject;
+					GameObject instskill = Instantiate(gmscript.skillPrefab);
 					instskill.GetComponent<useScript>().useSkill(userinfo,false);
 					trapno = gmscript.charangechest.trap;
 					gmscript.charangechest.trap=0;
@@ -96,7 +96,7 @@ public class MenuChest : MonoBehaviour {
 		count = 0;
 		isremove = true;
 		gmscript = GameObject.Find("GameManager").GetComponent<gmScript>();
-		textbox = Instantiate(gmscript.winText) as GameObject;
+		textbox = Instantiate(gmscript.winText);
 		textbox.transform.parent = this.gameObject.transform;
 		gmscript.setTextbox(textbox,
 			gmscript.removeman.name[0]+DataBaseText.getText("trapremoving",gmscript.systemData.language) ,"","");

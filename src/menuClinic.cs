@@ -12,7 +12,7 @@ public class MenuClinic : MonoBehaviour {
 	void Start () {
 		telretia = GameObject.Find("Main Camera").GetComponent("telretia2DScript") as telretia2DScript;
 		gmscript = GameObject.Find("GameManager").GetComponent<gmScript>();
-		textbox = Instantiate(gmscript.winText) as GameObject;
+		textbox = Instantiate(gmscript.winText);
 		textbox.transform.parent = this.gameObject.transform;	
 		Destroy(gmscript.arrow);
 		if(gmscript.playerData.tutorial==15){

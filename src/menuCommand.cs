@@ -334,7 +334,7 @@ public class MenuCommand : MonoBehaviour {
        	 Instantiate(gmscript.menuCamp);
 		}
 		if(tail == "Map"){
-        	GameObject instmap = Instantiate(gmscript.menuMap[gmscript.systemData.buttontype]) as GameObject;
+        	GameObject instmap = Instantiate(gmscript.menuMap[gmscript.systemData.buttontype]);
 			instmap.name = "MenuMap(Clone)";
 		}
 		if(tail == "Cdg"){
