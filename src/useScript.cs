@@ -534,13 +534,13 @@ public class useScript : MonoBehaviour
 					if(user.pos == 0 || far == 1){
 						isCover = false;
 					}else{
-				        bool isect = false;
+				        bool isFront = false;
 						for(int i=0;i<gmscript.playerData.teamData.Length;i++){
 							if(gmscript.playerData.teamData[i] != null && gmscript.playerData.teamData[i].pos == 0){
-								isect = true;
+								isFront = true;
 							}
 						}
-						if( isect && user.pos == 1){
+						if( isFront && user.pos == 1){
 							isCover = true;
 						} else {
 							isCover = false;
@@ -565,16 +565,16 @@ public class useScript : MonoBehaviour
 		            if(target.pos == 0 || far == 1){
 		                dcover = false;
 		            }else{
-		                bool yubj = false;
+		                bool isFront = false;
 						for(int i=0;i<gmscript.playerData.teamData.Length;i++){
 		                    if(gmscript.playerData.teamData[i] != null &&
 		                    gmscript.playerData.teamData[i].getStatus(1) == 0 &&
 		                    gmscript.playerData.teamData[i].pos == 0){
-		                        yubj = true;
+		                        isFront = true;
 		                    }
 		                }
 
-		                if(yubj && target.pos == 1){
+		                if(isFront && target.pos == 1){
 		                    dcover = true;
 		                } else {
 		                    dcover = false;
