@@ -178,14 +178,13 @@ public class useScript : MonoBehaviour
 					}
 					
 					for(int j=0;j<targets.Length;j++){
-						GameObject userer = GameObject.Find(user.obj);
+						GameObject userObj = GameObject.Find(user.obj);
 						GameObject target = GameObject.Find(targets[j].obj);
-						GameObject userer2 = null;
+						GameObject reflectObj = null;
 						
 						
 						// The per-target copies below may be redirected by reflection; the skill
 						// data itself is never changed.
-						CharData user2 = user;
 						CharData target2 = targets[j];
 						
 						int power0 = skilldata.power[0];
@@ -204,7 +203,7 @@ public class useScript : MonoBehaviour
 							se2 = 21;
 							user2ef = skilldata.targetef;
 							target2 = user;
-							userer2 = userer;
+							reflectObj = userObj;
 							power0 = power0/2;
 						} else if(skilldata.targettp == 1 && targets[j].getStatus(53) != 0){
 							target2ef = 21;
@@ -222,7 +221,7 @@ public class useScript : MonoBehaviour
 							se2 = 21;
 							user2ef = skilldata.targetef;
 							target2 = user;
-							userer2 = userer;
+							reflectObj = userObj;
 							power0 = power0/2;
 						} else if(skilldata.targettp == 2 && targets[j].getStatus(55) != 0){
 							target2ef = 21;
@@ -256,10 +255,10 @@ public class useScript : MonoBehaviour
 						// The second effect receives the first effect's value as both its damage
 						// and drain input. This is how a drain follows a hit; a miss (-2) or no
 						// value (-1) reaches it as negative and is clamped to 0 there.
-						result0 = setResult(skilldata.effect[0], power0, user2, target2, atribute, armatri, criticalrate, 0, far, 0);
-						result1 = setResult(skilldata.effect[1], power1, user2, target2, atribute, armatri, criticalrate, result0[0], far, result0[0]);
+						result0 = setResult(skilldata.effect[0], power0, user, target2, atribute, armatri, criticalrate, 0, far, 0);
+						result1 = setResult(skilldata.effect[1], power1, user, target2, atribute, armatri, criticalrate, result0[0], far, result0[0]);
 						
-						GameObject effect1 = Instantiate(effectPrefab);
+						GameObject targetEffect = Instantiate(effectPrefab);
 						
 						// Weapon-borrowed visuals are resolved after the reflection block. A
 						// reflected hit on a -2 skill therefore shows the weapon's effect and
@@ -269,14 +268,14 @@ public class useScript : MonoBehaviour
 							se2 = DataBase.getSkillDataId(user.getEquipmentData(0).askill).se;
 						}
 						
-						// The effect is always drawn on the original target's object. userer2 is
+						// The effect is always drawn on the original target's object. reflectObj is
 						// set only when the hit was reflected, so the display shows it bouncing
 						// back.
-						effect1.GetComponent<effectScript>().startEffect(
-							GameObject.Find(targets[j].obj),userer2,target2ef,se2,result0[0],skilldata.targettp,result0[1]);
+						targetEffect.GetComponent<effectScript>().startEffect(
+							GameObject.Find(targets[j].obj),reflectObj,target2ef,se2,result0[0],skilldata.targettp,result0[1]);
 						
-						GameObject effect3 = Instantiate(effectPrefab);
-						effect3.GetComponent<effectScript>().startEffect(
+						GameObject userEffect = Instantiate(effectPrefab);
+						userEffect.GetComponent<effectScript>().startEffect(
 							GameObject.Find(user.obj),null,user2ef,0,result1[0],skilldata.usertp,result1[1]);					
 						}
 					// Advance only after every target has been processed; count restarts so the
