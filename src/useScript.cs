@@ -53,76 +53,76 @@ public class useScript : MonoBehaviour
 					// and pets are added to the opposing side. Pets are absent from both lists in
 					// the first branch.
 					if(user.cate == 0 || user.cate == 2){
-						int count;
-						count  = 0;
+						int n;
+						n  = 0;
 						for(int i=0;i<gmscript.playerData.teamData.Length;i++){
 					        if(gmscript.playerData.teamData[i] != null){
-								count ++;
+								n ++;
 							}
 							}
 						// Two passes, one to count and one to fill, so the arrays hold no null
 						// slots. The random picks and the all-target lists rely on that.
-						players = new CharData[count];
-						count = 0;
+						players = new CharData[n];
+						n = 0;
 						for(int i=0;i<gmscript.playerData.teamData.Length;i++){
 					        if(gmscript.playerData.teamData[i] != null){
-								players[count] = gmscript.playerData.teamData[i];
-								count++;
+								players[n] = gmscript.playerData.teamData[i];
+								n++;
 							}
 						}
-						count  = 0;
+						n  = 0;
 						for(int i=0;i<gmscript.playerData.enemyData.Length;i++){
 					        if(gmscript.playerData.enemyData[i] != null){
-								count ++;
+								n ++;
 							}
 						}
-						enemys = new CharData[count];
-						count = 0;
+						enemys = new CharData[n];
+						n = 0;
 						for(int i=0;i<gmscript.playerData.enemyData.Length;i++){
 					        if(gmscript.playerData.enemyData[i] != null){
-								enemys[count] = gmscript.playerData.enemyData[i];
-								count++;
+								enemys[n] = gmscript.playerData.enemyData[i];
+								n++;
 							}
 						}
 					}else{
-						int count;
-						count  = 0;
+						int n;
+						n  = 0;
 						for(int i=0;i<gmscript.playerData.enemyData.Length;i++){
 					        if(gmscript.playerData.enemyData[i] != null){
-								count ++;
+								n ++;
 							}
 						}
-						players = new CharData[count];
-						count = 0;
+						players = new CharData[n];
+						n = 0;
 						for(int i=0;i<gmscript.playerData.enemyData.Length;i++){
 					        if(gmscript.playerData.enemyData[i] != null){
-								players[count] = gmscript.playerData.enemyData[i];
-								count++;
+								players[n] = gmscript.playerData.enemyData[i];
+								n++;
 							}
 						}
-						count  = 0;
+						n  = 0;
 						for(int i=0;i<gmscript.playerData.teamData.Length;i++){
 					        if(gmscript.playerData.teamData[i] != null){
-								count ++;
+								n ++;
 							}
 						}
 						for(int i=0;i<gmscript.playerData.petData.Length;i++){
 					        if(gmscript.playerData.petData[i] != null){
-								count ++;
+								n ++;
 							}
 						}
-						enemys = new CharData[count];
-						count = 0;
+						enemys = new CharData[n];
+						n = 0;
 						for(int i=0;i<gmscript.playerData.teamData.Length;i++){
 					        if(gmscript.playerData.teamData[i] != null){
-								enemys[count] = gmscript.playerData.teamData[i];
-								count++;
+								enemys[n] = gmscript.playerData.teamData[i];
+								n++;
 							}
 						}
 						for(int i=0;i<gmscript.playerData.petData.Length;i++){
 					        if(gmscript.playerData.petData[i] != null){
-								enemys[count] = gmscript.playerData.petData[i];
-								count++;
+								enemys[n] = gmscript.playerData.petData[i];
+								n++;
 							}
 						}
 					}
