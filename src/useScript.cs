@@ -883,7 +883,7 @@ public class useScript : MonoBehaviour
 			if(Random.Range(0,100) < power){
 				// Halving uses integer division on current HP: 7 HP takes 3 damage and is left
 				// with 4.
-				int dmg = (int)(target.getHp() / 2);
+				int dmg = target.getHp() / 2;
 				if(target.getStatus(1) == 0){
 	                target.incHp(-1 * dmg);
 	                if(target.getHp() < 0){
@@ -1451,9 +1451,7 @@ public class useScript : MonoBehaviour
 			}
 		}
 		if(effect == "kaihukuf"){
-			int mnd = power;
-			
-			int dg = (int)(mnd * Random.Range(0.9f, 1.1f));
+			int dg = (int)(power * Random.Range(0.9f, 1.1f));
 			if(target.getStatus(1) == 0){
 				target.incHp(dg);
 				result[0] = dg;
@@ -2215,7 +2213,7 @@ public class useScript : MonoBehaviour
 		}
 		if(effect == "tamago"){
 	        // Hatching resets the pet to level 1 with no experience; power is the pet id.
-	        target.pet = (int)power;
+	        target.pet = power;
 	        target.petlv = 1;
 	        target.petexp = 0;
 		}
@@ -2229,7 +2227,7 @@ public class useScript : MonoBehaviour
 			GameObject.Find("WalkChar2").GetComponent<walkScript>().turnWalk(2);
 			GameObject.Find("WalkChar3").GetComponent<walkScript>().turnWalk(2);
 			btlScript btlscript = GameObject.Find("Battle(Clone)").GetComponent<btlScript>();
-			btlscript.actionEscape((int)power);
+			btlscript.actionEscape(power);
 			isnext = false;
 		}
 		
