@@ -1973,8 +1973,8 @@ public class useScript : MonoBehaviour
 			target != null &&
 			target.obj.Substring(0,8) == "karakuri"){
 			
-				int id = int.Parse(user.obj.Substring(8,1));
-	        	if(gmscript.playerData.petData[id] != null){
+				int slot = int.Parse(user.obj.Substring(8,1));
+	        	if(gmscript.playerData.petData[slot] != null){
 					int dg = (int)(user.getDex() * power * 0.01 * Random.Range(0.9f, 1.1f));
 					target.incHp(dg);
 					result[0] = dg;
@@ -2062,10 +2062,10 @@ public class useScript : MonoBehaviour
 			// to show the back row.
 			if(target.cate == 0 && target.pos == 0){
 				target.pos = 1;
-				GameObject target1 = GameObject.Find(target.obj);
-				Vector3 pos = target1.transform.position;
+				GameObject targetObj = GameObject.Find(target.obj);
+				Vector3 pos = targetObj.transform.position;
 				pos.y -= 1;
-				target1.transform.position = pos;
+				targetObj.transform.position = pos;
 			}
 		}
 		
@@ -2086,11 +2086,11 @@ public class useScript : MonoBehaviour
 	        gmscript.playerData.upDroprate = power;
 		}
 		if(effect == "mimic"){
-			int[] data = DataBase.getDungeonDrop(gmscript.playerData.placeData[0], gmscript.playerData.placeData[1]);
+			int[] drops = DataBase.getDungeonDrop(gmscript.playerData.placeData[0], gmscript.playerData.placeData[1]);
 			CharData enemy = DataBase.getEnemyData("0207").getClone();
 			// Mimic level is four times the dungeon drop tier (tier 5 gives 20). In dungeon 50 it
 			// is (12 + level) × 4, so level 3 gives 60. HP starts from capa[5].
-			enemy.lv = data[2]*4;
+			enemy.lv = drops[2]*4;
 			if(gmscript.playerData.placeData[0] == 50){
 				enemy.lv = (12+gmscript.playerData.ijigenlevel)*4;
 			}
@@ -2108,9 +2108,9 @@ public class useScript : MonoBehaviour
 			// placeData is changed in place and assigned back: [0] dungeon, [1] floor, [2]/[3]
 			// grid position.
 			int[] placeData = gmscript.playerData.placeData;
-			bool next = true;
+			bool valid = true;
 			do{
-				next = true;
+				valid = true;
 				// Teleport rolls a random cell in 0..19. In dungeon 50 it rolls 5..9 instead, or
 				// the fixed cell (14,10) on a level divisible by 5 at or beyond the highest
 				// reached.
@@ -2132,10 +2132,10 @@ public class useScript : MonoBehaviour
 				if(placeData[0] == 4 && placeData[1] == 8 &&
 					placeData[2] > 7 && placeData[2] < 14 && 
 					placeData[3] > 6 && placeData[3] < 12){
-					next = false;
+					valid = false;
 					Debug.Log("ラスボスの場所にテレポートしない");
 				}
-			}while(!next);
+			}while(!valid);
 	        
 			gmscript.playerData.placeData = placeData;
 				gmscript.playSe("teleport");
