@@ -980,9 +980,9 @@ public class useScript : MonoBehaviour
 	        }
 			// Drain heals the user by power percent of the previous effect's damage, ±10%; a miss
 			// drains nothing. Example: 100 damage at power 50 heals about 45..55.
-			int dg = (int)(drain * Random.Range(0.9f, 1.1f) * (power*0.01));	
-				user.incHp(dg);
-				result[0] = dg;
+			int heal = (int)(drain * Random.Range(0.9f, 1.1f) * (power*0.01));	
+				user.incHp(heal);
+				result[0] = heal;
 		}
 		
 		if(effect == "doku_i"){
@@ -1444,43 +1444,43 @@ public class useScript : MonoBehaviour
 			
 			// Heal = intellect × ±10% × power percent + 30. Job 8 doubles intellect first.
 			// Intellect 60 at power 100 heals about 84..96.
-			int dg = (int)(mnd * Random.Range(0.9f, 1.1f) * (power*0.01)) + 30;
+			int heal = (int)(mnd * Random.Range(0.9f, 1.1f) * (power*0.01)) + 30;
 			if(target.getStatus(1) == 0){
-				target.incHp(dg);
-				result[0] = dg;
+				target.incHp(heal);
+				result[0] = heal;
 			}
 		}
 		if(effect == "kaihukuf"){
-			int dg = (int)(power * Random.Range(0.9f, 1.1f));
+			int heal = (int)(power * Random.Range(0.9f, 1.1f));
 			if(target.getStatus(1) == 0){
-				target.incHp(dg);
-				result[0] = dg;
+				target.incHp(heal);
+				result[0] = heal;
 			}
 		}
 		if(effect == "kaihukuv"){
 			int vit = target.getVit();
 			
 			// Scales on the target's vitality, not the caster's.
-			int dg = (int)(vit * Random.Range(0.9f, 1.1f) * (power*0.01));
+			int heal = (int)(vit * Random.Range(0.9f, 1.1f) * (power*0.01));
 			if(target.getStatus(1) == 0){
-				target.incHp(dg);
-				result[0] = dg;
+				target.incHp(heal);
+				result[0] = heal;
 			}
 		}
 		
 		if(effect == "kiryokuf"){			
-			int dg = (int)(power * Random.Range(0.9f, 1.1f));
+			int heal = (int)(power * Random.Range(0.9f, 1.1f));
 			if(target.getStatus(1)  == 0){
-				target.incSp(dg);
-				result[0] = dg;
+				target.incSp(heal);
+				result[0] = heal;
 			}
 		}
 		if(effect == "kiryokui"){
 			int mnd = user.getItl();			
-			int dg = (int)(mnd * Random.Range(0.9f, 1.1f) * (power*0.01));
+			int heal = (int)(mnd * Random.Range(0.9f, 1.1f) * (power*0.01));
 			if(target.getStatus(1)  == 0){
-				target.incSp(dg);
-				result[0] = dg;
+				target.incSp(heal);
+				result[0] = heal;
 			}
 		}
 		
@@ -1975,9 +1975,9 @@ public class useScript : MonoBehaviour
 			
 				int slot = int.Parse(user.obj.Substring(8,1));
 	        	if(gmscript.playerData.petData[slot] != null){
-					int dg = (int)(user.getDex() * power * 0.01 * Random.Range(0.9f, 1.1f));
-					target.incHp(dg);
-					result[0] = dg;
+					int heal = (int)(user.getDex() * power * 0.01 * Random.Range(0.9f, 1.1f));
+					target.incHp(heal);
+					result[0] = heal;
 					}else{
 					gmscript.playSe("ng");
 				}
