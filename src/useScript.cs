@@ -1437,14 +1437,14 @@ public class useScript : MonoBehaviour
 	    }
 	        
 	    if(effect == "kaihukum"){
-			int mnd = user.getItl();
+			int itl = user.getItl();
 			if ( user.job == 8 ) {
-				mnd *= 2;
+				itl *= 2;
 			}
 			
 			// Heal = intellect × ±10% × power percent + 30. Job 8 doubles intellect first.
 			// Intellect 60 at power 100 heals about 84..96.
-			int heal = (int)(mnd * Random.Range(0.9f, 1.1f) * (power*0.01)) + 30;
+			int heal = (int)(itl * Random.Range(0.9f, 1.1f) * (power*0.01)) + 30;
 			if(target.getStatus(1) == 0){
 				target.incHp(heal);
 				result[0] = heal;
@@ -1476,8 +1476,8 @@ public class useScript : MonoBehaviour
 			}
 		}
 		if(effect == "kiryokui"){
-			int mnd = user.getItl();			
-			int heal = (int)(mnd * Random.Range(0.9f, 1.1f) * (power*0.01));
+			int itl = user.getItl();			
+			int heal = (int)(itl * Random.Range(0.9f, 1.1f) * (power*0.01));
 			if(target.getStatus(1)  == 0){
 				target.incSp(heal);
 				result[0] = heal;
