@@ -1997,16 +1997,16 @@ public class useScript : MonoBehaviour
 			
 	        // Self-destruct zeroes its own HP first, then runs skill 3900 as that unit with no
 	        // preset targets in a new instance, which resumes the battle.
-	        UseSkillData[] useskilldata = new UseSkillData[1];
-			useskilldata[0] = new UseSkillData();
-			useskilldata[0].useskill = DataBase.getSkillDataId("3900");
-			useskilldata[0].user = target;
-	        useskilldata[0].target = null;
-			useskilldata[0].criticalrate = 0;
+	        UseSkillData[] jibakuskilldata = new UseSkillData[1];
+			jibakuskilldata[0] = new UseSkillData();
+			jibakuskilldata[0].useskill = DataBase.getSkillDataId("3900");
+			jibakuskilldata[0].user = target;
+	        jibakuskilldata[0].target = null;
+			jibakuskilldata[0].criticalrate = 0;
 			isnext = false;
 			target.setHp(0);
 			GameObject useskillcharge = Instantiate(gmscript.skillPrefab);
-			useskillcharge.GetComponent<useScript>().useSkill(useskilldata,true);
+			useskillcharge.GetComponent<useScript>().useSkill(jibakuskilldata,true);
 		}
 		
 		if(effect == "karigoya"){
