@@ -1,7 +1,7 @@
 // The host's placeholder scene: what the engine would have loaded from the game's scene files
 // (which are missing, like its art). Scene roots the scripts find by name, and one placeholder
 // prefab per prefab field, carrying the game's scripts where the code expects them. Everything
-// else is blank. See ../shared/SCENE.md.
+// else is blank.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
