@@ -33,7 +33,7 @@ public class MenuJob : MonoBehaviour
 		// Only the root clone builds the textbox and button textures; other instances share this
 		// script but skip this setup.
 		if (this.gameObject.name == "MenuJob(Clone)") {
-			textbox = Instantiate (gmscript.winText) as GameObject;
+			textbox = Instantiate (gmscript.winText);
 			textbox.transform.parent = this.gameObject.transform;
 			gmscript.setTextbox (textbox, "<" + DataBase.jobData [gmscript.charjob].name [gmscript.systemData.language] + ">"
 				, DataBase.jobData [gmscript.charjob].comment1 [gmscript.systemData.language]
