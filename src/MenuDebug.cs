@@ -30,8 +30,8 @@ public class MenuDebug : MonoBehaviour
         gmscript.playSe("touch");
         gmscript.backWinstr();
 
-        GameObject go = Instantiate(gmscript.debugPrefab);
-        GameObject menu = Instantiate(gmscript.menuSetting);
+        Instantiate(gmscript.debugPrefab);
+        Instantiate(gmscript.menuSetting);
         Destroy(gameObject);
     }
 

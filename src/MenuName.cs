@@ -42,7 +42,7 @@ public class MenuName : MonoBehaviour {
 				// "Sjb" is appended and does not replace the mode, so the earlier window-mode path
 				// is kept for the job step.
 				gmscript.windowMode=gmscript.windowMode+"Sjb";
-				GameObject menujob=Object.Instantiate(gmscript.menuJob);	
+				Object.Instantiate(gmscript.menuJob);	
 				// This destroys the parent menu, not just the button, so the whole name screen
 				// closes once the job menu exists.
 				Destroy(this.gameObject.transform.parent.gameObject);

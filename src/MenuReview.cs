@@ -37,7 +37,7 @@ public class MenuReview : MonoBehaviour {
 		gmscript.SavePlayerdata();
 		gmscript.SaveSystemdata();
 		
-		GameObject menuTown=Object.Instantiate(gmscript.menuTown);
+		Object.Instantiate(gmscript.menuTown);
 		Destroy(this.gameObject);
 		
 	}
@@ -48,7 +48,7 @@ public class MenuReview : MonoBehaviour {
 		gmscript.SavePlayerdata();
 		gmscript.SaveSystemdata();
 		
-		GameObject menuTown=Object.Instantiate(gmscript.menuTown);
+		Object.Instantiate(gmscript.menuTown);
 		Destroy(this.gameObject);
 	}
 	

@@ -90,7 +90,7 @@ public class MenuSetting : MonoBehaviour {
 				gmscript.SaveSystemdata();
 				// Language and layout changes rebuild the whole settings menu, so every texture
 				// and text is reloaded with the new value.
-				GameObject menutomenu=Object.Instantiate(gmscript.menuSetting);
+				Object.Instantiate(gmscript.menuSetting);
 				Destroy(this.gameObject.transform.parent.gameObject);
 			}
 			
@@ -102,7 +102,7 @@ public class MenuSetting : MonoBehaviour {
 					gmscript.systemData.buttontype=0;
 				}
 				gmscript.SaveSystemdata();
-				GameObject menutomenu=Object.Instantiate(gmscript.menuSetting);
+				Object.Instantiate(gmscript.menuSetting);
 				Destroy(this.gameObject.transform.parent.gameObject);
 			}	
 			

@@ -37,7 +37,7 @@ public class MenuShop : MonoBehaviour {
 				gmscript.category=string.Empty;
 				gmscript.pagemax=0;
 				gmscript.page=0;
-				GameObject menulist=Object.Instantiate(gmscript.menuList);
+				Object.Instantiate(gmscript.menuList);
 				Destroy(this.gameObject.transform.parent.gameObject);
 			}
 			if(this.gameObject.name=="button_sell"){
@@ -46,7 +46,7 @@ public class MenuShop : MonoBehaviour {
 				gmscript.category=string.Empty;
 				gmscript.pagemax=0;
 				gmscript.page=0;
-				GameObject menulist=Object.Instantiate(gmscript.menuList);
+				Object.Instantiate(gmscript.menuList);
 				Destroy(this.gameObject.transform.parent.gameObject);
 			}
 			if(this.gameObject.name=="button_judge"){

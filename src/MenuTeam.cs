@@ -79,14 +79,14 @@ public class MenuTeam : MonoBehaviour {
 						gmscript.windowMode += "Ich";
 						gmscript.selectcharid = "" + gmscript.playerData.teamData[id].id;
 						gmscript.category = "person";
-						GameObject menu = Instantiate(gmscript.menuChar);
+						Instantiate(gmscript.menuChar);
 						// The parent is the team menu root, so this closes the whole menu rather
 						// than just the row.
 						Destroy(gameObject.transform.parent.gameObject);
 					}else{	// スターティングゲート作成ページへ
 						gmscript.windowMode += "Sta";
 						gmscript.selectid = "" + id;
-						GameObject menu = Instantiate(gmscript.menuList);
+						Instantiate(gmscript.menuList);
 						
 						Destroy(GameObject.Find("MenuTeam(Clone)"));
 					}

@@ -120,7 +120,7 @@ public class MenuTown : MonoBehaviour {
 			// The review prompt only appears on mobile operating systems; on other platforms the
 			// town menu stays open.
 			if(SystemInfo.operatingSystem.Contains("Android") || SystemInfo.operatingSystem.Contains("iPhone") || SystemInfo.operatingSystem.Contains("iPad")){
-				GameObject reviewobj = Instantiate(gmscript.reviewPrefab);
+				Instantiate(gmscript.reviewPrefab);
 				// The town menu is destroyed while the review prompt is open.
 				Destroy(gameObject);
 			}

@@ -665,7 +665,7 @@ public class btlScript : MonoBehaviour {
 					if(eventflg == 11){
 						gmscript.isCommand = false;
 						//ラストダンジョンクリア　EDに移動
-						GameObject obj = Instantiate(gmscript.endingPrefab);
+						Instantiate(gmscript.endingPrefab);
 						gmscript.stopBGM();
 						Destroy (GameObject.Find("Battle(Clone)"));
 						Destroy (GameObject.Find("ResultWindow(Clone)"));
@@ -996,7 +996,7 @@ public class btlScript : MonoBehaviour {
 								//どの行動にするかを選択する
 								gmscript.selectcharid = "" + actionchar.id;
 								
-								GameObject menu = Instantiate(gmscript.menuBattle[gmscript.systemData.buttontype]);
+								Instantiate(gmscript.menuBattle[gmscript.systemData.buttontype]);
 								
 							}
 							
@@ -1222,7 +1222,7 @@ public class btlScript : MonoBehaviour {
 								
 								CharData target = tauntdata[Random.Range(0,tauntdata.Length)];
 								
-								GameObject winobj = Instantiate(enemyWin);
+								Instantiate(enemyWin);
 								
 								action = DataBaseText.getText("attack",gmscript.systemData.language);
 								
@@ -1231,7 +1231,7 @@ public class btlScript : MonoBehaviour {
 								//前回のスキルを保存
 								actionchar.preskill = selectskill;
 								
-								GameObject winobj = Instantiate(enemyWin);
+								Instantiate(enemyWin);
 								
 								action = DataBase.getSkillDataId(selectskill).name[gmscript.systemData.language];
 								
@@ -1311,14 +1311,14 @@ public class btlScript : MonoBehaviour {
 							if(selectskill == "0000"){
 								CharData target = alldata[Random.Range(0,alldata.Length)];
 								
-								GameObject winobj = Instantiate(enemyWin);
+								Instantiate(enemyWin);
 								
 								action = DataBaseText.getText("attack",gmscript.systemData.language);
 								
 								actionAttack(target);
 							}else{
 								
-								GameObject winobj = Instantiate(enemyWin);
+								Instantiate(enemyWin);
 								
 								action = DataBase.getSkillDataId(selectskill).name[gmscript.systemData.language];
 								
