@@ -1619,25 +1619,25 @@ public class useScript : MonoBehaviour
 	        // 5; 6 stays 6). A negative stored value is never overwritten, and a target with
 	        // status 1 gets nothing.
 	        if(target.getStatus(p) < power && target.getStatus(p) > -1 && target.getStatus(1) == 0){
-	            target.setStatus(26,power);
+	            target.setStatus(p,power);
 	        }
 		}
 		if(effect == "kyouka2"){
 	        int p = 27;
 	        if(target.getStatus(p) < power && target.getStatus(p) > -1 && target.getStatus(1) == 0){
-	            target.setStatus(27,power);
+	            target.setStatus(p,power);
 	        }
 		}
 		if(effect == "kouka1"){
 	        int p = 28;
 	        if(target.getStatus(p) < power && target.getStatus(p) > -1 && target.getStatus(1) == 0){
-	            target.setStatus(28,power);
+	            target.setStatus(p,power);
 	        }
 		}
 		if(effect == "kouka2"){
 	        int p = 29;
 	        if(target.getStatus(p) < power && target.getStatus(p) > -1 && target.getStatus(1) == 0){
-	            target.setStatus(29,power);
+	            target.setStatus(p,power);
 	        }
 		}
 		
