@@ -500,22 +500,22 @@ public class CharData  {
 				ido2="1302";
 			}
 			
-			bool b1=false;
-			bool b2=false;
+			bool isset1=false;
+			bool isset2=false;
 			for(int i=0;i<this.setskill.Length;i++){
 				if(ido1==this.setskill[i]){
-					b1=true;
+					isset1=true;
 				}
 				if(ido2==this.setskill[i]){
-					b2=true;
+					isset2=true;
 				}
 			}
 			
 			int add=0;
-			if(b1){
+			if(isset1){
 				add+=DataBase.getSkillDataId(ido1).power[0];
 			}
-			if(b2){
+			if(isset2){
 				add+=DataBase.getSkillDataId(ido2).power[0];
 			}
 			at+=add;
@@ -551,22 +551,22 @@ public class CharData  {
 					string ido1="1101";
 					string ido2="1102";
 					
-					bool b1=false;
-					bool b2=false;
+					bool isset1=false;
+					bool isset2=false;
 					for(int k=0;k<this.setskill.Length;k++){
 						if(ido1==this.setskill[k]){
-							b1=true;
+							isset1=true;
 						}
 						if(ido2==this.setskill[k]){
-							b2=true;
+							isset2=true;
 						}
 					}
 					
 					int add=0;
-					if(b1){
+					if(isset1){
 						add+=DataBase.getSkillDataId(ido1).power[0];
 					}
-					if(b2){
+					if(isset2){
 						add+=DataBase.getSkillDataId(ido2).power[0];
 					}
 					df+=add;
@@ -589,22 +589,22 @@ public class CharData  {
 				string ido1="1101";
 				string ido2="1102";
 				
-				bool b1=false;
-				bool b2=false;
+				bool isset1=false;
+				bool isset2=false;
 				for(int k=0;k<this.setskill.Length;k++){
 					if(ido1==this.setskill[k]){
-						b1=true;
+						isset1=true;
 					}
 					if(ido2==this.setskill[k]){
-						b2=true;
+						isset2=true;
 					}
 				}
 				
 				int add=0;
-				if(b1){
+				if(isset1){
 					add+=DataBase.getSkillDataId(ido1).power[0];
 				}
-				if(b2){
+				if(isset2){
 					add+=DataBase.getSkillDataId(ido2).power[0];
 				}
 				resist+=add;
@@ -648,22 +648,22 @@ public class CharData  {
 				string ido1="1101";
 				string ido2="1102";
 				
-				bool b1=false;
-				bool b2=false;
+				bool isset1=false;
+				bool isset2=false;
 				for(int k=0;k<this.setskill.Length;k++){
 					if(ido1==this.setskill[k]){
-						b1=true;
+						isset1=true;
 					}
 					if(ido2==this.setskill[k]){
-						b2=true;
+						isset2=true;
 					}
 				}
 				
 				int add=0;
-				if(b1){
+				if(isset1){
 					add+=DataBase.getSkillDataId(ido1).power[0];
 				}
-				if(b2){
+				if(isset2){
 					add+=DataBase.getSkillDataId(ido2).power[0];
 				}
 				resist+=add;
