@@ -157,7 +157,7 @@ public class MenuDungeon : MonoBehaviour
                 // Finds the flat automap index of the current dungeon and floor by counting floors
                 // in order. The inner break leaves only the floor loop, but later floors no longer
                 // match, so automapno keeps the right value.
-                int auto_n = 0;
+                int floorcount = 0;
                 int automapno = 0;
                 for (int i = 0; i < DataBase.dungeonData.Length; i++)
                 {
@@ -165,10 +165,10 @@ public class MenuDungeon : MonoBehaviour
                     {
                         if (i == gmscript.playerData.placeData[0] && j == gmscript.playerData.placeData[1])
                         {
-                            automapno = auto_n;
+                            automapno = floorcount;
                             break;
                         }
-                        auto_n++;
+                        floorcount++;
                     }
                 }
 
